@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace Vellatix.Duels
+{
+    public class MainMenuTab : ScriptableObject
+    {
+        public GUIFrameInfo frame;
+        public Sprite icon;
+        public LocalTutorialFrameBaseStepInfo lockedByTutorialStep;
+    }
+}

@@ -1,0 +1,27 @@
+using UnityEngine;
+
+namespace Vellatix
+{
+    public class AppPlatformInfo : DBItem
+    {
+        public bool enabled;
+        public int priority;
+        public RuntimePlatform[] runtimePlatforms;
+
+        public bool EditorSupported()
+        {
+            return false;
+        }
+
+        public bool BuildSupported()
+        {
+            var cpl = Application.platform;
+            return enabled && ((runtimePlatforms.Length == 0) || runtimePlatforms.Contains(cpl));
+        }
+
+        public bool Supported()
+        {
+            return BuildSupported();
+        }
+    }
+}

@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class Affix : MonoBehaviour
+{
+    void Start()
+    {
+        
+    }
+
+    void Update()
+    {
+        
+    }
+}

@@ -1,0 +1,31 @@
+using Vellatix.Binding;
+using JetBrains.Annotations;
+
+namespace Vellatix.Duels {
+    public class CharacterActionFakeFightListItem2 : GUIItemView {
+        public BattleAnimationInfo battleAnimation {
+            get {
+                return (BattleAnimationInfo) item;
+            }
+        }
+
+        public string animationName {
+            get {
+                return battleAnimation.name;
+            }
+        }
+
+        private FakeBattleActions2GUIView view {
+            get {
+                return GetComponentInParent<FakeBattleActions2GUIView>();
+            }
+        }
+
+        public void Use() {
+            var ffc = BattleController.instance as FakeBattleController;
+            if(ffc != null) {
+                ffc.ExecuteAction(view.MakeActionFromAnimation(battleAnimation, true));
+            }
+        }
+    }
+}

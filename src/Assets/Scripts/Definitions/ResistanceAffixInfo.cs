@@ -1,0 +1,7 @@
+namespace Vellatix.Duels
+{
+    public class ResistanceAffixInfo : AffixInfo
+    {
+        [DBItemMetaField] public DamageTypeInfo damageTypeInfo;
+    }   
+}

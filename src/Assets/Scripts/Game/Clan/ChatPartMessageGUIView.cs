@@ -1,0 +1,15 @@
+namespace Vellatix.Duels
+{
+    public class ChatPartMessageGUIView : ChatMessageGUIView<ChatPartMessage>
+    {
+        public CharacterPart part 
+        { 
+            get { return message.part; }
+        }
+
+        public CharacterPartInfo info
+        {
+            get { return part.info; }
+        }
+    }
+}

@@ -1,0 +1,40 @@
+using Vellatix.Binding;
+
+namespace Vellatix
+{
+    public static class DataBindingUtils
+    {
+        public static void AddRecevier(this IDataSource source, IDataReceiver receiver)
+        {
+            source.receivers.AddReceiver(receiver);
+        }
+
+        public static void RemoveRecevier(this IDataSource source, IDataReceiver receiver)
+        {
+            source.receivers.RemoverReceiver(receiver);
+        }
+
+        public static void UpdateReceivers(this IDataSource source)
+        {
+            source.receivers.Invoke();
+        }
+    }
+
+    public class DataEventReceivers : EventReceivers<IDataReceiver>
+    {
+        protected override int GetPriority(IDataReceiver receiver)
+        {
+            return receiver.priority;
+        }
+
+        protected override void InvokeReceiver(IDataReceiver receiver)
+        {
+            if (!receiver.receiverEnabled)
+            {
+                return;
+            }
+
+            receiver.UpdateReceiver();
+        }
+    }
+}

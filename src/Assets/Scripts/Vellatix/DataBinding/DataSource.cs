@@ -1,0 +1,35 @@
+using UnityEngine;
+
+namespace Vellatix.Binding
+{
+    public abstract class DataSource : MonoBehaviour, IDataSource
+    {
+        readonly DataEventReceivers _dataReceivers = new DataEventReceivers();
+
+        public virtual bool sourceEnabled {get{return true;}}
+        DataEventReceivers IDataSource.receivers {get{return _dataReceivers;}}
+
+        protected virtual void OnDataChanged()
+        {
+            this.UpdateReceivers();
+        }
+
+        bool? _isEnabled;
+
+        protected virtual void OnSourceEnableChanged()
+        {
+            var en = sourceEnabled;
+            if (_isEnabled.HasValue && _isEnabled.Value == en) {return;}
+            _isEnabled = en;
+            OnDataChanged();
+        }
+
+        protected virtual void OnEnable()
+        {
+        }
+
+        protected virtual void OnDisable()
+        {
+        }
+    }
+}

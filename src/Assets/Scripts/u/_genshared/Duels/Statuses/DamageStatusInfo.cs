@@ -1,0 +1,5 @@
+namespace Vellatix.Duels {
+	public class DamageStatusInfo : StatusInfo {
+		
+	}
+}

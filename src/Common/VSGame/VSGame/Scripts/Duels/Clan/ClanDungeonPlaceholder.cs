@@ -1,0 +1,8 @@
+namespace Vellatix.Duels {
+    
+    
+    public class ClanDungeonPlaceholder {
+        
+        public int lvlToUnlock;
+    }
+}

@@ -1,0 +1,38 @@
+using UnityEngine;
+using System;
+
+namespace Vellatix.Duels
+{
+	public class DestroyParticleAtEnd : MonoBehaviour {
+
+	    bool _started;
+	    ParticleSystem[] _particles;
+	    
+	    void Start()
+	    {
+	        _particles = GetComponentsInChildren<ParticleSystem>();
+	    }
+	    
+	    void Update ()
+	    {
+	        var playing = _particles.Where(p => p.isPlaying);
+	        
+	        if (!_started)
+	        {
+	            if (playing.Count() > 0)
+	            {
+	                _started = true;   
+	            }
+	            else
+	            {
+	                return;
+	            }
+	        }
+	        
+            if (playing.Count() == 0)
+	        {
+	            Destroy(gameObject);   
+	        }
+		}
+	}
+}

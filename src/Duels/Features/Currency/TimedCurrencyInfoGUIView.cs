@@ -1,0 +1,50 @@
+using UnityEngine;
+
+
+namespace Vellatix.Duels
+{
+	public class TimedCurrencyInfoGUIView : GUIDBItemView
+	{
+        protected override void OnEnable()
+        {
+            base.OnEnable();
+			SyncController.Syncronized += SyncController_Syncronized;
+        }
+
+        protected override void OnDisable()
+        {
+            base.OnDisable();
+			SyncController.Syncronized -= SyncController_Syncronized;
+        }
+
+        private void SyncController_Syncronized()
+        {
+			OnDataChanged();
+        }
+
+        protected TimedCurrencyInfo info
+		{
+			get { return GetItem<TimedCurrencyInfo>(); }
+		}
+
+		public int value
+		{
+			get { return info.value; }
+		}
+
+        public int maxValue
+        {
+            get { return info.maxValue; }
+        }
+
+        public bool isMax
+        {
+            get { return value >= maxValue; }
+        }
+
+        public float timeLeft
+        {
+            get { return info.timeLeft; }
+        }
+    }
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+namespace Vellatix.Duels
+{
+  public class LocalTutorialFrameInfo : DBItem
+  {
+    public GUIFormInfo formForCheck;
+    public LocalTutorialFrameBaseStepInfo[] frameSteps;
+  }
+}

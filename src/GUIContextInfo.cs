@@ -1,0 +1,5 @@
+namespace Vellatix
+{
+    [DBPrefab(typeof(GUIContext))]
+    public class GUIContextInfo : GUIFormInfo {}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace Vellatix.Duels {
+    public class GUIButtonFightSceneLoad : GUIButtonSceneLoad {
+        public override void LoadScene() {
+            App.instance.StartRandomBattle(showLoadingFrame: true);
+        }
+    }
+}

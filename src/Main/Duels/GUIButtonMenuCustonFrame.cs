@@ -1,0 +1,12 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+namespace Vellatix.Duels {
+    public class GUIButtonMenuCustonFrame : GUIButtonSceneLoad {
+        [SerializeField] GUIFrameInfo _frame;
+
+        public override void LoadScene() {
+            SceneLoader.instance.LoadMenu(_frame);
+        }
+    }
+}

@@ -1,0 +1,12 @@
+using Vellatix;
+using UnityEngine;
+
+namespace Vellatix.Duels {
+
+    public class GUIButtonDungeonBattle : MonoBehaviour {
+
+        public void Show() {
+            App.instance.StartDungeon(showLoadingFrame: true);
+        }
+    }
+}

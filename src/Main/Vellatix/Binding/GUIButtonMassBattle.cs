@@ -1,0 +1,10 @@
+using UnityEngine;
+
+namespace Vellatix.Duels {
+    public class GUIButtonMassBattle : MonoBehaviour {
+        public void Show() {
+            App.instance.StartMassBattle(3);
+        }
+
+    }
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+namespace Vellatix {
+    public class GUISpriteInfo : ScriptableObject {
+        public Sprite sprite;
+    }
+}

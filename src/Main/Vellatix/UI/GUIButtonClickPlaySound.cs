@@ -1,0 +1,25 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class GUIButtonClickPlaySound : MonoBehaviour {
+    AudioClip _clip;
+
+    void OnEnable() {
+        var button = GetComponent<Button>();
+        if (button) {
+            button.onClick.AddListener(PlayClickSound);
+        }
+    }
+
+    void OnDisable() {
+        var button = GetComponent<Button>();
+        if (button) {
+            button.onClick.RemoveListener(PlayClickSound);
+        }
+    }
+
+    void PlayClickSound() {
+        Vellatix.Sfx.PlayClipAtPoint(_clip, Camera.main.transform.position);
+    }
+
+}

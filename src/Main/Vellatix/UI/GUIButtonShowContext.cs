@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace Vellatix.Duels {
+
+  public class GUIButtonShowContext : MonoBehaviour
+  {
+    public void ShowContext(GUIContextInfo contextInfo) {
+      GUIContexts.instance.Show(contextInfo);
+    }
+  }
+}

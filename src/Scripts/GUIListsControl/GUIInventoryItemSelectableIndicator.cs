@@ -1,0 +1,9 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Vellatix.Duels
+{
+	public class GUIInventoryItemSelectableIndicator : MonoBehaviour
+	{
+	}
+}

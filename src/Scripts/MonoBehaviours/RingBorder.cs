@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace Vellatix.Duels
+{
+  public class RingBorder : MonoBehaviour
+  {
+  }
+}

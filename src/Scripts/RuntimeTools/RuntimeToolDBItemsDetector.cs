@@ -1,0 +1,11 @@
+using UnityEngine;
+using Vellatix;
+
+public abstract class RuntimeToolDBItemsDetector : RuntimeTool {
+	
+	
+	protected void ShowDBItem (DBItem item) {
+		
+	} // method ShowDBItem
+	
+} // class RuntimeToolDBItemsDetector

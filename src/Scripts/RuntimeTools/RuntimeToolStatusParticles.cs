@@ -1,0 +1,64 @@
+using System.Collections.Generic;
+using Vellatix;
+
+using GameObject = UnityEngine.GameObject;
+
+using Vellatix.Duels;
+
+public class RuntimeToolStatusParticles : RuntimeToolCharacterBased {
+	Dictionary<StatusInfo, List<Particles>> _statuses;
+	StatusInfo[] _statusInfos;
+	CharacterView _controller;
+	
+	public override void Show ()
+	{
+		if (_statusInfos == null) {
+			_statusInfos = DB.GetItems<StatusInfo>().ToArray();
+		} // if 
+		
+		if (_statuses == null) {
+			_statuses = new Dictionary<StatusInfo, List<Particles>>();
+		} // if 
+		
+		if (_statusInfos != null) {
+			if (_controller == null) {
+				_statuses = new Dictionary<StatusInfo, List<Particles>>();
+				_controller = GetCharacterView();
+			}
+			ArrayUtils.ForEach (_statusInfos
+			                    , new System.Action<StatusInfo> (s => {
+				
+				if (Button(s.name)) {
+					if (!LinqReplacement.Contains<StatusInfo>(_statuses.Keys, s)) {
+						
+						ParticlesInfo pInfo = DBUtils.Load<ParticlesInfo>(s, "Particles");
+						List<Particles> particles = new List<Particles>();
+						
+						ArrayUtils.ForEach(pInfo.particlesPoints, new System.Action<ParticlesInfo.ParticlesPoint>(p => {
+							particles.Add(p.Setup (_controller.transform, _controller.GetComponentInChildren<UnityEngine.Animator>().transform));
+						}));
+						
+						ArrayUtils.AddOrSet(_statuses, s, particles);
+
+					}
+				}
+			}));	
+			
+			if (Button ("Remove all statuses")) {
+				
+				ArrayUtils.ForEach(_statuses.Keys, (info) => {
+					_statuses[info].ForEach (go => {
+						go.StopParticles();
+					});
+				});
+				_statuses.Clear();
+			}
+		}
+
+
+	} // Show override
+	
+	
+
+	
+} // class RuntimeToolStatusParticles

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+namespace Vellatix.Duels {
+    public class AnimationRandomTimePlay : MonoBehaviour {
+
+    }
+}

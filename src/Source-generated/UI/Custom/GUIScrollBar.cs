@@ -1,0 +1,84 @@
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+namespace Vellatix.UI
+{
+    [ExecuteInEditMode]
+    public class GUIScrollBar : Scrollbar
+    {
+        private bool _ySetted;
+
+        public float maxValue = 1;
+
+        private float _y = -1;
+
+        public bool isDragged
+        {
+            get;
+            private set;
+        }
+
+        public bool blockDrag
+        {
+            get; 
+            private set;
+        }
+
+        public void SetValue(float newValue)
+        {   
+            if (newValue < maxValue)
+            {
+                value = newValue;
+                blockDrag = false;
+            }
+            else
+            {
+                blockDrag = true;
+                value = maxValue;
+            }
+        }
+        
+        public override void OnDrag(PointerEventData eventData)
+        {
+            PointerEventData data = eventData;
+
+            if (data.delta.y > 0 || (_ySetted && data.position.y > _y))
+            {
+                if (maxValue <= value)
+                {
+                    interactable = false;
+                    value = maxValue;
+                }
+                else if (!blockDrag)
+                {
+                    interactable = true;
+                    if (!_ySetted)
+                    {
+                        _ySetted = true;
+                    }
+                    _y = data.position.y;
+                    base.OnDrag(eventData);
+                }
+            }
+            else
+            {
+                interactable = true;
+                blockDrag = false;
+                base.OnDrag(eventData);
+            }
+        }
+
+        public override void OnPointerExit(PointerEventData eventData)
+        {
+            blockDrag = false;
+            base.OnPointerExit(eventData);
+        }
+
+        public override void OnPointerUp(PointerEventData eventData)
+        {
+            blockDrag = false;
+            base.OnPointerUp(eventData);
+        }
+    }
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Vellatix.Duels {
+    public class GUIButtonBuyActionCrate : MonoBehaviour {
+
+        public void Buy() {
+        }
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace Vellatix.Duels {
+    public class GUIButtonClan : MonoBehaviour {
+        public void Show() {
+            App.instance.Clan();
+        }
+    }
+}

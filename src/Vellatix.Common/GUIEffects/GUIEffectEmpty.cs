@@ -1,0 +1,9 @@
+namespace Vellatix.Duels
+{
+    public class GUIEffectEmpty : GUIEffect
+    {
+        protected override void SetProgress(float percent)
+        {
+        }
+    }
+}

@@ -1,0 +1,35 @@
+namespace Vellatix.Duels
+{
+    public class GUIDropdownButton : GUIItemView
+    {
+        public GUIDropdown.DropdownItem ddItem
+        {
+            get
+            {
+                return GetItem<GUIDropdown.DropdownItem>();
+            }
+        }
+
+        public string itemText { get { return ddItem.text; } }
+
+        public bool isCollapsed
+        {
+            get
+            {
+                return GetComponentInParent<GUIDropdown>().isCollapsed;
+            }
+        }
+
+        public void Click()
+        {
+            if (isCollapsed)
+            {
+                GetComponentInParent<GUIDropdown>().Expand();
+            }
+            else
+            {
+                GetComponent<GUIListItem>().Select();
+            }
+        }
+    }
+}

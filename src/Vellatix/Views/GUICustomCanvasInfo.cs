@@ -1,0 +1,6 @@
+namespace Vellatix {
+	using UnityEngine;
+
+	[DBPrefab(typeof(GUICustomCanvas))]
+	public class GUICustomCanvasInfo : GUIFormInfo {}
+}

@@ -1,0 +1,19 @@
+using Vellatix;
+using Vellatix.Duels;
+using UnityEngine;
+using Vellatix.Json;
+
+/// <summary>
+/// Cheat panel for ending the current battle
+/// </summary>
+public class RuntimeToolBattle : RuntimeTool
+{
+    public override void Show()
+    {
+        if (Button("End battle"))
+        {
+            var anim = GameObject.FindObjectOfType<FightFrames>();
+            anim.EndLootFightPopup(new Fight.FightResult() { isPlayerWin = false });
+        }
+    }
+}

@@ -1,0 +1,11 @@
+namespace Vellatix.Duels
+{
+	public class CharacterStatInfo : DBItem
+	{
+		[DBItemMetaField]
+		public int defaultValue;
+
+		[DBItemMetaField]
+		public bool isMain;
+	}
+}

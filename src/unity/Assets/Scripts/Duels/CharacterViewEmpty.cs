@@ -1,0 +1,9 @@
+namespace Vellatix.Duels
+{
+	public class CharacterViewEmpty : CharacterView
+	{
+		protected override void UpdateView()
+		{
+		}
+	}
+}
