@@ -1,0 +1,2 @@
+// Stand-ins for the game's SDK plug-ins (see README)
+namespace I2.Loc { }
