@@ -2,6 +2,13 @@ using UnityEngine;
 
 namespace Vellatix
 {
+    public enum UpdateMode
+    {
+        Update,
+        LateUpdate,
+        FixedUpdate
+    }
+
     public static class UpdateModeUtils
     {
         public static float GetDeltaTime(this UpdateMode mode, bool unscaled)

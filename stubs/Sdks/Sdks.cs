@@ -1,2 +1,4 @@
-// Stand-ins for the game's SDK plug-ins (see README)
-namespace I2.Loc { }
+// Stand-ins for plug-ins whose namespaces the game imports without using anything in them: I2 Localization (I2.Loc), SimpleJSON, Stores
+namespace I2.Loc { class Namespace { } }
+namespace SimpleJSON { class Namespace { } }
+namespace Stores { class Namespace { } }

@@ -86,7 +86,7 @@ namespace Vellatix.Duels {
             _hitPosition = position;
             _inited = true;
             OnDataChanged();
-            _effect.Play();
+            _effect.Play(true);
         }
 
         void Update() {

@@ -24,7 +24,7 @@ namespace Vellatix.NGUI
             var popups = GUIPopups.instance;
             if(popups.blocked) return;
             var state = popups.GetState(target);
-            if (state == GUIModuleState.Close || state == GUIModuleState.Hiding) {
+            if (state == GUIModuleState.None || state == GUIModuleState.Hiding) {
                 popups.Show(target, ShowOptions.Force, propeties.Select(p => p.Get<object>()).ToArray());
             }
         }

@@ -230,11 +230,11 @@ namespace Vellatix.Duels
 			GUICustomCanvases.instance.Hide(_actionCrateCanvas, ShowOptions.Immediate);
 		}
 
-		public void ShowRankingGroup(Vellatix.Ranking.RankingGroup rgroup) {
+		public void ShowRankingGroup(RankingGroup rgroup) {
 			GUIPopups.instance.Show(_rankingGroup, ShowOptions.Force, rgroup);
 		}
 
-		public void ShowVersusScreen(Vellatix.Battle.BattleOpponentsPair opponentsPair) {
+		public void ShowVersusScreen(BattleOpponentsPair opponentsPair) {
 			GUIPopups.instance.Show(_versusPopup, ShowOptions.Immediate, opponentsPair);
 		}
 
@@ -270,7 +270,7 @@ namespace Vellatix.Duels
 			GUIPopups.instance.Hide(_actionLevelUpPopup, ShowOptions.Immediate);
 		}
 
-		public void ShowActionDetails(Vellatix.Popup.MasteryDetailGUIItemView.MasteryBattleActionGUIWrapper action) {
+		public void ShowActionDetails(MasteryDetailGUIItemView.MasteryBattleActionGUIWrapper action) {
 			GUIPopups.instance.Show(_actionsDetailsPopup, ShowOptions.None, action);
 		}
 
@@ -291,7 +291,7 @@ namespace Vellatix.Duels
 				});
 		}
 
-		public void ShowNote(Vellatix.Popup.NoteGUIView.Note note) {
+		public void ShowNote(NoteGUIView.Note note) {
 			GUIPopups.instance.Show(_notePopup, ShowOptions.Immediate, note);
 		}
 

@@ -76,6 +76,11 @@ namespace Vellatix
 
 		#region Methods
 
+		public override void OnParams(object[] args)
+		{
+			item = args[0];
+		}
+
 		public T GetItem<T>()
 		{
 			return (T)item;

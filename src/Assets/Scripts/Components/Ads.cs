@@ -123,7 +123,7 @@ namespace Vellatix.Duels
             RequestRewardBasedVideo();
         }
         
-        public void HandleRewardBasedVideoRewarded(object sender, Reward args)
+        public void HandleRewardBasedVideoRewarded(object sender, GoogleMobileAds.Api.Reward args)
         {
             CommonUtils.SafeInvoke(_onRewarded, RewardedResult.Showed);
         }

@@ -175,7 +175,7 @@ namespace Vellatix.Duels {
                 }
             }
 
-            while (player1Controller.state != BattleCharacterController.State.Idle && player2Controller.state != BattleCharacterController.State.Idle)
+            while (player1Controller.state != BattleCharacterState.Ready && player2Controller.state != BattleCharacterState.Ready)
             {
                 yield return null;
             }

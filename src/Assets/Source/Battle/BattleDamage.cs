@@ -35,7 +35,7 @@ namespace Vellatix.Duels {
             fulfilled = false;
             source = data.GetDBItem<DBItem>("source", null);
             type = data.GetEnum<DamageType>("type", DamageType.Physical);
-            target = data.GetEnum<DamageTarget>("target", DamageTarget.Opponent);
+            target = data.GetEnum<DamageTarget>("target", DamageTarget.Nemesis);
             value = data.GetInt32("value", 0);
             result = data.GetEnum<DamageResult>("result", DamageResult.None);
         }

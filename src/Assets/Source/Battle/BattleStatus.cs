@@ -17,7 +17,7 @@ namespace Vellatix.Duels {
             _data = data;
 
             remain = data.GetInt32("remain", 0);
-            target = data.GetEnum("target", DamageTarget.Opponent);
+            target = data.GetEnum("target", DamageTarget.Nemesis);
             damage = data.GetDecoding<BattleDamage>("damage", null);
             isPlayer = data.GetBool("isPlayer", false);
             isNew = data.GetBool("isNew", false);

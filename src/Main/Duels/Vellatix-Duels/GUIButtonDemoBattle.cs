@@ -6,7 +6,7 @@ namespace Vellatix.Duels {
     public class GUIButtonDungeonBattle : MonoBehaviour {
 
         public void Show() {
-            App.instance.StartDungeon(showLoadingFrame: true);
+            App.instance.StartDungeon(forceLoad: true);
         }
     }
 }

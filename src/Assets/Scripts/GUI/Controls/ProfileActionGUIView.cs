@@ -20,7 +20,7 @@ namespace Vellatix.Duels
 		
 		public CharacterStatInfo affectedStatInfo { get { return info.affectedStat; } }
 		
-		public string valueType { get { return info.type == ActionType.Damage ? "Damage" : "Heal"; } }
+		public string valueType { get { return info.type == BattleValueType.Offensive ? "Damage" : "Heal"; } }
 		
 	}
 }

@@ -38,7 +38,7 @@ namespace Vellatix
 			}
 		}
 
-		public static Json dbSettings => defaultStore.settings;
+		public static Json.Hash dbSettings => defaultStore.settings;
 
 		public static void Clear()
 		{

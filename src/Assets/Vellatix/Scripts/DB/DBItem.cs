@@ -9,7 +9,7 @@ namespace Vellatix
 		[SerializeField]
 		DBStore _store;
 		
-		public Json settings => Vellatix.Private.Registry.GetCurrent(this);
+		public Json.Hash settings => Vellatix.Private.Registry.GetCurrent(this);
 		
 		public DBStore store => _store;
 	}

@@ -95,7 +95,7 @@ namespace Vellatix
 		{
 			TextAsset	textAsset = langInfo.Load<TextAsset>("Text");
 			
-			Json		locales = Json.FromString(textAsset.text) ?? new Json();
+			Json.Hash	locales = Json.Hash.FromString(textAsset.text) ?? new Json.Hash();
 			
 			foreach(var pair in locales) _locales[pair.Key] = pair.Value.ToString();
 		}

@@ -23,8 +23,8 @@ namespace Vellatix
 		
 		public static T GetDBItem<T>(this Component obj) where T : DBItem => GetDBItem<T>(obj.gameObject);
 		
-		public static Json GetSettings(this GameObject obj) => GetDBItem<DBItem>(obj).settings;
-		public static Json GetSettings(this Component comp) => GetSettings(comp.gameObject);
+		public static Json.Hash GetSettings(this GameObject obj) => GetDBItem<DBItem>(obj).settings;
+		public static Json.Hash GetSettings(this Component comp) => GetSettings(comp.gameObject);
 
 		#region Manage settings
 		public static void UpdateSettings(this GameObject go)

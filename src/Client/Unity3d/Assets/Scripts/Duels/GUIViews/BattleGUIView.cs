@@ -30,9 +30,9 @@ namespace Vellatix.Duels
     public CharacterInfo opponentCharacterInfo => (battle as DungeonBattle).dungeon.info.bossCharacter;
 
     [SerializeField]
-    private Duels.GUIEffect _playerEffect;
+    private GUIEffect _playerEffect;
     [SerializeField]
-    private Duels.GUIEffect _opponentEffect;
+    private GUIEffect _opponentEffect;
     [SerializeField]
     [MessageDelegateSettings]
     private Vellatix.MessageDelegate[] _onInitedDelegates;

@@ -215,7 +215,7 @@ namespace Vellatix.Duels
         public void CheckAndApplyStatuses(BattleAction action)
         {
             bool amIPlayer = Singleton<BattleController>.instance.player1Controller == this;
-            var iAm = Singleton<BattleController>.instance.player1Controller == this ? DamageTarget.Player1 : DamageTarget.Player2;
+            var iAm = Singleton<BattleController>.instance.player1Controller == this ? DamageTarget.Player : DamageTarget.Nemesis;
             var currentStatuses = action.statuses.Where(s => s.isPlayer == amIPlayer || (s.damage != null && s.damage.target == iAm));
             foreach (var actionStatus in currentStatuses)
             {

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 
 using Vellatix.Binding;
-using Vellatix.GUI;
 
 namespace Vellatix.Duels
 {

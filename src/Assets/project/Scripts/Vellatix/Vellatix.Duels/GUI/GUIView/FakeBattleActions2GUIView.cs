@@ -1,6 +1,5 @@
 using Vellatix.Json;
 
-using Vellatix.GUI;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
@@ -58,7 +57,7 @@ namespace Vellatix.Duels
                 {"result", 1},
                 {"source", fakeBattleActionInfo.name},
                 {"type", fakeBattleActionInfo.damageType},
-                {"target", fakeBattleActionInfo.type == BattleValueType.Defensive ? DamageTarget.Self : DamageTarget.Opponent},
+                {"target", fakeBattleActionInfo.type == BattleValueType.Defensive ? DamageTarget.Player : DamageTarget.Nemesis},
                 {"value", -1}
             };
 

@@ -77,7 +77,7 @@ namespace Vellatix
                 return (T)component;
             }
 
-            public void Clear(bool clearShowData, bool clearItem)
+            public void Clear(bool clearShowData, bool clearItem = false)
             {
                 component = null;
 

@@ -1,0 +1,7 @@
+namespace Vellatix
+{
+    public interface IAppPlatformable
+    {
+        ImplementationAppPlatforms platforms { get; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Vellatix.Duels
+{
+    public class DungeonInfo : DBItem
+    {
+        public CharacterInfo bossCharacter;
+    }
+}

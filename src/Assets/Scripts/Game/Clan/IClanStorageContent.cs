@@ -1,0 +1,7 @@
+namespace Vellatix.Duels
+{
+    public interface IClanStorageContent
+    {
+        int index { get; }
+    }
+}

@@ -1,0 +1,1 @@
+namespace Vellatix.DataBind.Components {}

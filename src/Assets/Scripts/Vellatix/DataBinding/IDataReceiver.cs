@@ -1,0 +1,9 @@
+namespace Vellatix
+{
+    public interface IDataReceiver
+    {
+        int priority {get;}
+        bool receiverEnabled {get;}
+        void UpdateReceiver();
+    }
+}

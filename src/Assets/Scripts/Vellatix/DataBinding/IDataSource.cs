@@ -1,0 +1,8 @@
+namespace Vellatix
+{
+    public interface IDataSource
+    {
+        DataEventReceivers receivers {get;}
+        bool sourceEnabled {get;}
+    }
+}

@@ -1,0 +1,6 @@
+namespace Vellatix.Duels {
+	public interface IProduct {
+		string sku {get;}
+		bool isConsumable {get;}
+	}
+}

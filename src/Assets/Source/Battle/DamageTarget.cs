@@ -1,0 +1,6 @@
+namespace Vellatix.Duels {
+    public enum DamageTarget {
+        Player,
+        Nemesis
+    }
+}

@@ -1,0 +1,10 @@
+namespace Vellatix.Duels {
+    public enum DamageType {
+        Physical,
+        Fire,
+        Lighting,
+        Poison,
+        Cold,
+        Holy
+    }
+}

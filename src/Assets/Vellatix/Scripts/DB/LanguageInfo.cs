@@ -1,0 +1,7 @@
+namespace Vellatix
+{
+	public class LanguageInfo : DBItem
+	{
+		public bool enabled = true;
+	}
+}

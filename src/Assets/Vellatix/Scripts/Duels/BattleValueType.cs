@@ -1,0 +1,9 @@
+namespace Vellatix.Duels
+{
+    public enum BattleValueType
+    {
+        Offensive,
+        Defensive,
+        Attack = Offensive
+    }
+}

@@ -1,0 +1,7 @@
+namespace Vellatix
+{
+	public interface IDebuggable
+	{
+		DebugSettings debugSettings { get; }
+	}
+}

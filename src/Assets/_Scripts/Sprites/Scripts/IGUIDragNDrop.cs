@@ -1,0 +1,3 @@
+namespace Vellatix.Duels {
+public interface IGUIDragNDrop {}
+}

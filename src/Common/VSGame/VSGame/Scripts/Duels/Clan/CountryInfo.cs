@@ -1,0 +1,6 @@
+namespace Vellatix.Duels
+{
+    public class CountryInfo : DBItem
+    {
+    }
+}

@@ -1,0 +1,4 @@
+namespace Vellatix
+{
+    public class GUILayerInfo : DBItem {}
+}

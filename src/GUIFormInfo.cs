@@ -1,0 +1,7 @@
+namespace Vellatix
+{
+    public class GUIFormInfo : DBItem
+    {
+        public bool pool;
+    }
+}

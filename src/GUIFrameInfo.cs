@@ -1,0 +1,5 @@
+namespace Vellatix
+{
+    [DBPrefab(typeof(GUIFrame))]
+    public class GUIFrameInfo : GUIFormInfo {}
+}

@@ -1,0 +1,8 @@
+namespace Vellatix
+{
+	public class SceneInfo : DBItem
+	{
+		public bool stack;
+		public bool sceneIsPrefab;
+	}
+}

@@ -1,0 +1,10 @@
+namespace Vellatix
+{
+	public enum SceneState
+	{
+		PreLoading,
+		Loading,
+		PostLoading,
+		Ready
+	}
+}

@@ -1,0 +1,10 @@
+namespace Vellatix
+{
+    public enum GUIModuleState
+    {
+        None,
+        Showing,
+        Hiding,
+        Ready
+    }
+}

@@ -1,0 +1,3 @@
+namespace Vellatix.UX {}
+namespace Vellatix.Helpers {}
+namespace Vellatix.UI.Extensions {}

@@ -1,0 +1,3 @@
+namespace Vellatix {
+	public delegate void AsyncCallback<T>(AsyncResult<T> result);
+}

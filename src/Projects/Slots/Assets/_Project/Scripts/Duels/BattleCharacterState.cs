@@ -1,0 +1,8 @@
+namespace Vellatix.Duels
+{
+    public enum BattleCharacterState
+    {
+        Ready,
+        Convergencing
+    }
+}

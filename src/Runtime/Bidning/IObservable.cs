@@ -1,0 +1,9 @@
+using System;
+
+namespace Vellatix
+{
+    public interface IObservable
+    {
+        event Action OnUpdate;
+    }
+}
