@@ -1,3 +1,4 @@
 namespace Vellatix.UX {}
 namespace Vellatix.Helpers {}
 namespace Vellatix.UI.Extensions {}
+namespace UI {}

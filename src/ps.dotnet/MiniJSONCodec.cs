@@ -96,7 +96,9 @@ namespace Vellatix.Json
                 writer.WriteBooleanValue(b);
             else if(value is Enum)
                 writer.WriteStringValue(value.ToString());
-            else if(value is float || value is double || value is decimal)
+            else if(value is float f)
+                writer.WriteNumberValue(f);
+            else if(value is double || value is decimal)
                 writer.WriteNumberValue(Convert.ToDouble(value, CultureInfo.InvariantCulture));
             else if(value is ulong u)
                 writer.WriteNumberValue(u);

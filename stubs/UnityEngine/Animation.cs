@@ -1,5 +1,4 @@
-// Stand-in for Unity's animation (Animator and its controllers, legacy Animation, clips, StateMachineBehaviour): no pose is computed;
-// a trigger or Play enters the state of that name on the next frame and leaves it once its clip's length has passed, calling the controller's behaviours
+// Stand-in for Unity's animation (Animator and controllers, legacy Animation, clips, curves, StateMachineBehaviour): no poses; a trigger enters its state next frame and leaves it after its clip's length, calling the controller's behaviours
 using System;
 using System.Collections.Generic;
 
@@ -114,6 +113,7 @@ namespace UnityEngine
 		[SerializeField] bool _applyRootMotion;
 		readonly Dictionary<int, object> _params = new Dictionary<int, object>();
 		string _next;
+		bool _once;
 		AnimatorStateInfo _state;
 		float _exitAt;
 
@@ -131,12 +131,15 @@ namespace UnityEngine
 		}
 
 		public void SetBool(string name, bool value) { _params[StringToHash(name)] = value; }
-		public void SetTrigger(string name) { Play(name); }
-		public void SetTrigger(int id) { if (_names.TryGetValue(id, out var name)) Play(name); }
+		public void SetTrigger(string name) { Enter(name, true); }
+		public void SetTrigger(int id) { if (_names.TryGetValue(id, out var name)) Enter(name, true); }
+		public void Play(string stateName, int layer = -1) { Enter(stateName, false); }
 
-		public void Play(string stateName)
+		// a triggered state plays its clip once; a state played directly stays until the next one
+		void Enter(string stateName, bool once)
 		{
 			_next = stateName;
+			_once = once;
 			if (!_running.Contains(this)) _running.Add(this);
 			if (!Alive(_driver))
 			{
@@ -158,7 +161,7 @@ namespace UnityEngine
 			{
 				float length = _controller == null ? 1f : _controller.StateLength(_next);
 				_state = new AnimatorStateInfo { _hash = StringToHash(_next) };
-				_exitAt = Time.time + length;
+				_exitAt = _once ? Time.time + length : float.MaxValue;
 				_next = null;
 				Notify(_state, true);
 			}

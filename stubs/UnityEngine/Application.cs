@@ -43,10 +43,7 @@ namespace UnityEngine
 		bool IsLogTypeAllowed(LogType logType);
 		void Log(LogType logType, object message);
 		void Log(LogType logType, object message, Object context);
-		void Log(LogType logType, string tag, object message);
 		void Log(object message);
-		void LogWarning(string tag, object message);
-		void LogError(string tag, object message);
 		void LogFormat(LogType logType, string format, params object[] args);
 		void LogException(Exception exception);
 	}
@@ -60,11 +57,8 @@ namespace UnityEngine
 		public bool IsLogTypeAllowed(LogType logType) { return logEnabled && (logType == LogType.Exception || logType <= filterLogType); }
 		public void Log(LogType logType, object message) { if (IsLogTypeAllowed(logType)) logHandler.LogFormat(logType, null, "{0}", message); }
 		public void Log(LogType logType, object message, Object context) { if (IsLogTypeAllowed(logType)) logHandler.LogFormat(logType, context, "{0}", message); }
-		public void Log(LogType logType, string tag, object message) { Log(logType, tag + ": " + message); }
 		public void Log(object message) { Log(LogType.Log, message); }
-		public void LogWarning(string tag, object message) { Log(LogType.Warning, tag, message); }
-		public void LogError(string tag, object message) { Log(LogType.Error, tag, message); }
-		public void LogFormat(LogType logType, string format, params object[] args) { LogFormat(logType, null, format, args); }
+		public void LogFormat(LogType logType, string format, params object[] args) { LogFormat(logType, (Object)null, format, args); }
 		public void LogException(Exception exception) { LogException(exception, null); }
 		public void LogFormat(LogType logType, Object context, string format, params object[] args) { if (IsLogTypeAllowed(logType)) logHandler.LogFormat(logType, context, format, args); }
 		public void LogException(Exception exception, Object context) { if (logEnabled) logHandler.LogException(exception, context); }
@@ -93,23 +87,27 @@ namespace UnityEngine
 		}
 
 		static string Str(object m) { return m == null ? "Null" : m.ToString(); }
-		public static void Log(object message) { unityLogger.Log(LogType.Log, Str(message)); }
-		public static void Log(object message, Object context) { Log(message); }
-		public static void LogWarning(object message) { unityLogger.Log(LogType.Warning, Str(message)); }
-		public static void LogWarning(object message, Object context) { LogWarning(message); }
-		public static void LogError(object message) { unityLogger.Log(LogType.Error, Str(message)); }
-		public static void LogError(object message, Object context) { LogError(message); }
+		static void Out(LogType type, Object context, string format, params object[] args)
+		{
+			if (unityLogger.IsLogTypeAllowed(type)) unityLogger.logHandler.LogFormat(type, context, format, args);
+		}
+		public static void Log(object message) { Out(LogType.Log, null, "{0}", Str(message)); }
+		public static void Log(object message, Object context) { Out(LogType.Log, context, "{0}", Str(message)); }
+		public static void LogWarning(object message) { Out(LogType.Warning, null, "{0}", Str(message)); }
+		public static void LogWarning(object message, Object context) { Out(LogType.Warning, context, "{0}", Str(message)); }
+		public static void LogError(object message) { Out(LogType.Error, null, "{0}", Str(message)); }
+		public static void LogError(object message, Object context) { Out(LogType.Error, context, "{0}", Str(message)); }
 		public static void LogException(Exception exception) { unityLogger.LogException(exception, null); }
 		public static void LogException(Exception exception, Object context) { unityLogger.LogException(exception, context); }
-		public static void LogFormat(string format, params object[] args) { unityLogger.LogFormat(LogType.Log, null, format, args); }
-		public static void LogFormat(Object context, string format, params object[] args) { unityLogger.LogFormat(LogType.Log, context, format, args); }
-		public static void LogWarningFormat(string format, params object[] args) { unityLogger.LogFormat(LogType.Warning, null, format, args); }
-		public static void LogWarningFormat(Object context, string format, params object[] args) { unityLogger.LogFormat(LogType.Warning, context, format, args); }
-		public static void LogErrorFormat(string format, params object[] args) { unityLogger.LogFormat(LogType.Error, null, format, args); }
-		public static void LogErrorFormat(Object context, string format, params object[] args) { unityLogger.LogFormat(LogType.Error, context, format, args); }
-		public static void Assert(bool condition) { if (!condition) unityLogger.Log(LogType.Assert, "Assertion failed"); }
-		public static void Assert(bool condition, object message) { if (!condition) unityLogger.Log(LogType.Assert, Str(message)); }
-		public static void Assert(bool condition, object message, Object context) { Assert(condition, message); }
+		public static void LogFormat(string format, params object[] args) { Out(LogType.Log, null, format, args); }
+		public static void LogFormat(Object context, string format, params object[] args) { Out(LogType.Log, context, format, args); }
+		public static void LogWarningFormat(string format, params object[] args) { Out(LogType.Warning, null, format, args); }
+		public static void LogWarningFormat(Object context, string format, params object[] args) { Out(LogType.Warning, context, format, args); }
+		public static void LogErrorFormat(string format, params object[] args) { Out(LogType.Error, null, format, args); }
+		public static void LogErrorFormat(Object context, string format, params object[] args) { Out(LogType.Error, context, format, args); }
+		public static void Assert(bool condition) { if (!condition) Out(LogType.Assert, null, "Assertion failed"); }
+		public static void Assert(bool condition, object message) { if (!condition) Out(LogType.Assert, null, "{0}", Str(message)); }
+		public static void Assert(bool condition, object message, Object context) { if (!condition) Out(LogType.Assert, context, "{0}", Str(message)); }
 		public static void DrawLine(Vector3 start, Vector3 end, Color color = default(Color), float duration = 0f) { }
 		public static void DrawRay(Vector3 start, Vector3 dir, Color color = default(Color), float duration = 0f) { }
 		public static void Break() { }
@@ -164,7 +162,14 @@ namespace UnityEngine
 		public static event Action quitting;
 		public static void OpenURL(string url) { Debug.Log("OpenURL: " + url); }
 		public static void Quit() { Quit(0); }
-		public static void Quit(int exitCode) { if (isQuitting) return; isQuitting = true; PlayerPrefs.Save(); quitting?.Invoke(); }
+		public static void Quit(int exitCode)
+		{
+			if (isQuitting) return;
+			isQuitting = true;
+			Engine.RunMessage("OnApplicationQuit", false);
+			quitting?.Invoke();
+			PlayerPrefs.Save();
+		}
 		public static void SetStackTraceLogType(LogType logType, StackTraceLogType stackTraceType) { _stackTrace[logType] = stackTraceType; }
 		public static StackTraceLogType GetStackTraceLogType(LogType logType) { return _stackTrace.TryGetValue(logType, out var t) ? t : StackTraceLogType.ScriptOnly; }
 	}

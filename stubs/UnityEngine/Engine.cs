@@ -223,10 +223,10 @@ namespace UnityEngine
 			}
 		}
 
-		internal static void RunMessage(string name)
+		internal static void RunMessage(string name, bool startedOnly = true)
 		{
 			foreach (var mb in _behaviours.ToArray())
-				if (mb._started && mb._onEnabled && !mb._destroyed)
+				if ((mb._started || !startedOnly) && mb._onEnabled && !mb._destroyed)
 				{
 					var m = FindMethod(mb.GetType(), name);
 					if (m != null && m.GetParameters().Length == 0) Call(mb, m, null);

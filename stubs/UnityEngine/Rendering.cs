@@ -21,7 +21,7 @@ namespace UnityEngine
 		public Texture2D(int width, int height) { this.width = width; this.height = height; }
 		public Texture2D(int width, int height, TextureFormat format, bool mipChain) : this(width, height) { }
 		public void ReadPixels(Rect source, int destX, int destY) { }
-		public void Apply() { }
+		public void Apply(bool updateMipmaps = true) { }
 	}
 
 	public class RenderTexture : Texture
@@ -92,7 +92,9 @@ namespace UnityEngine
 		[SerializeField] Mesh _sharedMesh;
 		[SerializeField] Transform _rootBone;
 		public Mesh sharedMesh { get { return _sharedMesh; } set { _sharedMesh = value; } }
+		[SerializeField] Transform[] _bones = new Transform[0];
 		public Transform rootBone { get { return _rootBone; } set { _rootBone = value; } }
+		public Transform[] bones { get { return _bones; } set { _bones = value ?? new Transform[0]; } }
 	}
 
 	public sealed class Camera : Behaviour

@@ -3,7 +3,7 @@ using UnityEngine;
 namespace Vellatix.Duels {
     public class GUIButtonFightSceneLoad : GUIButtonSceneLoad {
         public override void LoadScene() {
-            App.instance.StartRandomBattle(showLoadingFrame: true);
+            App.instance.StartRandomBattle(false, null, withLoadingOverlay: true);
         }
     }
 }

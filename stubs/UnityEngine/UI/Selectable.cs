@@ -5,14 +5,12 @@ using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
-	public class Selectable : UIBehaviour, IPointerDownHandler, IPointerUpHandler, IPointerEnterHandler, IPointerExitHandler
+	public class Selectable : UIBehaviour, IPointerUpHandler, IPointerExitHandler
 	{
 		[SerializeField] bool _interactable = true;
 		public bool interactable { get { return _interactable; } set { _interactable = value; } }
 		public virtual bool IsInteractable() { return _interactable; }
-		public virtual void OnPointerDown(PointerEventData eventData) { }
 		public virtual void OnPointerUp(PointerEventData eventData) { }
-		public virtual void OnPointerEnter(PointerEventData eventData) { }
 		public virtual void OnPointerExit(PointerEventData eventData) { }
 	}
 

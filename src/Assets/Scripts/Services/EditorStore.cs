@@ -6,7 +6,7 @@ namespace Vellatix.Duels
 		#region Overrides of Store
 
 		public override ProductStoreData GetProductStoreData(IProduct product) {
-			var result = new EditorProductStoreData();
+			var result = new ProductStoreData();
 			result.title = product.sku;
 			result.currency = "USD";
 			result.price = "0.99";

@@ -56,7 +56,7 @@ namespace Vellatix.Duels
             battleResultModifiers = data.GetDecodings<BattleResultModificator>("brms").ToList();
             mpdpoints = data.GetInt32("mpdpoints");
             lvl = data.GetInt32("lvl", 1);
-            action = data.GetDecoding<CharacterAction>("action", null);
+            action = new CharacterAction(data.GetDBItem<BattleActionInfo>("action"));
         }
 
         public int CompareTo(CharacterPart compareTo)

@@ -34,7 +34,7 @@ namespace Vellatix.Duels
             Profile.OnRewardClaim -= Check;
         }
 
-        public void Check(CrateReward crateReward)
+        public void Check(CrateReward crateReward = null)
         {
             character.SetActive(Singleton<App>.instance.profile != null ? (Singleton<App>.instance.profile.unclaimedReward == null && Singleton<App>.instance.profile.unclaimedCrate == null) : true);
             if (!character.activeSelf)

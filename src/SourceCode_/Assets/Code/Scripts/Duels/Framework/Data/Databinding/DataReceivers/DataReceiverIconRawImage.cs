@@ -24,7 +24,7 @@ namespace Vellatix.uGUI.Bindings
 		{
 			var item = PropertyDelegateUtils.Get<DBItem>(_sourceProperty);
 
-			_rawImage.texture = Duels.DBUtils.LoadIcon(item);
+			_rawImage.texture = Vellatix.DBUtils.LoadIcon(item);
 		}
 
 		protected override IEnumerable<object> GetDataSources()

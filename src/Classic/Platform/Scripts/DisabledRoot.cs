@@ -1,0 +1,6 @@
+using UnityEngine;
+
+namespace Vellatix {
+	public class DisabledRoot : MonoBehaviour {
+	}
+}

@@ -1,0 +1,6 @@
+namespace Vellatix
+{
+    public static class FacebookUtils
+    {
+    }
+}
