@@ -106,7 +106,9 @@ static class Program
 
 	static void TypeText(string path, string text)
 	{
-		var field = At(path)?.GetComponent<InputField>();
+		var go = At(path);
+		if (go == null) return;
+		var field = go.GetComponent<InputField>();
 		if (field == null) { Console.WriteLine("! no InputField at " + path); return; }
 		field.text = text;
 		field.onEndEdit.Invoke(text);

@@ -1,5 +1,6 @@
 using System;
 using Vellatix.Json;
+using Logs;
 using UnityEngine;
 
 namespace Vellatix.Duels {
