@@ -10,7 +10,7 @@ namespace Vellatix.GameServerStub
 {
 	public class Game
 	{
-		const string Player1 = "Player1", Player2 = "Player2";
+		const string Me = "Player", Nemesis = "Nemesis";
 
 		readonly Catalog c;
 		readonly PlayerState me;
@@ -114,7 +114,8 @@ namespace Vellatix.GameServerStub
 		JsonObject CharacterJson(PlayerState p) => new() {
 			["_id"] = p.id, ["name"] = p.name, ["facebookId"] = p.facebookId, ["country"] = p.country,
 			["stats"] = Arr(c.stats, s => new JsonObject { ["info"] = s.Key, ["value"] = s.Value }),
-			["parts"] = Arr(p.parts, PartJson), ["actions"] = OrderJson(p)
+			["parts"] = Arr(p.parts, PartJson), ["actions"] = OrderJson(p),
+			["actionsInUse"] = Arr(OrderItems(c, p).Select(a => a.info).Distinct(), a => ActionJson(p.actions.FirstOrDefault(x => x.info == a) ?? new ProfileAction { info = a }))
 		};
 
 		JsonObject ActionJson(ProfileAction a) => new() {
@@ -290,8 +291,8 @@ namespace Vellatix.GameServerStub
 
 		JsonObject Fight(PlayerState enemy, out bool win)
 		{
-			var a = Battle.FighterOf(c, me, Player1);
-			var b = Battle.FighterOf(c, enemy, Player2);
+			var a = Battle.FighterOf(c, me, Me);
+			var b = Battle.FighterOf(c, enemy, Nemesis);
 			var (w, log) = Battle.Fight(c, a, b, rng);
 			win = w;
 			return new() { ["location"] = me.location, ["opponent"] = CharacterJson(enemy), ["result"] = w, ["log"] = log };

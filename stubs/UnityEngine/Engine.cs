@@ -293,7 +293,7 @@ namespace UnityEngine
 
 		internal static void Clear()
 		{
-			foreach (var go in Roots(true)) DestroyNow(go);
+			foreach (var go in Roots()) DestroyNow(go);
 			foreach (var o in _live.ToArray()) DestroyNow(o);
 			_live.Clear(); _behaviours.Clear(); _pendingStart.Clear(); _destroyQueue.Clear(); _timed.Clear();
 			Coroutines._all.Clear(); Coroutines._invokes.Clear();
@@ -306,7 +306,7 @@ namespace UnityEngine
 		}
 
 		// ---- finding
-		internal static IEnumerable<GameObject> Roots(bool all)
+		internal static IEnumerable<GameObject> Roots()
 		{
 			return _live.OfType<GameObject>().Where(g => !g._destroyed && g.transform._parent == null).ToArray();
 		}
@@ -327,7 +327,7 @@ namespace UnityEngine
 			if (name.Contains("/"))
 			{
 				var parts = name.TrimStart('/').Split(new[] { '/' }, 2);
-				foreach (var r in Roots(true))
+				foreach (var r in Roots())
 					if (r.name == parts[0] && r.activeInHierarchy)
 					{
 						var t = parts.Length == 1 ? r.transform : r.transform.Find(parts[1]);

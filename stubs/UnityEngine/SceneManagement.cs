@@ -21,7 +21,7 @@ namespace UnityEngine.SceneManagement
 		public bool isLoaded { get { return info != null; } }
 		public bool IsValid() { return info != null; }
 		public int rootCount { get { return GetRootGameObjects().Length; } }
-		public GameObject[] GetRootGameObjects() { int h = _handle; return Engine.Roots(true).Where(g => g.scene._handle == h).ToArray(); }
+		public GameObject[] GetRootGameObjects() { int h = _handle; return Engine.Roots().Where(g => g.scene._handle == h).ToArray(); }
 		public void GetRootGameObjects(List<GameObject> rootGameObjects) { rootGameObjects.Clear(); rootGameObjects.AddRange(GetRootGameObjects()); }
 		public static bool operator ==(Scene a, Scene b) { return a._handle == b._handle; }
 		public static bool operator !=(Scene a, Scene b) { return a._handle != b._handle; }
@@ -101,7 +101,7 @@ namespace UnityEngine.SceneManagement
 		{
 			if (mode == LoadSceneMode.Single)
 			{
-				foreach (var go in Engine.Roots(true)) if (!go._dontDestroy) Engine.DestroyNow(go);
+				foreach (var go in Engine.Roots()) if (!go._dontDestroy) Engine.DestroyNow(go);
 				_scenes.Clear();
 			}
 			var info = new Info { handle = ++_nextHandle, name = name, buildIndex = Array.IndexOf(BuildList(), name) };

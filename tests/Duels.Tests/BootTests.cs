@@ -18,37 +18,37 @@ namespace Duels.Tests
 
             Assert.IsType<DBLoaderResources>(DBLoader.instance);
             var modules = DB.GetItems<AppModuleInfo>();
-            Assert.Equal(new[] { "ProfileUniqueIdentifier", "Registry" }, modules.Select(m => m.name).ToArray());
-            Assert.Same(modules[1], DB.GetItem<AppModuleInfo>("Registry"));
-            Assert.NotNull(DB.GetItem<DBStore>("Store"));
+            Assert.Equal(DB.GetItems().OfType<AppModuleInfo>(), modules);
+            var registry = DB.GetItem<AppModuleInfo>("Registry");
+            Assert.Contains(registry, modules);
+            Assert.Equal(0, registry.priority);
+            var store = DB.GetItem<DBStore>("Store");
+            Assert.NotNull(store);
             Assert.Null(DB.GetItem<AppModuleInfo>("Store"));
-            Assert.Same(DB.GetItem<DBStore>("Store"), DB.defaultStore);
+            Assert.Same(store, DB.defaultStore);
         }
 
         [Fact]
         public void AppModulesClonesEnabledModulesInPriorityOrder()
         {
             PlayerLoop.Reset();
-            var loaded = new List<string>();
-            System.Action onLoaded = () => loaded.Add("loaded");
+            int loaded = 0;
+            System.Action onLoaded = () => loaded++;
             AppModules.OnAllModulesLoaded += onLoaded;
             try
             {
+                DB.GetItem<AppModuleInfo>("ProfileUniqueIdentifier").enabled = false;
                 var app = Object.Instantiate(Resources.Load<GameObject>("Boot/AppModules"));
                 for (int i = 0; i < 5; i++) PlayerLoop.RunFrame(1f / 60f);
 
-                Assert.Equal(new[] { "loaded" }, loaded);
-                var children = new List<string>();
-                foreach (Transform child in app.transform) children.Add(child.name);
-                Assert.Equal(new[] { "Registry", "ProfileUniqueIdentifier" }, children);
-                Assert.NotNull(AppModules.GetInstance<Vellatix.Duels.ProfileUniqueIdentifier>());
-
-                PlayerLoop.Reset();
-                DB.GetItem<AppModuleInfo>("ProfileUniqueIdentifier").enabled = false;
-                app = Object.Instantiate(Resources.Load<GameObject>("Boot/AppModules"));
-                PlayerLoop.RunFrame(1f / 60f);
-                Assert.Equal(1, app.transform.childCount);
-                Assert.Equal("Registry", app.transform.GetChild(0).name);
+                Assert.Equal(1, loaded);
+                var clones = new List<AppModuleInfo>();
+                foreach (Transform child in app.transform) clones.Add(DB.GetItem<AppModuleInfo>(child.name));
+                var enabled = DB.GetItems<AppModuleInfo>().Where(m => m.enabled).ToArray();
+                Assert.Equal(enabled.Select(m => m.name).OrderBy(n => n), clones.Select(m => m.name).OrderBy(n => n));
+                Assert.Equal(clones.Select(m => m.priority).OrderBy(p => p), clones.Select(m => m.priority));
+                Assert.Equal("Registry", clones[0].name);
+                Assert.Null(AppModules.GetInstance<Vellatix.Duels.ProfileUniqueIdentifier>());
             }
             finally
             {

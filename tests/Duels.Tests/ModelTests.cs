@@ -1,0 +1,62 @@
+using System.Linq;
+using Vellatix;
+using Vellatix.Duels;
+using Vellatix.Json;
+using Xunit;
+
+namespace Duels.Tests
+{
+    public class ModelTests
+    {
+        // a part as the game server sends it
+        static string Part(string id, CharacterPartInfo info, CharacterStatInfo stat, int value, BattleActionInfo action)
+        {
+            return "{\"__id\":\"" + id + "\",\"info\":\"" + info.name + "\",\"rarity\":\"" + DB.GetItems<RarityInfo>().First().name
+                + "\",\"quality\":\"" + DB.GetItems<QualityInfo>().First().name + "\",\"lvl\":3,\"stat\":{\"info\":\"" + stat.name
+                + "\",\"value\":" + value + "},\"resistances\":[],\"brms\":[],\"action\":\"" + action.name + "\"}";
+        }
+
+        [Fact]
+        public void CharacterDecodesAndChangesParts()
+        {
+            var stat = DB.GetItems<CharacterStatInfo>().First();
+            var action = DB.GetItems<BattleActionInfo>().First();
+            var infos = DB.GetItems<CharacterPartInfo>().GroupBy(p => p.type).First(g => g.Count() > 1).ToArray();
+            var character = new Character(Hash.FromString("{\"name\":\"Hero\",\"stats\":[{\"info\":\"" + stat.name
+                + "\",\"value\":10}],\"parts\":[" + Part("p1", infos[0], stat, 5, action) + "],\"actions\":[{\"info\":\""
+                + action.name + "\",\"index\":0,\"partInfo\":\"" + infos[0].type.name + "\"}]}"));
+            int changed = 0;
+            character.OnChanged += () => changed++;
+
+            Assert.Equal("Hero", character.name);
+            Assert.Equal("XX", character.country);
+            Assert.Equal(15, character.StatByInfo(stat).value);
+            Assert.Equal(infos[0].type, character.actions.Single().partType);
+            Assert.Equal(action.multiplier, character.PartByType(infos[0].type).action.multiplier);
+
+            character.ApplyParts(Hash.FromString("{\"parts\":[" + Part("p2", infos[1], stat, 7, action) + "]}"));
+            Assert.Equal("p2", character.parts.Single().id);
+            Assert.Equal(17, character.StatByInfo(stat).value);
+
+            character.ReplacePart(Hash.FromString(Part("p3", infos[0], stat, 1, action)).CreateDecoding<CharacterPart>());
+            Assert.Equal(infos[0], character.PartByType(infos[0].type).info);
+            Assert.Equal(11, character.StatByInfo(stat).value);
+            Assert.Equal(2, changed);
+        }
+
+        [Fact]
+        public void DungeonBattleDecodesRewardAndBoss()
+        {
+            var info = DB.GetItems<DungeonInfo>().First();
+            var crate = DB.GetItems<CrateInfo>().First();
+            var battle = new DungeonBattle(Hash.FromString("{\"result\":true,\"log\":[],\"opponent\":{\"name\":\"Boss\"},\"reward\":{\"info\":\""
+                + crate.name + "\",\"price\":40}}"), new Dungeon(info));
+
+            Assert.Equal(crate, battle.crateReward.info);
+            Assert.Equal(40, battle.crateReward.price);
+            Assert.Equal("Boss", battle.player2Character.name);
+            Assert.Same(info.bossCharacter, battle.dungeon.info.bossCharacter);
+            Assert.NotNull(info.bossCharacter);
+        }
+    }
+}
