@@ -46,6 +46,7 @@ namespace Duels.Tests
             SyncController.instance.Init(json.GetChild("profile"));
             var c = app.profile.character;
             P($"{c.name} parts={c.parts.Count} health={c.health.value} inUse={string.Join(",", c.actionsInUse.Select(a => a.info.name + ":" + a.lvl + ":" + a.multiplier + ":" + a.affectedStat.name))}");
+            P("rt info " + Resources.Load<RealtimeServerHostInfo>("DB/Server/RealtimeServerHostInfo")?.connectionString + " field=" + typeof(Realtime).GetField("serverInfo", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Realtime.instance) + " rt=" + Realtime.instance.gameObject.name);
             Realtime.instance.Connect();
             for (int i = 0; i < 500 && !Realtime.instance.isConnected; i++) { PlayerLoop.RunFrame(1f / 60f); Thread.Sleep(2); }
             P("rt connected " + Realtime.instance.isConnected);
