@@ -140,7 +140,7 @@ namespace Vellatix.GameServerStub
 					Receive(conn, Encoding.UTF8.GetString(message.ToArray()));
 				}
 			}
-			catch(Exception e) when(e is WebSocketException || e is HttpListenerException || e is ObjectDisposedException) { }
+			catch(Exception e) when(e is WebSocketException || e is HttpListenerException || e is ObjectDisposedException || e is OperationCanceledException) { }
 			finally
 			{
 				_conns.TryRemove(conn, out _);
