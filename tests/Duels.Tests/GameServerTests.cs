@@ -1,10 +1,4 @@
-using System;
-using System.Diagnostics;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
-using System.Reflection;
-using System.Threading;
 using UnityEngine;
 using Vellatix;
 using Vellatix.Duels;
@@ -13,53 +7,13 @@ using Object = UnityEngine.Object;
 
 namespace Duels.Tests
 {
-    // the game's App modules log in to the server stand-in, started in-process on a free loopback port
-    public class GameServerTests : IDisposable
+    public class GameServerTests : GameSession
     {
-        readonly Vellatix.GameServerStub.Server _server;
-
-        public GameServerTests()
-        {
-            var probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
-            _server = Vellatix.GameServerStub.Server.Start(port);
-
-            PlayerLoop.Reset();
-            SetPort(DB.GetItem<GameServerHostInfo>("GameServerHostInfo"), port);
-            SetPort(Resources.Load<RealtimeServerHostInfo>("DB/Server/RealtimeServerHostInfo"), port);
-            Object.Instantiate(Resources.Load<GameObject>("Boot/AppModules"));
-            RunUntil(() => App.instance != null && App.instance.profile != null);
-        }
-
-        public void Dispose()
-        {
-            PlayerLoop.Reset();
-            _server.Stop();
-        }
-
-        static void SetPort(Object info, int port)
-        {
-            info.GetType().GetField("_port", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(info, port);
-        }
-
-        static void RunUntil(Func<bool> done)
-        {
-            var clock = Stopwatch.StartNew();
-            while (!done())
-            {
-                Assert.True(clock.Elapsed.TotalSeconds < 15, "timed out");
-                PlayerLoop.RunFrame(1f / 60f);
-                Thread.Sleep(2);
-            }
-        }
-
         [Fact]
         public void LoginBuildsTheProfile()
         {
             var profile = App.instance.profile;
-            Assert.Equal(_server.game.playerId, profile.id);
+            Assert.Equal(server.game.playerId, profile.id);
             Assert.Equal("Hero", profile.character.name);
             Assert.Equal("LongSword", profile.character.parts.Single(p => p.id == "p007").info.name);
             Assert.Equal(250, profile.character.health.value);
