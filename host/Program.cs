@@ -2,6 +2,7 @@
 // commands from standard input: tap PATH, type PATH TEXT, screen, wait SECONDS, quit.
 using System;
 using System.Collections.Concurrent;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
@@ -84,9 +85,24 @@ static class Program
 
 	static GameObject At(string path)
 	{
-		var go = GameObject.Find(path.Contains("/") ? path : "/" + path) ?? GameObject.Find(path);
+		var go = Resolve(path) ?? GameObject.Find(path);
 		if (go == null) Console.WriteLine("! no active object at " + path);
 		return go;
+	}
+
+	// names from a root down; "Name#2" is the second active object of that name among its siblings (as `screen` prints it)
+	static GameObject Resolve(string path)
+	{
+		Transform t = null;
+		foreach (var part in path.Trim('/').Split('/'))
+		{
+			int hash = part.LastIndexOf('#'), n = 1;
+			var name = hash > 0 && int.TryParse(part.Substring(hash + 1), out n) ? part.Substring(0, hash) : part;
+			var level = t == null ? UnityEngine.Object.FindObjectsOfType<Transform>().Where(x => x.parent == null) : t.Cast<Transform>();
+			t = level.Where(x => x.name == name && x.gameObject.activeInHierarchy).Skip(Math.Max(n, 1) - 1).FirstOrDefault();
+			if (t == null) return null;
+		}
+		return t?.gameObject;
 	}
 
 	static void Tap(string path)
@@ -114,19 +130,37 @@ static class Program
 		field.onEndEdit.Invoke(text);
 	}
 
-	// the shown objects with a visible Text, as "path: text"; tappable ones marked with *
+	// the shown forms (the nearest GUI form up, else the root) with their visible Texts as "path: text"; tappable ones marked with *
 	static void PrintScreen()
 	{
-		var sb = new StringBuilder();
+		var groups = new List<KeyValuePair<Transform, StringBuilder>>();
 		foreach (var text in UnityEngine.Object.FindObjectsOfType<Text>())
 		{
 			if (!text.enabled || string.IsNullOrEmpty(text.text)) continue;
-			var t = text.transform;
-			var path = t.name;
-			for (var p = t.parent; p != null; p = p.parent) path = p.name + "/" + path;
+			var owner = text.GetComponentInParent<GUIFormBase>()?.transform ?? text.transform.root;
+			var group = groups.FirstOrDefault(g => g.Key == owner).Value;
+			if (group == null) groups.Add(new KeyValuePair<Transform, StringBuilder>(owner, group = new StringBuilder()));
 			bool tappable = text.GetComponentInParent<IPointerClickHandler>() != null;
-			sb.Append(tappable ? "* " : "  ").Append(path).Append(": ").AppendLine(text.text.Replace("\n", " "));
+			group.Append(tappable ? "  * " : "    ").Append(PathOf(text.transform, owner)).Append(": ").AppendLine(text.text.Replace("\n", " "));
+		}
+		var sb = new StringBuilder();
+		foreach (var g in groups)
+		{
+			var form = g.Key.GetComponent<GUIFormBase>();
+			sb.Append(form != null ? "[" + form.GetDBItem<DBItem>()?.name + "] " : "").AppendLine(PathOf(g.Key, null)).Append(g.Value);
 		}
 		Console.Write(sb.Length == 0 ? "(no visible texts)\n" : sb.ToString());
+	}
+
+	static string PathOf(Transform t, Transform above)
+	{
+		var path = "";
+		for (; t != null && t != above; t = t.parent)
+		{
+			var same = t.parent == null ? new Transform[0] : t.parent.Cast<Transform>().Where(x => x.name == t.name && x.gameObject.activeInHierarchy).ToArray();
+			var name = same.Length > 1 ? t.name + "#" + (Array.IndexOf(same, t) + 1) : t.name;
+			path = path.Length == 0 ? name : name + "/" + path;
+		}
+		return path.Length == 0 ? "." : path;
 	}
 }

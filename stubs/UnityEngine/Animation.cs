@@ -1,4 +1,4 @@
-// Stand-in for Unity's animation (Animator and controllers, legacy Animation, clips, curves, StateMachineBehaviour): no poses; a trigger enters its state next frame and leaves it after its clip's length, calling the controller's behaviours
+// Stand-in for Unity's animation (Animator and controllers, legacy Animation, clips, curves, StateMachineBehaviour): no poses; a trigger enters its state next frame and leaves it after its clip's length, calling the controller's behaviours and sending the clip's events to the Animator's object
 using System;
 using System.Collections.Generic;
 
@@ -7,7 +7,16 @@ namespace UnityEngine
 	public sealed class AnimationClip : Object
 	{
 		[SerializeField] float _length = 1f;
+		[SerializeField] internal AnimationEvent[] _events = new AnimationEvent[0];
 		public float length { get { return _length; } set { _length = value; } }
+	}
+
+	// a clip's event: the method called on the Animator's object when the state has played `time` seconds
+	[Serializable]
+	internal sealed class AnimationEvent
+	{
+		public string functionName;
+		public float time;
 	}
 
 	public struct Keyframe
@@ -62,10 +71,10 @@ namespace UnityEngine
 		public virtual AnimationClip[] animationClips { get { return (AnimationClip[])_clips.Clone(); } }
 		internal virtual StateMachineBehaviour[] behaviours { get { return _behaviours; } }
 
-		internal virtual float StateLength(string state)
+		internal virtual AnimationClip StateClip(string state)
 		{
-			foreach (var c in _clips) if (c != null && c.name == state) return c.length;
-			return 1f;
+			foreach (var c in _clips) if (c != null && c.name == state) return c;
+			return null;
 		}
 	}
 
@@ -96,10 +105,10 @@ namespace UnityEngine
 		public override AnimationClip[] animationClips { get { return Array.ConvertAll(originals, Effective); } }
 		internal override StateMachineBehaviour[] behaviours { get { return _controller == null ? new StateMachineBehaviour[0] : _controller.behaviours; } }
 
-		internal override float StateLength(string state)
+		internal override AnimationClip StateClip(string state)
 		{
-			foreach (var c in originals) if (c != null && c.name == state) return Effective(c).length;
-			return _controller == null ? 1f : _controller.StateLength(state);
+			foreach (var c in originals) if (c != null && c.name == state) return Effective(c);
+			return _controller == null ? null : _controller.StateClip(state);
 		}
 	}
 
@@ -115,7 +124,9 @@ namespace UnityEngine
 		string _next;
 		bool _once;
 		AnimatorStateInfo _state;
-		float _exitAt;
+		float _exitAt, _enteredAt;
+		AnimationClip _clip;
+		int _fired;
 
 		public RuntimeAnimatorController runtimeAnimatorController { get { return _controller; } set { _controller = value; } }
 		public bool applyRootMotion { get { return _applyRootMotion; } set { _applyRootMotion = value; } }
@@ -151,6 +162,9 @@ namespace UnityEngine
 
 		void Tick()
 		{
+			if (_state._hash != 0 && _clip != null)
+				for (; _fired < _clip._events.Length && Time.time - _enteredAt >= _clip._events[_fired].time; _fired++)
+					gameObject.SendMessage(_clip._events[_fired].functionName, SendMessageOptions.DontRequireReceiver);
 			if (_state._hash != 0 && (_next != null || Time.time >= _exitAt))
 			{
 				var left = _state;
@@ -159,9 +173,11 @@ namespace UnityEngine
 			}
 			if (_next != null)
 			{
-				float length = _controller == null ? 1f : _controller.StateLength(_next);
+				_clip = _controller == null ? null : _controller.StateClip(_next);
 				_state = new AnimatorStateInfo { _hash = StringToHash(_next) };
-				_exitAt = _once ? Time.time + length : float.MaxValue;
+				_enteredAt = Time.time;
+				_fired = 0;
+				_exitAt = _once ? Time.time + (_clip == null ? 1f : _clip.length) : float.MaxValue;
 				_next = null;
 				Notify(_state, true);
 			}

@@ -7,7 +7,7 @@
 //     Vector2/3/4, Quaternion, Color, Rect as number arrays; {"$type":"T",...} picks a concrete type for an abstract field.
 //   References: {"$ref":"Path/To/Asset"} (or just the path string) another resource; an art path with no file gives an empty
 //     placeholder of the field's type (Sprite, Texture2D, AudioClip...); {"$path":"Child/Grandchild"} an object in the same
-//     prefab ("" = its root; a component-typed field gets that object's component); {"$type":"Sprite", ...} an inline new object.
+//     prefab ("" = its root; a component-typed field, or "$type":"T" beside "$path", gets that object's component); {"$type":"Sprite", ...} an inline new object.
 //   Scene: Resources/Scenes/<name>.json = {"roots":[<prefab form>, ...]}; there "$path" starts at a root's name.
 //   Any other file (or a JSON without "$type"/"components"/"children") loads as a TextAsset.
 using System;
@@ -286,7 +286,7 @@ namespace UnityEngine
 				}
 				else if (ctx.root != null) go = p.Length == 0 ? ctx.root : ctx.root.transform.Find(p)?.gameObject;
 				if (go == null) { Debug.LogWarning(ctx.file + ": no object at $path " + p); return null; }
-				return Adapt(go, t);
+				return Adapt(go, Engine.FindType(Str(e, "$type")) ?? t);
 			}
 			var type = Engine.FindType(Str(e, "$type")) ?? t;
 			return New(type, e, ctx, o => o.name = Str(e, "name") ?? type.Name);

@@ -1,0 +1,113 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Threading;
+using UnityEngine;
+using UnityEngine.UI;
+using Vellatix;
+using Vellatix.Duels;
+using Xunit;
+using Object = UnityEngine.Object;
+
+namespace Duels.Tests
+{
+    // the start as the host does it: AppEntryPoint with the App modules prefab, against the server stand-in's port
+    public class AppBootTests : IDisposable
+    {
+        readonly int _port = FreePort();
+        readonly List<GUIPopupInfo> _shownPopups = new List<GUIPopupInfo>();
+
+        public AppBootTests()
+        {
+            PlayerLoop.Reset();
+            SetPort(DB.GetItem<GameServerHostInfo>("GameServerHostInfo"));
+            SetPort(Resources.Load<RealtimeServerHostInfo>("DB/Server/RealtimeServerHostInfo"));
+            GUIPopups.afterShow += _shownPopups.Add;
+        }
+
+        public void Dispose()
+        {
+            GUIPopups.afterShow -= _shownPopups.Add;
+            PlayerLoop.Reset();
+        }
+
+        [Fact]
+        public void BootReachesTheMainMenuWithTheProfileBound()
+        {
+            var server = Vellatix.GameServerStub.Server.Start(_port);
+            try
+            {
+                var boot = Boot();
+                var mainMenu = DB.GetItem<GUIFrameInfo>("MainMenu", true);
+                var loadingScreen = GameDefaults.instance.defaultLoadingScreen;
+                RunUntil(() => GUIFrames.instance != null && GUIFrames.instance.IsShowed(mainMenu) && GUIPopups.instance.IsHided(loadingScreen));
+
+                Assert.True(boot == null);
+                Assert.IsType<UnityIAPStore>(AppModules.GetInstance<Store>());
+                Assert.Contains(loadingScreen, _shownPopups);
+                var frame = GUIFrames.instance.GetCurrentFrame();
+                Assert.Same(mainMenu, frame.info);
+                Assert.Equal("Hero", frame.transform.Find("Player/Name").GetComponent<Text>().text);
+                Assert.Equal("Keys 5/10", frame.transform.Find("Keys/Value").GetComponent<Text>().text);
+                Assert.Equal(new[] { "Battle", "Inventory", "Shop" },
+                    frame.transform.Find("Tabs").GetComponentsInChildren<MainMenuTabGUIView>().Select(t => t.GetComponentInChildren<Text>().text));
+            }
+            finally
+            {
+                server.Stop();
+            }
+        }
+
+        [Fact]
+        public void FailedLoginShowsTheErrorOverlay()
+        {
+            Boot();
+            RunUntil(() => Object.FindObjectsOfType<ErrorGUIView>().Any(v => v.showed));
+
+            var overlay = Object.FindObjectOfType<ErrorGUIView>();
+            Assert.Equal("Error", overlay.transform.Find("Title").GetComponent<Text>().text);
+            Assert.False(string.IsNullOrEmpty(overlay.errorLog));
+            Assert.Null(App.instance.profile);
+        }
+
+        static GameObject Boot()
+        {
+            var boot = new GameObject("AppEntryPoint");
+            boot.SetActive(false);
+            var entry = boot.AddComponent<AppEntryPoint>();
+            entry.appModulesPrefab = Resources.Load<GameObject>("Boot/AppModules");
+            entry.loadingScreen = Object.Instantiate(Resources.Load<GameObject>("Boot/LoadingScreen"));
+            boot.SetActive(true);
+            return boot;
+        }
+
+        void SetPort(Object info)
+        {
+            info.GetType().GetField("_port", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(info, _port);
+        }
+
+        static int FreePort()
+        {
+            var probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            return port;
+        }
+
+        static void RunUntil(Func<bool> done)
+        {
+            var clock = Stopwatch.StartNew();
+            while (!done())
+            {
+                Assert.True(clock.Elapsed.TotalSeconds < 15, "timed out");
+                PlayerLoop.RunFrame(1f / 60f);
+                Thread.Sleep(2);
+            }
+        }
+    }
+}
