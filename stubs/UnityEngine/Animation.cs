@@ -13,7 +13,7 @@ namespace UnityEngine
 
 	// a clip's event: the method called on the Animator's object when the state has played `time` seconds
 	[Serializable]
-	internal sealed class AnimationEvent
+	public sealed class AnimationEvent
 	{
 		public string functionName;
 		public float time;
@@ -31,6 +31,7 @@ namespace UnityEngine
 	{
 		[SerializeField] Keyframe[] _keys = new Keyframe[0];
 
+		public AnimationCurve() { }
 		public AnimationCurve(params Keyframe[] keys) { _keys = keys ?? new Keyframe[0]; }
 
 		public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)

@@ -52,5 +52,10 @@ namespace Vellatix.Duels
 		{
 			_action = action;
 		}
+
+		protected override void OnUpdateItem()
+		{
+			_action = null;
+		}
 	}
 }

@@ -1,0 +1,90 @@
+using System.Linq;
+using System.Text.Json.Nodes;
+using UnityEngine;
+using UnityEngine.UI;
+using Vellatix;
+using Vellatix.Duels;
+using Xunit;
+
+namespace Duels.Tests
+{
+    public class BattleTests : GameSession
+    {
+        static GUIFrameInfo Frame(string name) { return DB.GetItem<GUIFrameInfo>(name, true); }
+
+        static void Tap(Component form, string path)
+        {
+            form.transform.Find(path).GetComponent<Button>().onClick.Invoke();
+        }
+
+        JsonObject ServerProfile()
+        {
+            return (JsonObject)server.game.Handle("/general/login", new JsonObject { ["ids"] = new JsonArray("test") })["profile"];
+        }
+
+        // the menu's fight button shows the opponent; the versus screen's Fight plays the server's battle in the fight scene
+        LootBattle Fight(BaseBattle previous)
+        {
+            new GameObject("Fight").AddComponent<GUIButtonLootFight>().StartLootFight();
+            RunUntil(() => Object.FindObjectsOfType<VersusGUIView>().Any(v => v.showed && v.item != null));
+            Tap(Object.FindObjectOfType<VersusGUIView>(), "Fight");
+            RunUntil(() => BattleController.instance != null && BattleController.instance.battle != previous && BattleController.instance.battleEnded);
+            Assert.Equal("BattleScreen", GUIFrames.instance.GetCurrentFrameInfo().name);
+            return (LootBattle)BattleController.instance.battle;
+        }
+
+        [Fact]
+        public void WonLootBattleLeavesTheGrantedCrateWhichOpensIntoItsParts()
+        {
+            RunUntil(() => GUIFrames.instance.IsShowed(Frame("MainMenu")));
+            var battle = Fight(null);
+            for (int i = 0; i < 5 && !battle.isWin; i++)
+            {
+                var lose = DB.GetItem<GUIPopupInfo>("LootLose", true);
+                RunUntil(() => GUIPopups.instance.IsShowed(lose));
+                Assert.Null(battle.crateReward);
+                Tap(GUIPopups.instance.GetComponent(lose), "Continue");
+                RunUntil(() => GUIFrames.instance.IsShowed(Frame("MainMenu")));
+                battle = Fight(battle);
+            }
+            RunUntil(() => GUIFrames.instance.IsShowed(Frame("LootWin")));
+
+            var crateName = (string)ServerProfile()["_reward"]["info"];
+            Assert.Equal(crateName, battle.crateReward.info.name);
+            Assert.Same(battle.crateReward, App.instance.profile.unclaimedReward);
+
+            Tap(GUIFrames.instance.GetCurrentFrame(), "Continue");
+            RunUntil(() => GUIFrames.instance.IsShowed(Frame("MainMenuCrate")));
+            var partsBefore = App.instance.profile.inventory.parts.Length;
+            Tap(GUIFrames.instance.GetCurrentFrame(), "Open");
+            RunUntil(() => Object.FindObjectsOfType<RewardGUIView>().Any(v => v.showed));
+
+            var parts = Object.FindObjectOfType<RewardsGUIView>().crate.rewards.Cast<CharacterPartReward>().Select(r => r.characterPart).ToArray();
+            Assert.Equal(crateName, Object.FindObjectOfType<RewardsGUIView>().crate.info.name);
+            Assert.Equal(DB.GetItem<CrateInfo>(crateName).amount, parts.Length);
+            Assert.Contains(Object.FindObjectOfType<RewardGUIView>().part, parts);
+            var serverParts = ServerProfile()["inventory"]["items"].AsArray().Select(p => (string)p["__id"]).ToArray();
+            Assert.All(parts, p => Assert.Contains(p.id, serverParts));
+            Assert.All(parts, p => Assert.Contains(p, App.instance.profile.inventory.parts));
+            Assert.Equal(partsBefore + parts.Length, App.instance.profile.inventory.parts.Length);
+            Assert.Null(ServerProfile()["_reward"]);
+        }
+
+        [Fact]
+        public void ScratchDungeonAndRanked()
+        {
+            RunUntil(() => GUIFrames.instance.IsShowed(Frame("MainMenu")));
+            App.instance.StartRankedBattle("g1", "5a0000000000000000000004");
+            RunUntil(() => Object.FindObjectsOfType<VersusGUIView>().Any(v => v.showed && v.item != null));
+            Tap(Object.FindObjectOfType<VersusGUIView>(), "Fight");
+            RunUntil(() => BattleController.instance != null && BattleController.instance.battleEnded);
+            var battle = (RankedBattle)BattleController.instance.battle;
+            System.Console.WriteLine("RANKED " + battle.isWin + " " + battle.mmrDelta);
+            var popup = DB.GetItem<GUIPopupInfo>(battle.isWin ? "RankedWin" : "RankedLose", true);
+            RunUntil(() => GUIPopups.instance.IsShowed(popup));
+            System.Console.WriteLine("TEXT " + GUIPopups.instance.GetComponent(popup).transform.Find("Rating").GetComponent<Text>().text);
+            Tap(GUIPopups.instance.GetComponent(popup), "Continue");
+            RunUntil(() => GUIFrames.instance.IsShowed(Frame("MainMenu")));
+        }
+    }
+}
