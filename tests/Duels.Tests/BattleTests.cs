@@ -68,21 +68,44 @@ namespace Duels.Tests
             Assert.All(parts, p => Assert.Contains(p, App.instance.profile.inventory.parts));
             Assert.Equal(partsBefore + parts.Length, App.instance.profile.inventory.parts.Length);
             Assert.Null(ServerProfile()["_reward"]);
+
+            foreach (var part in parts)
+            {
+                RunUntil(() => Object.FindObjectsOfType<RewardGUIView>().Any(v => v.showed && v.part == part));
+                Tap(Object.FindObjectsOfType<RewardGUIView>().First(v => v.showed && v.part == part), "Take");
+            }
+            RunUntil(() => GUIFrames.instance.IsShowed(Frame("MainMenu")));
+            Assert.Null(App.instance.profile.unclaimedReward);
         }
 
         [Fact]
-        public void ScratchDungeonAndRanked()
+        public void DungeonBattlePlaysTheCryptBossToTheResultScreen()
+        {
+            RunUntil(() => GUIFrames.instance.IsShowed(Frame("MainMenu")));
+            new GameObject("Dungeon").AddComponent<GUIButtonDungeonBattle>().Show();
+            RunUntil(() => Object.FindObjectsOfType<VersusGUIView>().Any(v => v.showed && v.isDungeon));
+            Assert.Same(DB.GetItem<CharacterInfo>("Boss"), Object.FindObjectOfType<VersusGUIView>().opponentCharacterInfo);
+
+            RunUntil(() => BattleController.instance != null && BattleController.instance.battleEnded);
+            var battle = (DungeonBattle)BattleController.instance.battle;
+            Assert.Same(DB.GetItem<DungeonInfo>("Crypt"), battle.dungeon.info);
+            Assert.Same(battle.crateReward, App.instance.profile.unclaimedReward);
+            RunUntil(() => battle.isWin ? GUIFrames.instance.IsShowed(Frame("LootWin")) : GUIPopups.instance.IsShowed(DB.GetItem<GUIPopupInfo>("LootLose", true)));
+        }
+
+        [Fact]
+        public void RankedBattleShowsTheRatingChangeAndReturnsToTheMenu()
         {
             RunUntil(() => GUIFrames.instance.IsShowed(Frame("MainMenu")));
             App.instance.StartRankedBattle("g1", "5a0000000000000000000004");
             RunUntil(() => Object.FindObjectsOfType<VersusGUIView>().Any(v => v.showed && v.item != null));
             Tap(Object.FindObjectOfType<VersusGUIView>(), "Fight");
+
             RunUntil(() => BattleController.instance != null && BattleController.instance.battleEnded);
             var battle = (RankedBattle)BattleController.instance.battle;
-            System.Console.WriteLine("RANKED " + battle.isWin + " " + battle.mmrDelta);
             var popup = DB.GetItem<GUIPopupInfo>(battle.isWin ? "RankedWin" : "RankedLose", true);
             RunUntil(() => GUIPopups.instance.IsShowed(popup));
-            System.Console.WriteLine("TEXT " + GUIPopups.instance.GetComponent(popup).transform.Find("Rating").GetComponent<Text>().text);
+            Assert.Equal(battle.isWin ? "+15" : "-10", GUIPopups.instance.GetComponent(popup).transform.Find("Rating").GetComponent<Text>().text);
             Tap(GUIPopups.instance.GetComponent(popup), "Continue");
             RunUntil(() => GUIFrames.instance.IsShowed(Frame("MainMenu")));
         }

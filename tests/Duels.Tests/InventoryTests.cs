@@ -1,0 +1,145 @@
+using System.Linq;
+using System.Text.Json.Nodes;
+using UnityEngine;
+using UnityEngine.UI;
+using Vellatix;
+using Vellatix.Duels;
+using Xunit;
+
+namespace Duels.Tests
+{
+    // the player's own pages of the main menu (inventory, actions, masteries) and their popups, tapped as a user would
+    public class InventoryTests : GameSession
+    {
+        readonly MainMenuGUIView _menu;
+
+        public InventoryTests()
+        {
+            RunUntil(() => GUIFrames.instance.GetCurrentFrame() != null && GUIFrames.instance.GetCurrentFrame().GetComponent<MainMenuGUIView>() != null);
+            _menu = GUIFrames.instance.GetCurrentFrame().GetComponent<MainMenuGUIView>();
+            RunUntil(() => _menu.loaded && Page<MasteriesGUIView>() != null && Page<MasteriesGUIView>().showed);
+        }
+
+        T Page<T>() where T : Component
+        {
+            return _menu.GetComponentInChildren<T>();
+        }
+
+        static T Popup<T>() where T : Component
+        {
+            return GUIPopups.instance.GetCurrentPopups().Select(p => p.GetComponent<T>()).FirstOrDefault(v => v != null);
+        }
+
+        static void Tap(Component form, string path)
+        {
+            form.transform.Find(path).GetComponent<Button>().onClick.Invoke();
+        }
+
+        static void TapItem<T>(Component list, string id) where T : GUIItemView
+        {
+            list.GetComponentsInChildren<T>().First(v => v.item is CharacterPart p && p.id == id).GetComponent<Button>().onClick.Invoke();
+        }
+
+        void Tab(string frame)
+        {
+            _menu.GetComponentsInChildren<MainMenuTabGUIView>().First(t => t.tab.frame.name == frame).GetComponent<Button>().onClick.Invoke();
+            RunUntil(() => _menu.selectedTab.frame.name == frame);
+        }
+
+        JsonObject ServerProfile()
+        {
+            return (JsonObject)server.game.Handle("/general/login", new JsonObject { ["ids"] = new JsonArray("test") })["profile"];
+        }
+
+        void EquipFromInventory(string partId)
+        {
+            TapItem<CharacterPartInventoryGUIView>(Page<InventoryGUIView>().transform.Find("Parts"), partId);
+            RunUntil(() => Popup<CharacterPartCompareGUIView>() != null && Popup<CharacterPartCompareGUIView>().showed);
+            Tap(Popup<CharacterPartCompareGUIView>(), "Equip");
+        }
+
+        [Fact]
+        public void EquippingAnInventoryPartSwapsItOntoTheCharacter()
+        {
+            EquipFromInventory("p009");
+
+            RunUntil(() => ServerProfile()["character"]["parts"].AsArray().Any(p => (string)p["__id"] == "p009"));
+            var helmet = DB.GetItem<CharacterPartTypeInfo>("Helmet");
+            Assert.Equal("p009", App.instance.profile.character.PartByType(helmet).id);
+            Assert.Contains(App.instance.profile.inventory.parts, p => p.id == "p001");
+            Assert.Contains(ServerProfile()["inventory"]["items"].AsArray(), p => (string)p["__id"] == "p001");
+        }
+
+        [Fact]
+        public void EquippingAPartThePlayerNoLongerOwnsShowsTheServersError()
+        {
+            server.game.Handle("/inventory/disassemble", new JsonObject { ["id"] = server.game.playerId, ["partId"] = "p010" });
+
+            EquipFromInventory("p010");
+
+            RunUntil(() => Popup<ErrorGUIView>() != null && Popup<ErrorGUIView>().errorText == "Unknown part");
+        }
+
+        [Fact]
+        public void DisassemblingPartsGrantsAMasteryPoint()
+        {
+            var inventory = Page<InventoryGUIView>();
+            Tap(inventory, "Disassemble");
+            TapItem<CharacterPartInventoryGUIView>(inventory.transform.Find("Parts"), "p009");
+            TapItem<CharacterPartInventoryGUIView>(inventory.transform.Find("Parts"), "p010");
+
+            RunUntil(() => (int)ServerProfile()["MasteryCurrency@Value"] == 3 && DB.GetItem<CurrencyInfo>("MasteryCurrency").value == 3);
+            Assert.Equal(1, App.instance.profile.inventory.parts.Length);
+        }
+
+        [Fact]
+        public void RearrangingTheBattleOrderSavesIt()
+        {
+            var list = Page<ProfileActionsGUIView>().transform.Find("Order/List").GetComponent<GUIList>();
+            var items = list.currentElements.ToList();
+            items.Reverse();
+            list.SetItems(items);
+            Tap(Page<ProfileActionsGUIView>(), "Order/Rearrange");
+
+            RunUntil(() => (string)ServerProfile()["character"]["actions"][0]["partInfo"] == "Offhand");
+            Assert.Equal("Offhand", App.instance.profile.character.actions.OrderBy(a => a.index).First().partType.name);
+        }
+
+        [Fact]
+        public void LevellingUpAnActionShowsTheLevelUpPopup()
+        {
+            var slash = Page<ProfileActionsGUIView>().transform.Find("InHand").GetComponentsInChildren<ProfileActionGUIListItemView>().First(v => v.info.name == "Slash");
+            slash.GetComponent<Button>().onClick.Invoke();
+            Tap(slash, "Context/LevelUp");
+
+            RunUntil(() => Popup<ProfileActionLevelUpGUIItemView>() != null);
+            Assert.Equal(2, App.instance.profile.actions.First(a => a.info.name == "Slash").lvl);
+            Assert.Equal(2, (int)ServerProfile()["actions"].AsArray().First(a => (string)a["info"] == "Slash")["lvl"]);
+        }
+
+        [Fact]
+        public void ReplacingAnActionInHandSendsItToTheServer()
+        {
+            var actions = Page<ProfileActionsGUIView>();
+            var fireball = actions.transform.Find("Fire").GetComponentInChildren<ProfileActionGUIListItemView>();
+            fireball.GetComponent<Button>().onClick.Invoke();
+            Tap(fireball, "Context/Replace");
+            actions.transform.Find("InHand").GetComponentsInChildren<ProfileActionGUIListItemView>().First(v => v.info.name == "Bash").GetComponent<Button>().onClick.Invoke();
+
+            RunUntil(() => (int)ServerProfile()["actions"].AsArray().First(a => (string)a["info"] == "Fireball")["index"] == 1);
+            Assert.Equal(new[] { "Slash", "Fireball", "Heal" }, actions.inUseParts.Select(a => a.info.name).ToArray());
+        }
+
+        [Fact]
+        public void ChangedMasteriesAreSentWhenLeavingTheirPage()
+        {
+            Tab("Masteries");
+            var fire = Page<MasteriesGUIView>().GetComponentsInChildren<MasteryTabGUIListItem>().First(v => v.info.name == "FireMastery");
+            Tap(fire, "Plus");
+            Tab("Inventory");
+
+            RunUntil(() => (int)ServerProfile()["masteries"].AsArray().First(m => (string)m["info"] == "FireMastery")["points"] == 1);
+            Assert.Equal(1, (int)ServerProfile()["MasteryCurrency@Value"]);
+        }
+    }
+}
