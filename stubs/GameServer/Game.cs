@@ -234,7 +234,9 @@ namespace Vellatix.GameServerStub
 			var t = new JsonObject { ["index"] = 0, ["profile"] = ProfileJson() };
 			for(int i = 0; i < 3; i++)
 			{
-				var battle = Fight(others[i % others.Count], out bool win);
+				// the tutorial's duels are scripted wins: replay until the player wins
+				JsonObject battle; bool win; int tries = 0;
+				do battle = Fight(others[i % others.Count], out win); while(!win && ++tries < 100);
 				if(win) battle["reward"] = CrateReward(crateName);
 				t["battle" + (i + 1)] = battle;
 			}

@@ -1,0 +1,171 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Text.Json.Nodes;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using Vellatix;
+using Vellatix.Duels;
+using Xunit;
+using Object = UnityEngine.Object;
+
+namespace Duels.Tests
+{
+    public class MenuTests : GameSession
+    {
+        [Fact]
+        public void TappingAMainMenuTabShowsItsPage()
+        {
+            RunUntil(() => GUIFrames.instance.IsShowed(DB.GetItem<GUIFrameInfo>("MainMenu", true)));
+            var menu = GUIFrames.instance.GetCurrentFrame().GetComponent<MainMenuGUIView>();
+            RunUntil(() => menu.showed);
+            var pages = menu.GetComponentInChildren<ScrollrectAutoCloser>();
+            var tabs = menu.transform.Find("Tabs").GetComponentsInChildren<MainMenuTabGUIView>();
+            var tab = tabs.First(t => t.tab != menu.selectedTab);
+            float page = Array.IndexOf(tabs, tab) / (float)(tabs.Length - 1);
+            Assert.True(Math.Abs(pages.horizontalNormalizedPosition - page) > 0.01f);
+
+            foreach (var handler in tab.GetComponents<IPointerClickHandler>()) handler.OnPointerClick(new PointerEventData(EventSystem.current));
+
+            RunUntil(() => Math.Abs(pages.horizontalNormalizedPosition - page) < 0.001f);
+            Assert.Same(tab.tab, menu.selectedTab);
+            Assert.True(tab.selected);
+        }
+
+        [Fact]
+        public void TheMenuSceneShowsThePlayersCharacter()
+        {
+            RunUntil(() => ProfileCharacterView.instance != null && ProfileCharacterView.instance.characterViewCreated);
+
+            Assert.NotNull(GameObject.Find("Menu").GetComponent<MenuPlacement>());
+            Assert.True(MenuPlacement.instance.character.activeInHierarchy);
+            Assert.False(MenuPlacement.instance.crate.activeSelf);
+            Assert.Same(App.instance.profile.character, ProfileCharacterView.instance.character);
+        }
+    }
+
+    // a new player: the server stand-in's login answers with a tutorial (a seed copy whose player has "tutorial": true)
+    public class TutorialTests : IDisposable
+    {
+        readonly Vellatix.GameServerStub.Server server;
+        readonly string _seed = Path.GetTempFileName();
+
+        public TutorialTests()
+        {
+            var seed = JsonNode.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "seed.json")));
+            seed["player"]["tutorial"] = true;
+            File.WriteAllText(_seed, seed.ToJsonString());
+            var probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            server = Vellatix.GameServerStub.Server.Start(port, _seed);
+
+            PlayerLoop.Reset();
+            PlayerPrefs.DeleteKey("DuelsData");
+            SetPort(DB.GetItem<GameServerHostInfo>("GameServerHostInfo"), port);
+            SetPort(Resources.Load<RealtimeServerHostInfo>("DB/Server/RealtimeServerHostInfo"), port);
+            Object.Instantiate(Resources.Load<GameObject>("Boot/AppModules"));
+            RunUntil(() => GUIFrames.instance != null && GUIFrames.instance.IsShowed(Frame("TutorialMenu")));
+        }
+
+        public void Dispose()
+        {
+            PlayerLoop.Reset();
+            server.Stop();
+            File.Delete(_seed);
+        }
+
+        static void SetPort(Object info, int port)
+        {
+            info.GetType().GetField("_port", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(info, port);
+        }
+
+        static void RunUntil(Func<bool> done, double seconds = 30)
+        {
+            var clock = System.Diagnostics.Stopwatch.StartNew();
+            while (!done())
+            {
+                Assert.True(clock.Elapsed.TotalSeconds < seconds, "timed out");
+                PlayerLoop.RunFrame(1f / 60f);
+                System.Threading.Thread.Sleep(1);
+            }
+        }
+
+        static GUIFrameInfo Frame(string name) { return DB.GetItem<GUIFrameInfo>(name, true); }
+
+        static void Tap(string path)
+        {
+            var frame = GUIFrames.instance.GetCurrentFrame().transform;
+            var target = frame.Find(path);
+            Assert.True(target != null && target.gameObject.activeInHierarchy, path + " not shown on " + frame.name);
+            target.GetComponent<Button>().onClick.Invoke();
+        }
+
+        void Fight()
+        {
+            RunUntil(() => Object.FindObjectsOfType<VersusGUIView>().Any(v => v.showed && v.item != null));
+            Object.FindObjectOfType<VersusGUIView>().transform.Find("Fight").GetComponent<Button>().onClick.Invoke();
+            RunUntil(() => BattleController.instance != null && BattleController.instance.battleEnded, 60);
+            Assert.IsType<TutorialBattle>(BattleController.instance.battle);
+            RunUntil(() => GUIFrames.instance.IsShowed(Frame("TutorialWin")));
+            Tap("Continue");
+        }
+
+        [Fact]
+        public void TheTutorialTipShowsAndIsKeptDoneOnceConfirmed()
+        {
+            RunUntil(() => Object.FindObjectsOfType<TutorialStepGUIView>().Any(v => v.showed));
+            var tip = Object.FindObjectOfType<TutorialStepGUIView>();
+            Assert.Equal("Tap the buttons below to go on.", tip.transform.Find("Text").GetComponent<Text>().text);
+
+            tip.transform.Find("Ok").GetComponent<Button>().onClick.Invoke();
+
+            Assert.False(tip.showed);
+            Assert.True(tip.step.IsCompleted());
+            Assert.Contains("TutorialMenuTip", PlayerPrefs.GetString("DuelsData"));
+        }
+
+        [Fact]
+        public void ANewPlayerGoesThroughTheTutorialToTheMainMenu()
+        {
+            Assert.True(App.instance.isTutorial);
+            Tap("Step1/Next");
+            Tap("Step2/Fight");
+            Fight();
+
+            RunUntil(() => GUIFrames.instance.IsShowed(Frame("TutorialMenu")));
+            Tap("Step3/Next");
+            Tap("Step4/Next");
+            Tap("Step5/Next");
+            Tap("Step6/Next");
+            Tap("Step7/Fight");
+            Fight();
+
+            RunUntil(() => GUIFrames.instance.IsShowed(Frame("TutorialMenuCrate")));
+            Tap("Step8/Next");
+            Tap("Step9/Next");
+            Tap("Step10/Open");
+            RunUntil(() => GUIFrames.instance.IsShowed(Frame("TutorialMenuCratePart")) && Object.FindObjectsOfType<RewardGUIView>().Any(v => v.showed));
+            var preview = Object.FindObjectOfType<RewardGUIView>();
+            preview.transform.Find("Choose").GetComponent<Button>().onClick.Invoke();
+            Assert.Same(preview.part, App.instance.tutorial.choosedPart);
+
+            RunUntil(() => GUIFrames.instance.IsShowed(Frame("TutorialMenu")));
+            var name = GUIFrames.instance.GetCurrentFrame().transform.Find("Step11/Name").GetComponent<InputField>();
+            name.text = "Newbie";
+            name.onEndEdit.Invoke(name.text);
+            Tap("Step11/Accept");
+
+            RunUntil(() => GUIFrames.instance.IsShowed(Frame("MainMenu")));
+            Assert.False(App.instance.isTutorial);
+            var profile = server.game.Handle("/general/login", new JsonObject { ["ids"] = new JsonArray("test") })["profile"];
+            Assert.Equal("Newbie", (string)profile["name"]);
+            Assert.Contains(preview.part.id, profile["character"]["parts"].AsArray().Select(p => (string)p["__id"]));
+        }
+    }
+}
