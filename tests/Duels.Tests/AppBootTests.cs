@@ -1,11 +1,6 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
-using System.Reflection;
-using System.Threading;
 using UnityEngine;
 using UnityEngine.UI;
 using Vellatix;
@@ -18,14 +13,13 @@ namespace Duels.Tests
     // the start as the host does it: AppEntryPoint with the App modules prefab, against the server stand-in's port
     public class AppBootTests : IDisposable
     {
-        readonly int _port = FreePort();
+        readonly int _port = GameSession.FreePort();
         readonly List<GUIPopupInfo> _shownPopups = new List<GUIPopupInfo>();
 
         public AppBootTests()
         {
             PlayerLoop.Reset();
-            SetPort(DB.GetItem<GameServerHostInfo>("GameServerHostInfo"));
-            SetPort(Resources.Load<RealtimeServerHostInfo>("DB/Server/RealtimeServerHostInfo"));
+            GameSession.PointAt(_port);
             GUIPopups.afterShow += _shownPopups.Add;
         }
 
@@ -44,7 +38,7 @@ namespace Duels.Tests
                 var boot = Boot();
                 var mainMenu = DB.GetItem<GUIFrameInfo>("MainMenu", true);
                 var loadingScreen = GameDefaults.instance.defaultLoadingScreen;
-                RunUntil(() => GUIFrames.instance != null && GUIFrames.instance.IsShowed(mainMenu) && GUIPopups.instance.IsHided(loadingScreen));
+                GameSession.RunUntil(() => GUIFrames.instance != null && GUIFrames.instance.IsShowed(mainMenu) && GUIPopups.instance.IsHided(loadingScreen));
 
                 Assert.True(boot == null);
                 Assert.IsType<UnityIAPStore>(AppModules.GetInstance<Store>());
@@ -66,7 +60,7 @@ namespace Duels.Tests
         public void FailedLoginShowsTheErrorOverlay()
         {
             Boot();
-            RunUntil(() => Object.FindObjectsOfType<ErrorGUIView>().Any(v => v.showed));
+            GameSession.RunUntil(() => Object.FindObjectsOfType<ErrorGUIView>().Any(v => v.showed));
 
             var overlay = Object.FindObjectOfType<ErrorGUIView>();
             Assert.Equal("Error", overlay.transform.Find("Title").GetComponent<Text>().text);
@@ -83,31 +77,6 @@ namespace Duels.Tests
             entry.loadingScreen = Object.Instantiate(Resources.Load<GameObject>("Boot/LoadingScreen"));
             boot.SetActive(true);
             return boot;
-        }
-
-        void SetPort(Object info)
-        {
-            info.GetType().GetField("_port", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(info, _port);
-        }
-
-        static int FreePort()
-        {
-            var probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
-            return port;
-        }
-
-        static void RunUntil(Func<bool> done)
-        {
-            var clock = Stopwatch.StartNew();
-            while (!done())
-            {
-                Assert.True(clock.Elapsed.TotalSeconds < 15, "timed out");
-                PlayerLoop.RunFrame(1f / 60f);
-                Thread.Sleep(2);
-            }
         }
     }
 }

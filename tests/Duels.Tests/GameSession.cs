@@ -1,8 +1,10 @@
 using System;
 using System.Diagnostics;
+using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
+using System.Text.Json.Nodes;
 using System.Threading;
 using UnityEngine;
 using Vellatix;
@@ -16,34 +18,51 @@ namespace Duels.Tests
     public abstract class GameSession : IDisposable
     {
         protected readonly Vellatix.GameServerStub.Server server;
+        readonly string _seed;
 
-        protected GameSession()
+        // seedChange: a change to a copy of the stand-in's seed; ready: what the boot waits for (the logged-in profile)
+        protected GameSession(Action<JsonNode> seedChange = null, Func<bool> ready = null)
         {
-            var probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
-            server = Vellatix.GameServerStub.Server.Start(port);
+            if (seedChange != null)
+            {
+                var seed = JsonNode.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "seed.json")));
+                seedChange(seed);
+                File.WriteAllText(_seed = Path.GetTempFileName(), seed.ToJsonString());
+            }
+            int port = FreePort();
+            server = Vellatix.GameServerStub.Server.Start(port, _seed);
 
             PlayerLoop.Reset();
-            SetPort(DB.GetItem<GameServerHostInfo>("GameServerHostInfo"), port);
-            SetPort(Resources.Load<RealtimeServerHostInfo>("DB/Server/RealtimeServerHostInfo"), port);
+            PlayerPrefs.DeleteAll();
+            PointAt(port);
             Object.Instantiate(Resources.Load<GameObject>("Boot/AppModules"));
-            RunUntil(() => App.instance != null && App.instance.profile != null);
+            RunUntil(ready ?? (() => App.instance != null && App.instance.profile != null));
         }
 
         public void Dispose()
         {
             PlayerLoop.Reset();
             server.Stop();
+            if (_seed != null) File.Delete(_seed);
         }
 
-        static void SetPort(Object info, int port)
+        public static int FreePort()
         {
-            info.GetType().GetField("_port", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(info, port);
+            var probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            return port;
         }
 
-        protected static void RunUntil(Func<bool> done, double seconds = 15)
+        // the host info assets are the client's setting for the server's address
+        public static void PointAt(int port)
+        {
+            foreach (Object info in new Object[] { DB.GetItem<GameServerHostInfo>("GameServerHostInfo"), Resources.Load<RealtimeServerHostInfo>("DB/Server/RealtimeServerHostInfo") })
+                info.GetType().GetField("_port", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(info, port);
+        }
+
+        public static void RunUntil(Func<bool> done, double seconds = 15)
         {
             var clock = Stopwatch.StartNew();
             while (!done())

@@ -1,9 +1,5 @@
 using System;
-using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
-using System.Reflection;
 using System.Text.Json.Nodes;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -49,51 +45,11 @@ namespace Duels.Tests
     }
 
     // a new player: the server stand-in's login answers with a tutorial (a seed copy whose player has "tutorial": true)
-    public class TutorialTests : IDisposable
+    public class TutorialTests : GameSession
     {
-        readonly Vellatix.GameServerStub.Server server;
-        readonly string _seed = Path.GetTempFileName();
-
-        public TutorialTests()
+        public TutorialTests() : base(seed => seed["player"]["tutorial"] = true,
+            () => GUIFrames.instance != null && GUIFrames.instance.IsShowed(Frame("TutorialMenu")))
         {
-            var seed = JsonNode.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "seed.json")));
-            seed["player"]["tutorial"] = true;
-            File.WriteAllText(_seed, seed.ToJsonString());
-            var probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
-            server = Vellatix.GameServerStub.Server.Start(port, _seed);
-
-            PlayerLoop.Reset();
-            PlayerPrefs.DeleteKey("DuelsData");
-            SetPort(DB.GetItem<GameServerHostInfo>("GameServerHostInfo"), port);
-            SetPort(Resources.Load<RealtimeServerHostInfo>("DB/Server/RealtimeServerHostInfo"), port);
-            Object.Instantiate(Resources.Load<GameObject>("Boot/AppModules"));
-            RunUntil(() => GUIFrames.instance != null && GUIFrames.instance.IsShowed(Frame("TutorialMenu")));
-        }
-
-        public void Dispose()
-        {
-            PlayerLoop.Reset();
-            server.Stop();
-            File.Delete(_seed);
-        }
-
-        static void SetPort(Object info, int port)
-        {
-            info.GetType().GetField("_port", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(info, port);
-        }
-
-        static void RunUntil(Func<bool> done, double seconds = 30)
-        {
-            var clock = System.Diagnostics.Stopwatch.StartNew();
-            while (!done())
-            {
-                Assert.True(clock.Elapsed.TotalSeconds < seconds, "timed out");
-                PlayerLoop.RunFrame(1f / 60f);
-                System.Threading.Thread.Sleep(1);
-            }
         }
 
         static GUIFrameInfo Frame(string name) { return DB.GetItem<GUIFrameInfo>(name, true); }
