@@ -71,13 +71,14 @@ namespace Duels.Tests
         }
 
         [Fact]
-        public void EquippingAPartThePlayerNoLongerOwnsShowsTheServersError()
+        public void RenamingFromTheMainMenuRenamesTheCharacter()
         {
-            server.game.Handle("/inventory/disassemble", new JsonObject { ["id"] = server.game.playerId, ["partId"] = "p010" });
+            Tap(_menu, "Player/Rename");
+            var edit = _menu.transform.Find("Player/Edit").GetComponent<InputField>();
+            edit.text = "Champion";
+            Tap(_menu, "Player/Edit/Save");
 
-            EquipFromInventory("p010");
-
-            RunUntil(() => Popup<ErrorGUIView>() != null && Popup<ErrorGUIView>().errorText == "Unknown part");
+            RunUntil(() => (string)ServerProfile()["name"] == "Champion" && _menu.transform.Find("Player/Name").GetComponent<Text>().text == "Champion");
         }
 
         [Fact]

@@ -67,6 +67,19 @@ namespace Duels.Tests
         }
 
         [Fact]
+        public void ExchangingAStoragePartPutsItOnTheCharacter()
+        {
+            var clan = OpenClan();
+            Tap(clan, "InfoTab");
+            clan.transform.Find("Info/Storage").GetComponentInChildren<Button>().onClick.Invoke();
+            RunUntil(() => Popup<CharacterPartCompareGUIView>() != null);
+            Tap(Popup<CharacterPartCompareGUIView>(), "Exchange");
+
+            RunUntil(() => App.instance.profile.character.parts.Any(p => p.id == "p100"));
+            Assert.Contains(Command("/clan")["clan"]["storage"].AsArray(), s => (string)s["part"]["__id"] == "p003");
+        }
+
+        [Fact]
         public void JoiningAClanFromItsInfoShowsItsScreen()
         {
             var search = LeaveClan();
