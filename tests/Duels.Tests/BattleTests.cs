@@ -12,11 +12,6 @@ namespace Duels.Tests
     {
         static GUIFrameInfo Frame(string name) { return DB.GetItem<GUIFrameInfo>(name, true); }
 
-        static void Tap(Component form, string path)
-        {
-            form.transform.Find(path).GetComponent<Button>().onClick.Invoke();
-        }
-
         JsonObject ServerProfile()
         {
             return (JsonObject)server.game.Handle("/general/login", new JsonObject { ["ids"] = new JsonArray("test") })["profile"];

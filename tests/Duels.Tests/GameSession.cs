@@ -1,12 +1,14 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
 using System.Text.Json.Nodes;
 using System.Threading;
 using UnityEngine;
+using UnityEngine.UI;
 using Vellatix;
 using Vellatix.Duels;
 using Xunit;
@@ -60,6 +62,17 @@ namespace Duels.Tests
         {
             foreach (Object info in new Object[] { DB.GetItem<GameServerHostInfo>("GameServerHostInfo"), Resources.Load<RealtimeServerHostInfo>("DB/Server/RealtimeServerHostInfo") })
                 info.GetType().GetField("_port", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(info, port);
+        }
+
+        // a Button's onClick, as a tap on it calls it
+        protected static void Tap(Component form, string path)
+        {
+            form.transform.Find(path).GetComponent<Button>().onClick.Invoke();
+        }
+
+        protected static T Popup<T>() where T : Component
+        {
+            return GUIPopups.instance.GetCurrentPopups().Select(p => p.GetComponent<T>()).FirstOrDefault(v => v != null);
         }
 
         public static void RunUntil(Func<bool> done, double seconds = 15)

@@ -25,16 +25,6 @@ namespace Duels.Tests
             return _menu.GetComponentInChildren<T>();
         }
 
-        static T Popup<T>() where T : Component
-        {
-            return GUIPopups.instance.GetCurrentPopups().Select(p => p.GetComponent<T>()).FirstOrDefault(v => v != null);
-        }
-
-        static void Tap(Component form, string path)
-        {
-            form.transform.Find(path).GetComponent<Button>().onClick.Invoke();
-        }
-
         static void TapItem<T>(Component list, string id) where T : GUIItemView
         {
             list.GetComponentsInChildren<T>().First(v => v.item is CharacterPart p && p.id == id).GetComponent<Button>().onClick.Invoke();

@@ -19,16 +19,6 @@ namespace Duels.Tests
             return frame != null && frame.showed ? frame.GetComponent<T>() : null;
         }
 
-        static T Popup<T>() where T : Component
-        {
-            return GUIPopups.instance.GetCurrentPopups().Select(p => p.GetComponent<T>()).FirstOrDefault(v => v != null);
-        }
-
-        static void Tap(Component form, string path)
-        {
-            form.transform.Find(path).GetComponent<Button>().onClick.Invoke();
-        }
-
         static IEnumerable<string> Texts(Component form)
         {
             return form.GetComponentsInChildren<Text>().Select(t => t.text);
