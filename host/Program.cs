@@ -13,7 +13,7 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Vellatix;
 
-static class Program
+public static class Program
 {
 	const float FrameTime = 1f / 60f;
 	static readonly BlockingCollection<string> _lines = new BlockingCollection<string>();
@@ -55,7 +55,7 @@ static class Program
 	}
 
 	// the boot scene: a GameObject holding AppEntryPoint, its fields set before its Awake as a scene would have them
-	static void CreateBoot()
+	public static GameObject CreateBoot()
 	{
 		var loadingScreen = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Boot/LoadingScreen"));
 		loadingScreen.name = "LoadingScreen";
@@ -65,6 +65,7 @@ static class Program
 		entry.appModulesPrefab = Resources.Load<GameObject>("Boot/AppModules");
 		entry.loadingScreen = loadingScreen;
 		boot.SetActive(true);
+		return boot;
 	}
 
 	static void Run(string cmd)

@@ -10,7 +10,7 @@ using Object = UnityEngine.Object;
 
 namespace Duels.Tests
 {
-    // the start as the host does it: AppEntryPoint with the App modules prefab, against the server stand-in's port
+    // the start as the host does it (its own boot object), against the server stand-in's port
     public class AppBootTests : IDisposable
     {
         readonly int _port = GameSession.FreePort();
@@ -35,7 +35,7 @@ namespace Duels.Tests
             var server = Vellatix.GameServerStub.Server.Start(_port);
             try
             {
-                var boot = Boot();
+                var boot = Program.CreateBoot();
                 var mainMenu = DB.GetItem<GUIFrameInfo>("MainMenu", true);
                 var loadingScreen = GameDefaults.instance.defaultLoadingScreen;
                 GameSession.RunUntil(() => GUIFrames.instance != null && GUIFrames.instance.IsShowed(mainMenu) && GUIPopups.instance.IsHided(loadingScreen));
@@ -59,24 +59,13 @@ namespace Duels.Tests
         [Fact]
         public void FailedLoginShowsTheErrorOverlay()
         {
-            Boot();
+            Program.CreateBoot();
             GameSession.RunUntil(() => Object.FindObjectsOfType<ErrorGUIView>().Any(v => v.showed));
 
             var overlay = Object.FindObjectOfType<ErrorGUIView>();
             Assert.Equal("Error", overlay.transform.Find("Title").GetComponent<Text>().text);
             Assert.False(string.IsNullOrEmpty(overlay.errorLog));
             Assert.Null(App.instance.profile);
-        }
-
-        static GameObject Boot()
-        {
-            var boot = new GameObject("AppEntryPoint");
-            boot.SetActive(false);
-            var entry = boot.AddComponent<AppEntryPoint>();
-            entry.appModulesPrefab = Resources.Load<GameObject>("Boot/AppModules");
-            entry.loadingScreen = Object.Instantiate(Resources.Load<GameObject>("Boot/LoadingScreen"));
-            boot.SetActive(true);
-            return boot;
         }
     }
 }
