@@ -12,11 +12,6 @@ namespace Duels.Tests
     {
         static GUIFrameInfo Frame(string name) { return DB.GetItem<GUIFrameInfo>(name, true); }
 
-        JsonObject ServerProfile()
-        {
-            return (JsonObject)server.game.Handle("/general/login", new JsonObject { ["ids"] = new JsonArray("test") })["profile"];
-        }
-
         // the menu's fight button shows the opponent; the versus screen's Fight plays the server's battle in the fight scene
         LootBattle Fight(BaseBattle previous)
         {

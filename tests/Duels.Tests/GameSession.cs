@@ -64,6 +64,12 @@ namespace Duels.Tests
                 info.GetType().GetField("_port", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(info, port);
         }
 
+        // the player's profile as the server stand-in holds it now
+        protected JsonObject ServerProfile()
+        {
+            return (JsonObject)server.game.Handle("/general/login", new JsonObject { ["ids"] = new JsonArray("test") })["profile"];
+        }
+
         // a Button's onClick, as a tap on it calls it
         protected static void Tap(Component form, string path)
         {

@@ -36,11 +36,6 @@ namespace Duels.Tests
             RunUntil(() => _menu.selectedTab.frame.name == frame);
         }
 
-        JsonObject ServerProfile()
-        {
-            return (JsonObject)server.game.Handle("/general/login", new JsonObject { ["ids"] = new JsonArray("test") })["profile"];
-        }
-
         void EquipFromInventory(string partId)
         {
             TapItem<CharacterPartInventoryGUIView>(Page<InventoryGUIView>().transform.Find("Parts"), partId);

@@ -119,7 +119,7 @@ namespace Duels.Tests
 
             RunUntil(() => GUIFrames.instance.IsShowed(Frame("MainMenu")));
             Assert.False(App.instance.isTutorial);
-            var profile = server.game.Handle("/general/login", new JsonObject { ["ids"] = new JsonArray("test") })["profile"];
+            var profile = ServerProfile();
             Assert.Equal("Newbie", (string)profile["name"]);
             Assert.Contains(preview.part.id, profile["character"]["parts"].AsArray().Select(p => (string)p["__id"]));
         }
