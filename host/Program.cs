@@ -78,6 +78,7 @@ public static class Program
 				case "tap": Tap(parts.Length > 1 ? string.Join(" ", parts.Skip(1)) : ""); break;
 				case "type": TypeText(parts[1], parts.Length > 2 ? parts[2] : ""); break;
 				case "screen": PrintScreen(); break;
+				case "press": Press(string.Join(" ", parts.Skip(1))); break;
 				default: Console.WriteLine("? commands: tap PATH | type PATH TEXT | screen | wait SECONDS | quit"); break;
 			}
 		}
@@ -131,6 +132,13 @@ public static class Program
 		field.onEndEdit.Invoke(text);
 	}
 
+	// an OnGUI button of the last frame, pressed in the next one
+	static void Press(string label)
+	{
+		if (!GUILayout.drawn.Any(b => b.Value == label)) Console.WriteLine("! no OnGUI button " + label);
+		else GUILayout.Press(label);
+	}
+
 	// the shown forms (the nearest GUI form up, else the root) with their visible Texts as "path: text"; tappable ones marked with *
 	static void PrintScreen()
 	{
@@ -150,6 +158,8 @@ public static class Program
 			var form = g.Key.GetComponent<GUIFormBase>();
 			sb.Append(form != null ? "[" + form.GetDBItem<DBItem>()?.name + "] " : "").AppendLine(PathOf(g.Key, null)).Append(g.Value);
 		}
+		foreach (var g in GUILayout.drawn.GroupBy(b => b.Key))
+			sb.Append("(OnGUI) ").AppendLine(PathOf(g.Key.transform, null)).Append(string.Concat(g.Select(b => "  > " + b.Value + "\n")));
 		Console.Write(sb.Length == 0 ? "(no visible texts)\n" : sb.ToString());
 	}
 

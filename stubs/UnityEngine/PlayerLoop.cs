@@ -28,6 +28,7 @@ namespace UnityEngine
 			Coroutines.Run(false);
 			Engine.RunStarts();
 			Engine.RunMessage("LateUpdate");
+			GUILayout.RunOnGUI();
 			Coroutines.Run(true);
 			Engine.RunDestroys();
 		}

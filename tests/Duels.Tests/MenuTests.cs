@@ -42,6 +42,19 @@ namespace Duels.Tests
             Assert.False(MenuPlacement.instance.crate.activeSelf);
             Assert.Same(App.instance.profile.character, ProfileCharacterView.instance.character);
         }
+
+        [Fact]
+        public void TheRuntimeToolsPartsReplacementPutsTheReplacementPartsOnTheCharacter()
+        {
+            RunUntil(() => GUILayout.drawn.Any(b => b.Key is RuntimeTools && b.Value == "RuntimeToolCharacter"));
+            foreach (var label in new[] { "RuntimeToolCharacter", "Load from parts replacements" })
+            {
+                GUILayout.Press(label);
+                PlayerLoop.RunFrame(1f / 60f);
+            }
+            var replacements = GameDefaults.instance.partsReplacements.replacementParts;
+            Assert.All(App.instance.profile.character.parts, p => Assert.Contains(p.info, replacements));
+        }
     }
 
     // a new player: the server stand-in's login answers with a tutorial (a seed copy whose player has "tutorial": true)

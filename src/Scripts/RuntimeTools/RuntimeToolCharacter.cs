@@ -46,7 +46,7 @@ public class RuntimeToolCharacter : RuntimeTool {
 					{"rarity", "Rarity1"},
 					{"quality", "Quality1"},
 					{"lvl", 24},
-					{"statValue", UnityEngine.Random.Range (10, 100)},
+					{"stat", new Dictionary<string, object> {{"info", DB.GetItems<CharacterStatInfo>().RandomItem().name}, {"value", UnityEngine.Random.Range (10, 100)}}},
 				};
 				
 				partList.Add (part); 
