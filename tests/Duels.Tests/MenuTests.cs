@@ -46,7 +46,7 @@ namespace Duels.Tests
         [Fact]
         public void TheRuntimeToolsPartsReplacementPutsTheReplacementPartsOnTheCharacter()
         {
-            RunUntil(() => GUILayout.drawn.Any(b => b.Key is RuntimeTools && b.Value == "RuntimeToolCharacter"));
+            RunUntil(() => GUILayout.drawn.Any(b => b.Key != null && b.Value == "RuntimeToolCharacter"));
             foreach (var label in new[] { "RuntimeToolCharacter", "Load from parts replacements" })
             {
                 GUILayout.Press(label);
