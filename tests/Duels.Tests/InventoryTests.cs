@@ -56,6 +56,22 @@ namespace Duels.Tests
         }
 
         [Fact]
+        public void APartsNameOnTheInventoryComesFromTheLanguageFile()
+        {
+            var part = Page<InventoryGUIView>().transform.Find("Parts").GetComponentsInChildren<CharacterPartGUIView>().First(v => v.part.id == "p009");
+            var text = part.transform.Find("Text").GetComponent<Text>();
+            Assert.Contains("Mage Hood (Helmet)", text.text);
+
+            DBText.GetLocales()["MageHood@Title"] = "Wizard Hood";
+            try
+            {
+                part.Refresh();
+                Assert.Contains("Wizard Hood (Helmet)", text.text);
+            }
+            finally { DBText.ReloadText(); }
+        }
+
+        [Fact]
         public void RenamingFromTheMainMenuRenamesTheCharacter()
         {
             Tap(_menu, "Player/Rename");
