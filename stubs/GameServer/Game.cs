@@ -40,7 +40,7 @@ namespace Vellatix.GameServerStub
 				["/general/login"] = Login, ["/general/tutorial/complete"] = CompleteTutorial,
 				["/profiles/rename"] = Rename, ["/profiles/registerFacebook"] = RegisterFacebook,
 				["/profiles/details"] = Details, ["/profiles/syncKeys"] = _ => new() { ["_u"] = U(c.keys) },
-				["/crates/buy"] = _ => Unpaid(true), ["/crates/action/buy"] = BuyActionCrate, ["/crates/open"] = OpenCrate,
+				["/crates/buy"] = BuyCrate, ["/crates/action/buy"] = BuyActionCrate, ["/crates/open"] = OpenCrate,
 				["/crates/apply"] = ApplyCrate, ["/crates/cancel"] = _ => { _pendingCrate = null; return new(); },
 				["/battle/random"] = RandomBattle, ["/battle/opponent"] = Opponent, ["/battle/loot"] = LootBattle,
 				["/battle/mass"] = MassBattle, ["/battle/ranked"] = RankedBattle,
@@ -402,6 +402,17 @@ namespace Vellatix.GameServerStub
 			json["rewards"] = Arr(parts, p => new JsonObject { ["type"] = "CharacterPart", ["reward"] = PartJson(p) });
 			_pendingCrate = null;
 			return new() { ["crate"] = json, ["changes"] = Changes(), ["_u"] = U(c.keys) };
+		}
+
+		// a crate of the Store sold for keys at its catalogue price, opened as a won crate is
+		JsonObject BuyCrate(JsonObject req)
+		{
+			if(shop["crates"] is not JsonArray sold || !sold.Any(cr => Str((JsonObject)cr, "info") == Str(req, "info"))) return Error(100, "Unknown crate");
+			var pending = _pendingCrate;
+			_pendingCrate = Str(req, "info");
+			var resp = OpenCrate(req);
+			_pendingCrate = pending;
+			return resp;
 		}
 
 		JsonObject ApplyCrate(JsonObject req)

@@ -226,6 +226,10 @@ namespace Vellatix.Duels
 			GUIFrames.instance.Show(_mainMenuRewardsFrame, ShowOptions.Force, rewards, onHide);
 		}
 
+		public void ShowActionCratePopup(ProfileAction action) {
+			GUICustomCanvases.instance.Show(_actionCrateCanvas, ShowOptions.Immediate, action);
+		}
+
 		public void HideActionCratePopup() {
 			GUICustomCanvases.instance.Hide(_actionCrateCanvas, ShowOptions.Immediate);
 		}

@@ -5,6 +5,7 @@ namespace Vellatix.Duels {
     public class GUIButtonBuyActionCrate : MonoBehaviour {
 
         public void Buy() {
+            App.instance.BuyActionCrate();
         }
     }
 }

@@ -368,10 +368,33 @@ public class App : Singleton<App> {
                 GUIGame.instance.ShowErrorOverlay(response.exception.text);
             }
             else {
+                App.instance.profile.Equip(App.instance.profile.inventory.parts.FirstOrDefault(p => p.id == id));
                 App.instance.profile.character.ApplyParts(response.json);
                 App.instance.profile.character.FireOnChanged();
 
                 CloseAllAndGoToMainMenu();
+            }
+        });
+    }
+
+    public void BuyActionCrate() {
+        GUIGame.instance.ShowLoadingOverlay();
+        GameServer.instance.BuyActionCrate(response => {
+            GUIGame.instance.HideLoadingOverlay();
+            if(response.isException) {
+                GUIGame.instance.ShowErrorOverlay(response.exception.text);
+            }
+            else {
+                var action = response.json.GetDecoding<ProfileAction>("action");
+                var owned = profile.actions.FirstOrDefault(a => a.info == action.info);
+                if(owned != null) {
+                    profile.ChangeAction(owned, action);
+                }
+                else {
+                    profile.actions.Add(action);
+                }
+                GUIPopups.instance.HideAll();
+                GUIGame.instance.ShowActionCratePopup(action);
             }
         });
     }

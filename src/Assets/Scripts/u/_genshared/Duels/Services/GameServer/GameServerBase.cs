@@ -34,8 +34,12 @@ namespace Vellatix.Duels {
 			else {
 				Debug.Log(string.Format("request: {0}\r\nresponse: {1}", uwr.url, uwr.downloadHandler.Json()));
 
-				HandleError(uwr.downloadHandler.Json());
-				response.SafeInvoke(new GameServerResponse(uwr.downloadHandler.Json()));
+				if(HandleError(uwr.downloadHandler.Json())) {
+					response.SafeInvoke(GameServerResponse.CreateException(uwr.downloadHandler.Json()));
+				}
+				else {
+					response.SafeInvoke(new GameServerResponse(uwr.downloadHandler.Json()));
+				}
 			}
 		}
 
@@ -112,11 +116,11 @@ namespace Vellatix.Duels {
 		}
 
 		public static GameServerResponse CreateError(string error) {
-			return new GameServerResponse {isError = true, exception = new GameServerException {isError = true, text = error}};
+			return new GameServerResponse {isError = true, isException = true, exception = new GameServerException {isError = true, text = error}};
 		}
 
 		public static GameServerResponse CreateException(IDictionary<string, object> json) {
-			return new GameServerResponse {isException = true, exception = new GameServerException()};
+			return new GameServerResponse {isException = true, json = json, exception = new GameServerException {text = json.GetChild<IDictionary<string, object>>("error").GetString("msg", string.Empty)}};
 		}
 	}
 
