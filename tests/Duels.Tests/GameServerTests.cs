@@ -29,5 +29,23 @@ namespace Duels.Tests
             App.instance.SendPartToClan(App.instance.profile.character.parts[0]);
             RunUntil(() => Object.FindObjectsOfType<ErrorGUIView>().Any(v => v.errorText == "Unknown part"));
         }
+
+        [Fact]
+        public void RefusedLevelUpTakesTheCallersErrorBranch()
+        {
+            // Bash has 3 of the 10 cards a level needs: the server answers {"error": {"code": 100, ...}} and no action
+            var bash = App.instance.profile.actions.First(a => a.info.name == "Bash");
+            App.instance.ActionLevelUp(bash);
+            RunUntil(() => Object.FindObjectsOfType<ErrorGUIView>().Any(v => v.errorText == "General error"));
+            Assert.Contains(bash, App.instance.profile.actions);
+        }
+
+        [Fact]
+        public void WithNoServerBuyingACrateShowsTheNetworkError()
+        {
+            PointAt(FreePort());
+            App.instance.BuyCrate("CommonCrate");
+            RunUntil(() => Object.FindObjectsOfType<ErrorGUIView>().Any(v => v.hasText));
+        }
     }
 }

@@ -1,0 +1,85 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine.UI;
+using Vellatix;
+using Vellatix.Duels;
+using Xunit;
+using Object = UnityEngine.Object;
+
+namespace Duels.Tests
+{
+    // crates bought for keys in the Store popup, as its buttons buy them
+    public class CrateTests : GameSession
+    {
+        // the Store popup over the main menu, its crates listed
+        internal static ShopDataSource Store()
+        {
+            RunUntil(() => GUIFrames.instance.IsShowed(DB.GetItem<GUIFrameInfo>("MainMenu", true)));
+            GUIGame.instance.ShowShopPopup();
+            RunUntil(() => Popup<ShopDataSource>() != null && Popup<ShopDataSource>().GetComponentsInChildren<CrateShopGUIView>().Length == 3);
+            return Popup<ShopDataSource>();
+        }
+
+        internal static void BuyInStore(string crate)
+        {
+            Store().GetComponentsInChildren<CrateShopGUIView>().First(c => c.info.name == crate).GetComponent<Button>().onClick.Invoke();
+            RunUntil(() => Popup<CrateShopGUIView>() != null && Popup<CrateShopGUIView>().showed);
+            Tap(Popup<CrateShopGUIView>(), "Buy");
+        }
+
+        [Fact]
+        public void CrateBoughtForKeysOpensIntoItsPartsAndTheChosenOneSwapsWithTheWornOne()
+        {
+            BuyInStore("RareCrate");
+            RunUntil(() => GUIFrames.instance.IsShowed(DB.GetItem<GUIFrameInfo>("MainMenuCrate", true)));
+            Tap(GUIFrames.instance.GetCurrentFrame(), "Open");
+            RunUntil(() => Popup<RewardGUIView>() != null && Popup<RewardGUIView>().showed);
+            Assert.Equal(2, Object.FindObjectOfType<RewardsGUIView>().crate.rewards.OfType<CharacterPartReward>().Count());
+            Assert.Equal(3, (int)ServerProfile()["Keys@Value"]);
+            Assert.Equal(3, DB.GetItem<CurrencyInfo>("Keys").value);
+
+            var part = Popup<RewardGUIView>().part;
+            var worn = App.instance.profile.character.PartByType(part.info.type);
+            Tap(Popup<RewardGUIView>(), "Choose");
+
+            RunUntil(() => App.instance.profile.character.PartByType(part.info.type).id == part.id);
+            Assert.DoesNotContain(part, App.instance.profile.inventory.parts);
+            Assert.Contains(worn, App.instance.profile.inventory.parts);
+        }
+
+        [Fact]
+        public void ActionCrateShowsTheDrawnActionAndContinueReturnsToTheMenu()
+        {
+            var before = App.instance.profile.actions.ToDictionary(a => a.info.name, a => a.amount);
+            Tap(Store(), "ActionCrate");
+
+            RunUntil(() => Object.FindObjectsOfType<ActionCrateGUIItemView>().Any(v => v.showed));
+            var drawn = Object.FindObjectOfType<ActionCrateGUIItemView>();
+            Assert.Equal(before.GetValueOrDefault(drawn.info.name) + 1, drawn.amount);
+            Assert.Equal(drawn.amount, App.instance.profile.actions.Single(a => a.info == drawn.info).amount);
+            Assert.Equal(2, (int)ServerProfile()["Keys@Value"]);
+
+            Tap(drawn, "Continue");
+            RunUntil(() => !drawn.showed && GUIFrames.instance.IsShowed(DB.GetItem<GUIFrameInfo>("MainMenu", true)));
+        }
+    }
+
+    // a player with fewer keys than the crate costs
+    public class ShortKeysCrateTests : GameSession
+    {
+        public ShortKeysCrateTests() : base(seed => seed["player"]["cur"]["Keys@Value"] = 1)
+        {
+        }
+
+        [Fact]
+        public void CrateBoughtWithTooFewKeysShowsInsufficientKeysAndSpendsNothing()
+        {
+            CrateTests.BuyInStore("RareCrate");
+
+            RunUntil(() => Object.FindObjectsOfType<ErrorGUIView>().Any(v => v.errorText == "Insufficient keys"));
+            Assert.Equal(1, (int)ServerProfile()["Keys@Value"]);
+            Assert.Equal(3, ServerProfile()["inventory"]["items"].AsArray().Count);
+            Assert.Equal(3, App.instance.profile.inventory.parts.Length);
+        }
+    }
+}
