@@ -48,6 +48,15 @@ namespace Duels.Tests
         }
 
         [Fact]
+        public void MasteryPointRewardHasNoChoose()
+        {
+            RunUntil(() => GUIFrames.instance.IsShowed(DB.GetItem<GUIFrameInfo>("MainMenu", true)) && !GUIPopups.instance.GetCurrentPopups().Any());
+            GUIGame.instance.ShowRewardsScreen(new List<Reward> { new MasteryPointReward() });
+            RunUntil(() => Popup<RewardGUIView>() != null && Popup<RewardGUIView>().showed);
+            Assert.False(Popup<RewardGUIView>().transform.Find("Choose").gameObject.activeSelf);
+        }
+
+        [Fact]
         public void ActionCrateShowsTheDrawnActionAndContinueReturnsToTheMenu()
         {
             var before = App.instance.profile.actions.ToDictionary(a => a.info.name, a => a.amount);
