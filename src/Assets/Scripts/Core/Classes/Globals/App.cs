@@ -224,8 +224,8 @@ public class App : Singleton<App> {
                 if(response.json.ContainsKey("rewards")) {
                     var rewards = Reward.GetRewardDecodings(response.json, "rewards");
                     battle.rewards = rewards.ToList();
-                    if(response.json.ContainsKey(GameDefaults.instance.winstreakCurrency + "@Value")) {
-                        battle.rewards.ForEach(r => r.isWinstreakReward = response.json.GetInt32(GameDefaults.instance.winstreakCurrency + "@Value") == 0);
+                    if(response.json.ContainsKey(GameDefaults.instance.winstreakCurrency.name + "@Value")) {
+                        battle.rewards.ForEach(r => r.isWinstreakReward = response.json.GetInt32(GameDefaults.instance.winstreakCurrency.name + "@Value") == 0);
                     }
                 }
                 App.instance.profile.unclaimedReward = battle.crateReward;
