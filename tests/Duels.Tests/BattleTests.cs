@@ -13,7 +13,7 @@ namespace Duels.Tests
         static GUIFrameInfo Frame(string name) { return DB.GetItem<GUIFrameInfo>(name, true); }
 
         // the menu's fight button shows the opponent; the versus screen's Fight plays the server's battle in the fight scene
-        LootBattle Fight(BaseBattle previous)
+        internal static LootBattle Fight(BaseBattle previous)
         {
             new GameObject("Fight").AddComponent<GUIButtonLootFight>().StartLootFight();
             RunUntil(() => Object.FindObjectsOfType<VersusGUIView>().Any(v => v.showed && v.item != null));
@@ -69,6 +69,23 @@ namespace Duels.Tests
         }
 
         [Fact]
+        public void RerollOnTheVersusScreenFightsTheNextOpponent()
+        {
+            RunUntil(() => GUIFrames.instance.IsShowed(Frame("MainMenu")));
+            new GameObject("Fight").AddComponent<GUIButtonLootFight>().StartLootFight();
+            RunUntil(() => Object.FindObjectsOfType<VersusGUIView>().Any(v => v.showed && v.item != null));
+            var versus = Object.FindObjectOfType<VersusGUIView>();
+            var first = versus.opponentName;
+            Assert.True(versus.transform.Find("Reroll").gameObject.activeSelf);
+            Tap(versus, "Reroll");
+            RunUntil(() => versus.opponentName != first);
+            var rerolled = versus.opponentName;
+            Tap(versus, "Fight");
+            RunUntil(() => BattleController.instance != null && BattleController.instance.battleEnded);
+            Assert.Equal(rerolled, BattleController.instance.battle.player2Character.name);
+        }
+
+        [Fact]
         public void DungeonBattlePlaysTheCryptBossToTheResultScreen()
         {
             RunUntil(() => GUIFrames.instance.IsShowed(Frame("MainMenu")));
@@ -98,6 +115,33 @@ namespace Duels.Tests
             Assert.Equal(battle.isWin ? "+15" : "-10", GUIPopups.instance.GetComponent(popup).transform.Find("Rating").GetComponent<Text>().text);
             Tap(GUIPopups.instance.GetComponent(popup), "Continue");
             RunUntil(() => GUIFrames.instance.IsShowed(Frame("MainMenu")));
+        }
+    }
+    // a sword that wins every duel
+    public class WinStreakTests : GameSession
+    {
+        public WinStreakTests() : base(seed => seed["player"]["parts"][6]["value"] = 500) { }
+
+        static bool InMenu() { return new[] { "MainMenu", "MainMenuCrate" }.Contains(GUIFrames.instance.GetCurrentFrameInfo()?.name) && !GUIFrames.instance.InProcess(); }
+
+        [Fact]
+        public void ThirdLootWinInARowShowsTheWinstreakRewardAndReachesTheMenu()
+        {
+            var keys = GameDefaults.instance.keyCurrencyInfo.value;
+            LootBattle battle = null;
+            for (int i = 0; i < 3; i++)
+            {
+                RunUntil(() => InMenu());
+                battle = BattleTests.Fight(battle);
+                Assert.True(battle.isWin);
+                RunUntil(() => GUIFrames.instance.GetCurrentFrameInfo()?.name == "LootWin" && !GUIFrames.instance.InProcess());
+                Tap(GUIFrames.instance.GetCurrentFrame(), "Continue");
+            }
+            Assert.True(battle.rewards.Single().isWinstreakReward);
+            RunUntil(() => Popup<RewardGUIView>() != null);
+            Tap(Popup<RewardGUIView>(), "Take");
+            RunUntil(() => InMenu());
+            Assert.Equal(keys + 2, GameDefaults.instance.keyCurrencyInfo.value);
         }
     }
 }
