@@ -56,7 +56,7 @@ namespace Vellatix.GameServerStub
 			{
 				var att = (turn % 2 == 0) == (first == a) ? a : b;
 				var def = att == a ? b : a;
-				var statuses = Tick(c, att, att == a);
+				var statuses = Tick(c, b, false, Tick(c, a, true));
 				if(att.actions.Count == 0) continue;
 				string name = att.actions[att.next++ % att.actions.Count];
 				var info = c.actions[name];
@@ -93,9 +93,9 @@ namespace Vellatix.GameServerStub
 			return ((double)a.hp / a.maxHp >= (double)b.hp / b.maxHp, log);
 		}
 
-		static JsonArray Tick(Catalog c, Fighter f, bool isPlayer)
+		static JsonArray Tick(Catalog c, Fighter f, bool isPlayer, JsonArray list = null)
 		{
-			var list = new JsonArray();
+			list ??= new JsonArray();
 			for(int i = f.statuses.Count - 1; i >= 0; i--)
 			{
 				var s = f.statuses[i];
