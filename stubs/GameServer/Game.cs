@@ -366,14 +366,18 @@ namespace Vellatix.GameServerStub
 			if(amount < 1 || amount > 10) return Error(100, "Wrong amount of battles");
 			var results = new JsonArray();
 			int wins = 0;
+			string ws = c.winstreak + "@Value";
 			for(int i = 0; i < amount; i++)
 			{
 				var enemy = RandomOther(null);
 				Fight(enemy, out bool win);
 				if(win) { wins++; Gain(10, 25); }
+				// each counts toward the winstreak as a loot battle does
+				SetCur(ws, win ? Cur(ws) + 1 : 0);
+				if(Cur(ws) >= Cur(c.winstreak + "@Max")) { SetCur(ws, 0); SetCur(c.keys + "@Value", Cur(c.keys + "@Value") + 2); }
 				results.Add(new JsonObject { ["opponent"] = enemy.name, ["result"] = win });
 			}
-			return new() { ["battles"] = results, ["wins"] = wins, ["changes"] = Changes() };
+			return new() { ["battles"] = results, ["wins"] = wins, ["changes"] = Changes(), ["_u"] = U(c.keys, c.winstreak) };
 		}
 
 		JsonObject CompleteRandom(JsonObject req)
