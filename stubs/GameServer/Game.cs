@@ -443,6 +443,9 @@ namespace Vellatix.GameServerStub
 			var rewards = (JsonArray)Copy(place < rk.topPlaces ? rk.topRewards : place < rk.topPlaces + rk.middlePlaces ? rk.middleRewards : rk.bottomRewards);
 			foreach(var r in rewards.OfType<JsonObject>().Where(r => Str(r, "type") == "Key")) SetCur(c.keys + "@Value", Cur(c.keys + "@Value") + Int(r, "reward"));
 			foreach(var r in rewards.OfType<JsonObject>().Where(r => Str(r, "type") == "MasteryPoint")) SetCur(c.mastery + "@Value", Cur(c.mastery + "@Value") + 1);
+			// the top places move the player up a division, the bottom ones down, as far as the divisions go
+			int d = rk.divisions.IndexOf(rk.division), to = place < rk.topPlaces ? d + 1 : place >= rk.topPlaces + rk.middlePlaces ? d - 1 : d;
+			if(d >= 0 && to != d && to >= 0 && to < rk.divisions.Count) rewards.Add(new JsonObject { ["type"] = "Relegation", ["reward"] = rk.division = rk.divisions[to] });
 			GroupMembers().ForEach(p => p.winsMask = 0);
 			_groupCreated = DateTime.UtcNow;
 			_groupId = "g" + (++_ids + 1);

@@ -37,7 +37,7 @@ namespace Vellatix.GameServerStub
 	public class StatusInfo { public string type, damageType; public float multiplier; public int duration; }
 	public class CrateInfo { public int price, amount = 1, chance; public List<string> rarities = new(); }
 	public class MasteryInfo { public string damageTypeInfo, damageType; public int maxPoints = 20, multiplierPerPoint = 5; }
-	public class RankingSeed { public string division; public int durationHours = 168, topPlaces = 5, middlePlaces = 5; public JsonArray topRewards, middleRewards, bottomRewards; }
+	public class RankingSeed { public string division; public List<string> divisions = new(); public int durationHours = 168, topPlaces = 5, middlePlaces = 5; public JsonArray topRewards, middleRewards, bottomRewards; }
 
 	public class Part
 	{
