@@ -366,14 +366,18 @@ namespace Vellatix.GameServerStub
 			if(amount < 1 || amount > 10) return Error(100, "Wrong amount of battles");
 			var results = new JsonArray();
 			int wins = 0;
+			string ws = c.winstreak + "@Value";
 			for(int i = 0; i < amount; i++)
 			{
 				var enemy = RandomOther(null);
 				Fight(enemy, out bool win);
 				if(win) { wins++; Gain(10, 25); }
+				// each counts toward the winstreak as a loot battle does
+				SetCur(ws, win ? Cur(ws) + 1 : 0);
+				if(Cur(ws) >= Cur(c.winstreak + "@Max")) { SetCur(ws, 0); SetCur(c.keys + "@Value", Cur(c.keys + "@Value") + 2); }
 				results.Add(new JsonObject { ["opponent"] = enemy.name, ["result"] = win });
 			}
-			return new() { ["battles"] = results, ["wins"] = wins, ["changes"] = Changes() };
+			return new() { ["battles"] = results, ["wins"] = wins, ["changes"] = Changes(), ["_u"] = U(c.keys, c.winstreak) };
 		}
 
 		JsonObject CompleteRandom(JsonObject req)
@@ -450,6 +454,9 @@ namespace Vellatix.GameServerStub
 			var rewards = (JsonArray)Copy(place < rk.topPlaces ? rk.topRewards : place < rk.topPlaces + rk.middlePlaces ? rk.middleRewards : rk.bottomRewards);
 			foreach(var r in rewards.OfType<JsonObject>().Where(r => Str(r, "type") == "Key")) SetCur(c.keys + "@Value", Cur(c.keys + "@Value") + Int(r, "reward"));
 			foreach(var r in rewards.OfType<JsonObject>().Where(r => Str(r, "type") == "MasteryPoint")) SetCur(c.mastery + "@Value", Cur(c.mastery + "@Value") + 1);
+			// the top places move the player up a division, the bottom ones down, as far as the divisions go
+			int d = rk.divisions.IndexOf(rk.division), to = place < rk.topPlaces ? d + 1 : place >= rk.topPlaces + rk.middlePlaces ? d - 1 : d;
+			if(d >= 0 && to != d && to >= 0 && to < rk.divisions.Count) rewards.Add(new JsonObject { ["type"] = "Relegation", ["reward"] = rk.division = rk.divisions[to] });
 			GroupMembers().ForEach(p => p.winsMask = 0);
 			_groupCreated = DateTime.UtcNow;
 			_groupId = "g" + (++_ids + 1);
