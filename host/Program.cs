@@ -151,6 +151,13 @@ public static class Program
 			sb.Append(form != null ? "[" + form.GetDBItem<DBItem>()?.name + "] " : "").AppendLine(PathOf(g.Key, null)).Append(g.Value);
 		}
 		Console.Write(sb.Length == 0 ? "(no visible texts)\n" : sb.ToString());
+		// then the AudioSources sounding: object, clip, volume
+		Console.WriteLine("Audio playing:");
+		foreach (var a in UnityEngine.Object.FindObjectsOfType<AudioSource>().Where(a => a.isActiveAndEnabled))
+		{
+			if (a.isPlaying) Console.WriteLine("    " + PathOf(a.transform, null) + ": " + a.clip.name + " " + a.volume.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture));
+			if (a.oneShot != null) Console.WriteLine("    " + PathOf(a.transform, null) + ": " + a.oneShot.name + " " + a.oneShotVolume.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture));
+		}
 	}
 
 	static string PathOf(Transform t, Transform above)

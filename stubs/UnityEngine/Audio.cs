@@ -22,6 +22,8 @@ namespace UnityEngine
 		[SerializeField] float _maxDistance = 500f;
 		bool _playing;
 		float _start, _time;
+		AudioClip _shot;
+		float _shotVolume, _shotEnd;
 
 		public AudioClip clip { get { return _clip; } set { _clip = value; } }
 		public float volume { get { return _volume; } set { _volume = Mathf.Clamp01(value); } }
@@ -47,8 +49,11 @@ namespace UnityEngine
 
 		public void Play() { PlayDelayed(0f); }
 		public void PlayDelayed(float delay) { _playing = true; _start = Time.time + delay - _time; }
-		public void Stop() { _playing = false; _time = 0f; }
-		public void PlayOneShot(AudioClip clip, float volumeScale) { }
+		public void Stop() { _playing = false; _time = 0f; _shotEnd = 0f; }
+		public void PlayOneShot(AudioClip clip, float volumeScale) { _shot = clip; _shotVolume = volumeScale; _shotEnd = clip == null ? 0f : Time.time + clip.length; }
+		// the last one-shot while it sounds (null after) and its volume: what the host's `screen` lists beside the playing clip
+		public AudioClip oneShot { get { return Time.time < _shotEnd ? _shot : null; } }
+		public float oneShotVolume { get { return _shotVolume * _volume; } }
 
 		public static void PlayClipAtPoint(AudioClip clip, Vector3 position) { PlayClipAtPoint(clip, position, 1f); }
 		public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume)
