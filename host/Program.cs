@@ -1,5 +1,5 @@
 // The start: does Unity's part. Creates the boot object (AppEntryPoint), runs the frame loop at 60 fps and reads
-// commands from standard input: tap PATH, type PATH TEXT, screen, wait SECONDS, quit.
+// commands from standard input: tap PATH, type PATH TEXT, drag FROM TO, screen, wait SECONDS, quit.
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -77,8 +77,9 @@ public static class Program
 			{
 				case "tap": Tap(parts.Length > 1 ? string.Join(" ", parts.Skip(1)) : ""); break;
 				case "type": TypeText(parts[1], parts.Length > 2 ? parts[2] : ""); break;
+				case "drag": Drag(parts[1], parts[2]); break;
 				case "screen": PrintScreen(); break;
-				default: Console.WriteLine("? commands: tap PATH | type PATH TEXT | screen | wait SECONDS | quit"); break;
+				default: Console.WriteLine("? commands: tap PATH | type PATH TEXT | drag FROM TO | screen | wait SECONDS | quit"); break;
 			}
 		}
 		catch (Exception e) { Console.WriteLine("! " + e.Message); }
@@ -129,6 +130,33 @@ public static class Program
 		if (field == null) { Console.WriteLine("! no InputField at " + path); return; }
 		field.text = text;
 		field.onEndEdit.Invoke(text);
+	}
+
+	// a finger's drag as Unity's event system delivers it: down on FROM, held a moment, enter on TO, up to the object that took the down;
+	// Input.touches holds the touch until the frame after the release
+	static void Drag(string from, string to)
+	{
+		GameObject a = At(from), b = At(to);
+		if (a == null || b == null) return;
+		var data = new PointerEventData(EventSystem.current) { position = a.transform.position };
+		Input.touches = new[] { new Touch { position = data.position, phase = TouchPhase.Began } };
+		var pressed = Handler<IPointerDownHandler>(a);
+		pressed?.OnPointerDown(data);
+		for (int i = 0; i < 15; i++) PlayerLoop.RunFrame(FrameTime);
+		data.position = b.transform.position;
+		Input.touches = new[] { new Touch { position = data.position, phase = TouchPhase.Moved } };
+		Handler<IPointerEnterHandler>(b)?.OnPointerEnter(data);
+		(pressed as IPointerUpHandler ?? Handler<IPointerUpHandler>(a))?.OnPointerUp(data);
+		PlayerLoop.RunFrame(FrameTime);
+		Input.touches = new Touch[0];
+	}
+
+	// the nearest handler up the hierarchy, as Unity's event system finds it
+	static T Handler<T>(GameObject go) where T : class
+	{
+		for (var t = go.transform; t != null; t = t.parent)
+			if (t.GetComponent<T>() != null) return t.GetComponent<T>();
+		return null;
 	}
 
 	// the shown forms (the nearest GUI form up, else the root) with their visible Texts as "path: text"; tappable ones marked with *

@@ -622,7 +622,7 @@ namespace Vellatix.GameServerStub
 			var order = new Dictionary<string, int>();
 			foreach(var a in posted.OfType<JsonObject>())
 			{
-				if(!items.Any(i => i.info == Str(a, "info") && i.partType == Str(a, "partInfo"))) return Error(100, "Unknown action");
+				if(!items.Any(i => i.partType == Str(a, "partInfo"))) return Error(100, "Unknown action");
 				order[Str(a, "partInfo")] = Int(a, "index");
 			}
 			foreach(var kv in order) me.order[kv.Key] = kv.Value;

@@ -32,6 +32,11 @@ namespace Vellatix.Duels
             }
         }
 
+        public bool canEquip
+        {
+            get { return _onOk != null; }
+        }
+
         public CharacterPart existedPart
         {
             get { return Singleton<App>.instance.profile.character.PartByType(newPart.info.type); }

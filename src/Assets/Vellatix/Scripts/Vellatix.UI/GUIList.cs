@@ -287,9 +287,9 @@ namespace Vellatix
             if (recycledView != null)
                 _freeListItems.Remove(recycledView);
             else if (globalPool != null)
-                recycledView = globalPool.PoolClone<GUIListItem>();
+                recycledView = globalPool.PoolClone<GUIListItem>(transform);
             else
-                recycledView = localPool.PoolClone<GUIListItem>();
+                recycledView = localPool.PoolClone<GUIListItem>(transform);
 
             recycledView.transform.ResetPRS(transform);
             recycledView.list = this;

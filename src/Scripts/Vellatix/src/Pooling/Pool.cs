@@ -28,17 +28,18 @@ namespace Vellatix.Pooling.Private
             }
         }
 
-        public GameObject PoolClone( bool active )
+        public GameObject PoolClone( bool active, Transform parent = null )
         {
-            var go = _free.Count > 0 ? _free.Pop() : Instantiate( _prefab );
+            var go = _free.Count > 0 ? _free.Pop() : Instantiate( _prefab, parent );
             PoolUtils.Register( go, this );
+            if ( parent != null ) go.transform.SetParent( parent, false );
             go.SetActive( active );
             return go;
         }
 
-        public T PoolClone< T >() where T : Component
+        public T PoolClone< T >( Transform parent = null ) where T : Component
         {
-            return PoolClone( true ).GetComponent< T >();
+            return PoolClone( true, parent ).GetComponent< T >();
         }
 
         public void Recycle( GameObject go )
