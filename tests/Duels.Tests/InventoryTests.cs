@@ -1,6 +1,7 @@
 using System.Linq;
 using System.Text.Json.Nodes;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Vellatix;
 using Vellatix.Duels;
@@ -36,11 +37,17 @@ namespace Duels.Tests
             RunUntil(() => _menu.selectedTab.frame.name == frame);
         }
 
-        void EquipFromInventory(string partId)
+        CharacterPartCompareGUIView CompareFromInventory(string partId)
         {
+            if (Page<InventoryGUIView>().disassemble) Tap(Page<InventoryGUIView>(), "Disassemble"); // the page's mode outlives it (a static)
             TapItem<CharacterPartInventoryGUIView>(Page<InventoryGUIView>().transform.Find("Parts"), partId);
             RunUntil(() => Popup<CharacterPartCompareGUIView>() != null && Popup<CharacterPartCompareGUIView>().showed);
-            Tap(Popup<CharacterPartCompareGUIView>(), "Equip");
+            return Popup<CharacterPartCompareGUIView>();
+        }
+
+        void EquipFromInventory(string partId)
+        {
+            Tap(CompareFromInventory(partId), "Equip");
         }
 
         [Fact]
@@ -79,15 +86,27 @@ namespace Duels.Tests
         }
 
         [Fact]
-        public void RearrangingTheBattleOrderSavesIt()
+        public void TheComparePopupFromTheInventoryOffersEquipButNoExchange()
+        {
+            var popup = CompareFromInventory("p009").transform;
+            RunUntil(() => !popup.Find("Exchange").gameObject.activeSelf);
+            Assert.True(popup.Find("Equip").gameObject.activeSelf);
+        }
+
+        [Fact]
+        public void DraggingTheLastActionToTheTopOfTheBattleOrderSavesIt()
         {
             var list = Page<ProfileActionsGUIView>().transform.Find("Order/List").GetComponent<GUIList>();
-            var items = list.currentElements.ToList();
-            items.Reverse();
-            list.SetItems(items);
+            var triggers = list.currentListItems.OrderBy(i => i.index).Select(i => i.GetComponent<EventTrigger>()).ToArray();
+            var drag = new PointerEventData(EventSystem.current);
+            Input.touches = new[] { new Touch() };
+            triggers.Last().OnPointerDown(drag);
+            triggers.First().OnPointerEnter(drag);
+            triggers.Last().OnPointerUp(drag);
             Tap(Page<ProfileActionsGUIView>(), "Order/Rearrange");
 
             RunUntil(() => (string)ServerProfile()["character"]["actions"][0]["partInfo"] == "Offhand");
+            Input.touches = new Touch[0];
             Assert.Equal("Offhand", App.instance.profile.character.actions.OrderBy(a => a.index).First().partType.name);
         }
 
