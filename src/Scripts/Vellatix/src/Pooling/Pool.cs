@@ -32,7 +32,10 @@ namespace Vellatix.Pooling.Private
         {
             var go = _free.Count > 0 ? _free.Pop() : Instantiate( _prefab, parent );
             PoolUtils.Register( go, this );
-            if ( parent != null ) go.transform.SetParent( parent, false );
+            if ( parent != null )
+            {
+                go.transform.SetParent( parent, false );
+            }
             go.SetActive( active );
             return go;
         }
