@@ -86,21 +86,6 @@ namespace Duels.Tests
         }
 
         [Fact]
-        public void DungeonBattlePlaysTheCryptBossToTheResultScreen()
-        {
-            RunUntil(() => GUIFrames.instance.IsShowed(Frame("MainMenu")));
-            new GameObject("Dungeon").AddComponent<GUIButtonDungeonBattle>().Show();
-            RunUntil(() => Object.FindObjectsOfType<VersusGUIView>().Any(v => v.showed && v.isDungeon));
-            Assert.Same(DB.GetItem<CharacterInfo>("Boss"), Object.FindObjectOfType<VersusGUIView>().opponentCharacterInfo);
-
-            RunUntil(() => BattleController.instance != null && BattleController.instance.battleEnded);
-            var battle = (DungeonBattle)BattleController.instance.battle;
-            Assert.Same(DB.GetItem<DungeonInfo>("Crypt"), battle.dungeon.info);
-            Assert.Same(battle.crateReward, App.instance.profile.unclaimedReward);
-            RunUntil(() => battle.isWin ? GUIFrames.instance.IsShowed(Frame("LootWin")) : GUIPopups.instance.IsShowed(DB.GetItem<GUIPopupInfo>("LootLose", true)));
-        }
-
-        [Fact]
         public void RankedBattleShowsTheRatingChangeAndReturnsToTheMenu()
         {
             RunUntil(() => GUIFrames.instance.IsShowed(Frame("MainMenu")));
@@ -142,6 +127,22 @@ namespace Duels.Tests
             Tap(Popup<RewardGUIView>(), "Take");
             RunUntil(() => InMenu());
             Assert.Equal(keys + 2, GameDefaults.instance.keyCurrencyInfo.value);
+        }
+
+        [Fact]
+        public void DungeonBattlePlaysTheCryptBossToTheResultScreen()
+        {
+            RunUntil(() => InMenu());
+            new GameObject("Dungeon").AddComponent<GUIButtonDungeonBattle>().Show();
+            RunUntil(() => Object.FindObjectsOfType<VersusGUIView>().Any(v => v.showed && v.isDungeon));
+            Assert.Same(DB.GetItem<CharacterInfo>("Boss"), Object.FindObjectOfType<VersusGUIView>().opponentCharacterInfo);
+
+            RunUntil(() => BattleController.instance != null && BattleController.instance.battleEnded);
+            var battle = (DungeonBattle)BattleController.instance.battle;
+            Assert.Same(DB.GetItem<DungeonInfo>("Crypt"), battle.dungeon.info);
+            Assert.Equal((string)ServerProfile()["_reward"]["info"], battle.crateReward.info.name);
+            Assert.Same(battle.crateReward, App.instance.profile.unclaimedReward);
+            RunUntil(() => GUIFrames.instance.GetCurrentFrameInfo()?.name == "LootWin");
         }
     }
 }

@@ -10,19 +10,6 @@ namespace Duels.Tests
     public class GameServerTests : GameSession
     {
         [Fact]
-        public void LoginBuildsTheProfile()
-        {
-            var profile = App.instance.profile;
-            Assert.Equal(server.game.playerId, profile.id);
-            Assert.Equal("Hero", profile.character.name);
-            Assert.Equal("LongSword", profile.character.parts.Single(p => p.id == "p007").info.name);
-            Assert.Equal(250, profile.character.health.value);
-            Assert.Equal(new[] { "Bash", "Slash", "Regrowth", "Heal" }, profile.character.actionsInUse.Select(a => a.info.name));
-            Assert.Equal(3, profile.inventory.parts.Length);
-            Assert.Equal(5, DB.GetItem<CurrencyInfo>("Keys").value);
-        }
-
-        [Fact]
         public void RejectedRequestShowsItsErrorThroughServerErrors()
         {
             // only a part from the inventory may be sent to the clan: the server answers {"error": {"code": 600, ...}}

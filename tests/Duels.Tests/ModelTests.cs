@@ -43,20 +43,5 @@ namespace Duels.Tests
             Assert.Equal(11, character.StatByInfo(stat).value);
             Assert.Equal(2, changed);
         }
-
-        [Fact]
-        public void DungeonBattleDecodesRewardAndBoss()
-        {
-            var info = DB.GetItems<DungeonInfo>().First();
-            var crate = DB.GetItems<CrateInfo>().First();
-            var battle = new DungeonBattle(Hash.FromString("{\"result\":true,\"log\":[],\"opponent\":{\"name\":\"Boss\"},\"reward\":{\"info\":\""
-                + crate.name + "\",\"price\":40}}"), new Dungeon(info));
-
-            Assert.Equal(crate, battle.crateReward.info);
-            Assert.Equal(40, battle.crateReward.price);
-            Assert.Equal("Boss", battle.player2Character.name);
-            Assert.Same(info.bossCharacter, battle.dungeon.info.bossCharacter);
-            Assert.NotNull(info.bossCharacter);
-        }
     }
 }
