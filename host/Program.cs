@@ -77,8 +77,9 @@ public static class Program
 			{
 				case "tap": Tap(parts.Length > 1 ? string.Join(" ", parts.Skip(1)) : ""); break;
 				case "type": TypeText(parts[1], parts.Length > 2 ? parts[2] : ""); break;
+				case "key": Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), parts[1])); break;
 				case "screen": PrintScreen(); break;
-				default: Console.WriteLine("? commands: tap PATH | type PATH TEXT | screen | wait SECONDS | quit"); break;
+				default: Console.WriteLine("? commands: tap PATH | type PATH TEXT | key NAME | screen | wait SECONDS | quit"); break;
 			}
 		}
 		catch (Exception e) { Console.WriteLine("! " + e.Message); }

@@ -1,8 +1,9 @@
-// Stand-in for the game server's command handlers: one player's state in memory, answered with the JSON the client reads.
+// Stand-in for the game server's command handlers: the players' state in memory by device id, answered with the JSON the client reads.
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Numerics;
+using System.Text.Json;
 using System.Text.Json.Nodes;
 using static Vellatix.GameServerStub.J;
 
@@ -13,7 +14,9 @@ namespace Vellatix.GameServerStub
 		const string Me = "Player", Nemesis = "Nemesis";
 
 		readonly Catalog c;
-		readonly PlayerState me;
+		PlayerState me;
+		readonly List<PlayerState> _players;
+		readonly string _starter;
 		readonly List<PlayerState> others;
 		readonly List<ClanState> clans;
 		readonly JsonObject shop;
@@ -36,6 +39,7 @@ namespace Vellatix.GameServerStub
 		public Game(Seed seed)
 		{
 			c = seed.catalog; me = seed.player; others = seed.players; clans = seed.clans; shop = seed.shop; rk = seed.ranking;
+			_players = new() { me }; _starter = JsonSerializer.Serialize(me, new JsonSerializerOptions { IncludeFields = true });
 			_commands = new() {
 				["/general/login"] = Login, ["/general/tutorial/complete"] = CompleteTutorial,
 				["/profiles/rename"] = Rename, ["/profiles/registerFacebook"] = RegisterFacebook,
@@ -70,7 +74,9 @@ namespace Vellatix.GameServerStub
 			if(!_commands.TryGetValue(command, out var handler)) return null;
 			lock(_sync)
 			{
-				if(command != "/general/login" && Str(req, "id") != me.id) return Error(100, "Unknown profile");
+				var player = command == "/general/login" ? me : _players.FirstOrDefault(p => p.id == Str(req, "id"));
+				if(player == null) return Error(100, "Unknown profile");
+				me = player;
 				Replenish();
 				return handler(req);
 			}
@@ -223,8 +229,18 @@ namespace Vellatix.GameServerStub
 		JsonObject Login(JsonObject req)
 		{
 			if(req["ids"] is not JsonArray ids || ids.Count == 0) return Error(100, "No profile identifier");
+			me = _players.FirstOrDefault(p => ids.Any(i => p.ids.Contains(i?.ToString()))) ?? NewPlayer(ids);
 			if(me.tutorial) return new() { ["tutorial"] = Tutorial() };
 			return new() { ["profile"] = ProfileJson(), ["balance"] = Balance(), ["shop"] = Copy(shop) };
+		}
+
+		// a device the server does not know: a new player with the seed player's starter values, who starts with the tutorial
+		PlayerState NewPlayer(JsonArray ids)
+		{
+			var p = JsonSerializer.Deserialize<PlayerState>(_starter, new JsonSerializerOptions { IncludeFields = true });
+			p.id = "5b" + Guid.NewGuid().ToString("N").Substring(0, 22); p.ids = ids.Select(i => i?.ToString()).ToList(); p.clanId = null; p.tutorial = true;
+			_players.Add(p);
+			return p;
 		}
 
 		JsonObject Tutorial()

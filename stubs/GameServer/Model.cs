@@ -56,6 +56,7 @@ namespace Vellatix.GameServerStub
 	public class PlayerState
 	{
 		public string id, name, country = "XX", facebookId = "", location, clanId;
+		public List<string> ids = new();
 		public bool tutorial, online;
 		public int level = 1, exp, nextLevelExp = 100, softCurrency, hardCurrency, mmr = 1000, winsMask, inventoryLimit = 30;
 		public List<Part> parts = new(), inventory = new();

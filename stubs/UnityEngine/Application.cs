@@ -244,8 +244,11 @@ namespace UnityEngine
 		public static Touch GetTouch(int index) { return touches[index]; }
 		public static bool multiTouchEnabled { get; set; }
 		public static bool GetKey(KeyCode key) { return false; }
-		public static bool GetKeyDown(KeyCode key) { return false; }
-		public static bool GetKeyUp(KeyCode key) { return false; }
+		public static bool GetKeyDown(KeyCode key) { return key == _key && Time.frameCount == _keyFrame; }
+		public static bool GetKeyUp(KeyCode key) { return key == _key && Time.frameCount == _keyFrame; }
+		static KeyCode _key; static int _keyFrame = -1;
+		// the key is down and up again in the next frame
+		public static void PressKey(KeyCode key) { _key = key; _keyFrame = Time.frameCount + 1; }
 		public static bool GetMouseButton(int button) { return false; }
 		public static bool GetMouseButtonDown(int button) { return false; }
 		public static bool GetMouseButtonUp(int button) { return false; }

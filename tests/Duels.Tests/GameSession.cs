@@ -22,8 +22,12 @@ namespace Duels.Tests
         protected readonly Vellatix.GameServerStub.Server server;
         readonly string _seed;
 
-        // seedChange: a change to a copy of the stand-in's seed; ready: what the boot waits for (the logged-in profile)
-        protected GameSession(Action<JsonNode> seedChange = null, Func<bool> ready = null)
+        // the device id under which the stand-in's seed keeps its player
+        public const string SeedDevice = "00000000-0000-0000-0000-000000000001";
+
+        // seedChange: a change to a copy of the stand-in's seed; ready: what the boot waits for (the logged-in profile);
+        // newDevice: the client has no saved device id (a fresh install), else it is the seed player's device
+        protected GameSession(Action<JsonNode> seedChange = null, Func<bool> ready = null, bool newDevice = false)
         {
             if (seedChange != null)
             {
@@ -36,6 +40,8 @@ namespace Duels.Tests
 
             PlayerLoop.Reset();
             PlayerPrefs.DeleteAll();
+            var deviceFile = Path.Combine(Application.persistentDataPath, ".com.fennerel.duels.id");
+            if (newDevice) File.Delete(deviceFile); else File.WriteAllText(deviceFile, SeedDevice);
             PointAt(port);
             Object.Instantiate(Resources.Load<GameObject>("Boot/AppModules"));
             RunUntil(ready ?? (() => App.instance != null && App.instance.profile != null));
@@ -67,7 +73,7 @@ namespace Duels.Tests
         // the player's profile as the server stand-in holds it now
         protected JsonObject ServerProfile()
         {
-            return (JsonObject)server.game.Handle("/general/login", new JsonObject { ["ids"] = new JsonArray("test") })["profile"];
+            return (JsonObject)server.game.Handle("/general/login", new JsonObject { ["ids"] = new JsonArray(App.instance.profileIdentifier) })["profile"];
         }
 
         // a Button's onClick, as a tap on it calls it

@@ -1,4 +1,5 @@
 using System.Linq;
+using UnityEngine;
 using UnityEngine.UI;
 using Vellatix;
 using Vellatix.Duels;
@@ -63,6 +64,37 @@ namespace Duels.Tests
 
             Tap(view, "Ok");
             Assert.True(ok);
+        }
+
+        [Fact]
+        public void TheSettingsMusicSwitchTurnsTheMusicOffAndIsKept()
+        {
+            Tap(GUIFrames.instance.GetCurrentFrame(), "SettingsButton");
+            RunUntil(() => Popup<SettingsGUIView>() != null && Popup<SettingsGUIView>().showed);
+            var settings = Popup<SettingsGUIView>();
+            Assert.True(settings.transform.Find("Music/On").gameObject.activeSelf);
+
+            Tap(settings, "Music");
+            Assert.False(MusicController.allowed);
+            Assert.Equal(0, PlayerPrefs.GetInt("com.fennerel.music_controller_allowed", 1));
+            Assert.True(settings.transform.Find("Music/Off").gameObject.activeSelf);
+
+            Tap(settings, "Music");
+            Assert.Equal(1, PlayerPrefs.GetInt("com.fennerel.music_controller_allowed", 0));
+        }
+
+        [Fact]
+        public void EscapeClosesTheTopPopup()
+        {
+            var shop = DB.GetItem<GUIPopupInfo>("ShopPopup", true);
+            GUIGame.instance.ShowShopPopup();
+            Tap(GUIFrames.instance.GetCurrentFrame(), "SettingsButton");
+            RunUntil(() => Popup<SettingsGUIView>() != null && Popup<SettingsGUIView>().showed && GUIPopups.instance.IsShowed(shop));
+
+            Input.PressKey(KeyCode.Escape);
+
+            RunUntil(() => Popup<SettingsGUIView>() == null);
+            Assert.True(GUIPopups.instance.IsShowed(shop));
         }
     }
 }

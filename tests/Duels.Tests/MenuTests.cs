@@ -44,11 +44,10 @@ namespace Duels.Tests
         }
     }
 
-    // a new player: the server stand-in's login answers with a tutorial (a seed copy whose player has "tutorial": true)
+    // a new player: a fresh client's device id is unknown to the server stand-in, whose login answers with a tutorial
     public class TutorialTests : GameSession
     {
-        public TutorialTests() : base(seed => seed["player"]["tutorial"] = true,
-            () => GUIFrames.instance != null && GUIFrames.instance.IsShowed(Frame("TutorialMenu")))
+        public TutorialTests() : base(ready: () => GUIFrames.instance != null && GUIFrames.instance.IsShowed(Frame("TutorialMenu")), newDevice: true)
         {
         }
 
@@ -118,6 +117,7 @@ namespace Duels.Tests
             Tap("Step11/Accept");
 
             RunUntil(() => GUIFrames.instance.IsShowed(Frame("MainMenu")));
+            Assert.Null(Popup<RewardGUIView>());
             Assert.False(App.instance.isTutorial);
             var profile = ServerProfile();
             Assert.Equal("Newbie", (string)profile["name"]);

@@ -140,6 +140,7 @@ namespace Vellatix.Duels
 
                 Singleton<App>.instance.tutorial.choosedPart = part;
 
+                GUIPopups.instance.HideAll();
                 Singleton<GUIGame>.instance.MainMenus();
             }
             else
