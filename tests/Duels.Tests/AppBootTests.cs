@@ -20,6 +20,7 @@ namespace Duels.Tests
         {
             PlayerLoop.Reset();
             GameSession.PointAt(_port);
+            GameSession.SaveDevice();
             GUIPopups.afterShow += _shownPopups.Add;
         }
 

@@ -48,7 +48,7 @@ namespace Duels.Tests
                 Assert.Equal(enabled.Select(m => m.name).OrderBy(n => n), clones.Select(m => m.name).OrderBy(n => n));
                 Assert.Equal(clones.Select(m => m.priority).OrderBy(p => p), clones.Select(m => m.priority));
                 Assert.Equal("Registry", clones[0].name);
-                Assert.Null(AppModules.GetInstance<Vellatix.Duels.ProfileUniqueIdentifier>());
+                Assert.Null(app.GetComponentInChildren<Vellatix.Duels.ProfileUniqueIdentifier>());
             }
             finally
             {

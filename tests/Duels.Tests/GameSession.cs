@@ -23,7 +23,7 @@ namespace Duels.Tests
         readonly string _seed;
 
         // the device id under which the stand-in's seed keeps its player
-        public const string SeedDevice = "00000000-0000-0000-0000-000000000001";
+        const string SeedDevice = "00000000-0000-0000-0000-000000000001";
 
         // seedChange: a change to a copy of the stand-in's seed; ready: what the boot waits for (the logged-in profile);
         // newDevice: the client has no saved device id (a fresh install), else it is the seed player's device
@@ -40,8 +40,7 @@ namespace Duels.Tests
 
             PlayerLoop.Reset();
             PlayerPrefs.DeleteAll();
-            var deviceFile = Path.Combine(Application.persistentDataPath, ".com.fennerel.duels.id");
-            if (newDevice) File.Delete(deviceFile); else File.WriteAllText(deviceFile, SeedDevice);
+            SaveDevice(newDevice);
             PointAt(port);
             Object.Instantiate(Resources.Load<GameObject>("Boot/AppModules"));
             RunUntil(ready ?? (() => App.instance != null && App.instance.profile != null));
@@ -52,6 +51,13 @@ namespace Duels.Tests
             PlayerLoop.Reset();
             server.Stop();
             if (_seed != null) File.Delete(_seed);
+        }
+
+        // the client's saved device id: the seed player's, or none (a fresh install)
+        public static void SaveDevice(bool fresh = false)
+        {
+            var file = Path.Combine(Application.persistentDataPath, ".com.fennerel.duels.id");
+            if (fresh) File.Delete(file); else File.WriteAllText(file, SeedDevice);
         }
 
         public static int FreePort()
