@@ -1,5 +1,5 @@
 // The start: does Unity's part. Creates the boot object (AppEntryPoint), runs the frame loop at 60 fps and reads
-// commands from standard input: tap PATH, type PATH TEXT, drag FROM TO, press LABEL, screen, wait SECONDS, quit.
+// commands from standard input: tap PATH, type PATH TEXT, drag FROM TO, key NAME, press LABEL, screen, wait SECONDS, quit.
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -78,9 +78,10 @@ public static class Program
 				case "tap": Tap(parts.Length > 1 ? string.Join(" ", parts.Skip(1)) : ""); break;
 				case "type": TypeText(parts[1], parts.Length > 2 ? parts[2] : ""); break;
 				case "drag": Drag(parts[1], parts[2]); break;
+				case "key": Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), parts[1])); break;
 				case "screen": PrintScreen(); break;
 				case "press": Press(string.Join(" ", parts.Skip(1))); break;
-				default: Console.WriteLine("? commands: tap PATH | type PATH TEXT | drag FROM TO | press LABEL | screen | wait SECONDS | quit"); break;
+				default: Console.WriteLine("? commands: tap PATH | type PATH TEXT | drag FROM TO | key NAME | press LABEL | screen | wait SECONDS | quit"); break;
 			}
 		}
 		catch (Exception e) { Console.WriteLine("! " + e.Message); }
