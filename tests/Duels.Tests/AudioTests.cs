@@ -29,10 +29,15 @@ namespace Duels.Tests
             var lose = Source("lose");
             RunUntil(() => lose.isPlaying && lose.volume > 0.99f);
 
-            MusicController.allowed = false; // what the settings' music switch (SettingsGUIView.SwitchMusic) sets
-            RunUntil(() => !lose.isPlaying);
-            Assert.Equal(0f, basement.volume);
-            MusicController.allowed = true;
+            var lootLose = DB.GetItem<GUIPopupInfo>("LootLose", true);
+            RunUntil(() => GUIPopups.instance.IsShowed(lootLose));
+            Tap(GUIPopups.instance.GetComponent(lootLose), "Continue");
+            RunUntil(() => GUIFrames.instance.IsShowed(DB.GetItem<GUIFrameInfo>("MainMenu", true)));
+            Tap(GUIFrames.instance.GetCurrentFrame(), "SettingsButton");
+            RunUntil(() => Popup<SettingsGUIView>() != null && Popup<SettingsGUIView>().showed);
+            Tap(Popup<SettingsGUIView>(), "Music");
+            RunUntil(() => !lose.isPlaying && basement.volume == 0f);
+            Tap(Popup<SettingsGUIView>(), "Music");
         }
     }
 }
