@@ -66,7 +66,6 @@ namespace Vellatix.GameServerStub
 			lock(_sync) return clans.FirstOrDefault(cl => cl.members.Any(m => m.id == pid))?.members.Select(m => m.id).ToArray() ?? new string[0];
 		}
 
-		public bool InGroup(string gid) => gid == _groupId;
 
 		// null: no such command.
 		public JsonObject Handle(string command, JsonObject req)

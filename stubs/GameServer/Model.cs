@@ -27,7 +27,6 @@ namespace Vellatix.GameServerStub
 		public Dictionary<string, MasteryInfo> masteries = new();
 		public List<string> rarities = new();
 		public List<string> qualities = new();
-		public List<string> locations = new();
 		public string keys, winstreak, mastery, healthStat, agilityStat;
 		public int actionCratePrice;
 	}

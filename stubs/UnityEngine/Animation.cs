@@ -87,7 +87,6 @@ namespace UnityEngine
 		public AnimatorOverrideController() { }
 		public AnimatorOverrideController(RuntimeAnimatorController controller) { _controller = controller; }
 
-		public RuntimeAnimatorController runtimeAnimatorController { get { return _controller; } set { _controller = value; _overrides.Clear(); } }
 		AnimationClip[] originals { get { return _controller == null ? new AnimationClip[0] : _controller.animationClips; } }
 		public int overridesCount { get { return originals.Length; } }
 

@@ -13,9 +13,7 @@ namespace UnityEngine
 		public static float deltaTime { get; internal set; }
 		public static float unscaledTime { get; internal set; }
 		public static float unscaledDeltaTime { get; internal set; }
-		public static float smoothDeltaTime { get { return deltaTime; } }
 		public static float realtimeSinceStartup { get { return unscaledTime; } }
-		public static float timeSinceLevelLoad { get { return time - _levelLoad; } }
 		internal static float _levelLoad;
 		public static int frameCount { get; internal set; }
 		public static float timeScale { get; set; } = 1f;
@@ -23,7 +21,6 @@ namespace UnityEngine
 		public static float fixedTime { get; internal set; }
 		public static float fixedUnscaledTime { get; internal set; }
 		public static float fixedUnscaledDeltaTime { get { return _fixedStep; } }
-		public static float maximumDeltaTime { get; set; } = 0.3333333f;
 	}
 
 	public enum LogType { Error, Assert, Warning, Log, Exception }
@@ -77,7 +74,6 @@ namespace UnityEngine
 		}
 
 		public static ILogger unityLogger { get; } = new Logger(new ConsoleHandler());
-		public static bool isDebugBuild { get { return true; } }
 
 		internal static void Write(LogType type, string text)
 		{
@@ -100,17 +96,6 @@ namespace UnityEngine
 		public static void LogException(Exception exception) { unityLogger.LogException(exception, null); }
 		public static void LogException(Exception exception, Object context) { unityLogger.LogException(exception, context); }
 		public static void LogFormat(string format, params object[] args) { Out(LogType.Log, null, format, args); }
-		public static void LogFormat(Object context, string format, params object[] args) { Out(LogType.Log, context, format, args); }
-		public static void LogWarningFormat(string format, params object[] args) { Out(LogType.Warning, null, format, args); }
-		public static void LogWarningFormat(Object context, string format, params object[] args) { Out(LogType.Warning, context, format, args); }
-		public static void LogErrorFormat(string format, params object[] args) { Out(LogType.Error, null, format, args); }
-		public static void LogErrorFormat(Object context, string format, params object[] args) { Out(LogType.Error, context, format, args); }
-		public static void Assert(bool condition) { if (!condition) Out(LogType.Assert, null, "Assertion failed"); }
-		public static void Assert(bool condition, object message) { if (!condition) Out(LogType.Assert, null, "{0}", Str(message)); }
-		public static void Assert(bool condition, object message, Object context) { if (!condition) Out(LogType.Assert, context, "{0}", Str(message)); }
-		public static void DrawLine(Vector3 start, Vector3 end, Color color = default(Color), float duration = 0f) { }
-		public static void DrawRay(Vector3 start, Vector3 dir, Color color = default(Color), float duration = 0f) { }
-		public static void Break() { }
 	}
 
 	public enum RuntimePlatform
@@ -137,27 +122,15 @@ namespace UnityEngine
 		internal static string _persistent;
 		public static bool runInBackground { get; set; }
 		public static RuntimePlatform platform { get; set; } = RuntimePlatform.LinuxPlayer;
-		public static bool isEditor { get { return false; } }
-		public static bool isMobilePlatform { get { return platform == RuntimePlatform.Android || platform == RuntimePlatform.IPhonePlayer; } }
 		public static bool isPlaying { get { return true; } }
-		public static bool isFocused { get { return true; } }
 		public static string persistentDataPath
 		{
 			get { if (_persistent == null) _persistent = Path.Combine(AppContext.BaseDirectory, "PersistentData"); Directory.CreateDirectory(_persistent); return _persistent; }
 		}
-		public static string dataPath { get { return AppContext.BaseDirectory; } }
-		public static string streamingAssetsPath { get { return Path.Combine(AppContext.BaseDirectory, "StreamingAssets"); } }
-		public static string temporaryCachePath { get { return Path.GetTempPath(); } }
 		public static string version { get; set; } = "1.0";
 		public static string identifier { get; set; } = "com.vellatix.duels";
-		public static string productName { get; set; } = "Duels";
-		public static string companyName { get; set; } = "Vellatix";
-		public static string unityVersion { get { return "2019.4.0f1"; } }
-		public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
-		public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
 		public static int targetFrameRate { get; set; } = -1;
 		[Obsolete] public static string loadedLevelName { get { return SceneManagement.SceneManager.GetActiveScene().name; } }
-		[Obsolete] public static int loadedLevel { get { return SceneManagement.SceneManager.GetActiveScene().buildIndex; } }
 		public static bool isQuitting { get; private set; }
 		public static event Action quitting;
 		public static void OpenURL(string url) { Debug.Log("OpenURL: " + url); }
@@ -201,7 +174,6 @@ namespace UnityEngine
 		public static void SetFloat(string key, float value) { Load(); _set[key] = value; }
 		public static void SetString(string key, string value) { Load(); _set[key] = value; }
 		public static bool HasKey(string key) { Load(); return _set.ContainsKey(key); }
-		public static void DeleteKey(string key) { Load(); _set.Remove(key); }
 		public static void DeleteAll() { Load(); _set.Clear(); }
 		public static void Save()
 		{
@@ -212,16 +184,13 @@ namespace UnityEngine
 		internal static void Forget() { _loaded = false; _set.Clear(); }
 	}
 
-	public sealed class SleepTimeout { public const int NeverSleep = -1; public const int SystemSetting = -2; }
+	public sealed class SleepTimeout { public const int SystemSetting = -2; }
 
 	public static class Screen
 	{
 		public static int width { get; set; } = 1080;
 		public static int height { get; set; } = 1920;
-		public static float dpi { get { return 320f; } }
 		public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
-		public static bool fullScreen { get; set; }
-		public static Rect safeArea { get { return new Rect(0f, 0f, width, height); } }
 	}
 
 	public enum KeyCode { None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32, Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9, A = 97, D = 100, S = 115, W = 119, Mouse0 = 323, Mouse1, Mouse2 }
@@ -229,11 +198,8 @@ namespace UnityEngine
 
 	public struct Touch
 	{
-		public int fingerId { get; set; }
 		public Vector2 position { get; set; }
-		public Vector2 deltaPosition { get; set; }
 		public TouchPhase phase { get; set; }
-		public int tapCount { get; set; }
 	}
 
 	public static class Input
@@ -241,19 +207,11 @@ namespace UnityEngine
 		public static Vector3 mousePosition { get; set; }
 		public static Touch[] touches { get; set; } = new Touch[0];
 		public static int touchCount { get { return touches.Length; } }
-		public static Touch GetTouch(int index) { return touches[index]; }
-		public static bool multiTouchEnabled { get; set; }
-		public static bool GetKey(KeyCode key) { return false; }
-		public static bool GetKeyDown(KeyCode key) { return key == _key && Time.frameCount == _keyFrame; }
 		public static bool GetKeyUp(KeyCode key) { return key == _key && Time.frameCount == _keyFrame; }
 		static KeyCode _key; static int _keyFrame = -1;
 		// the key is down and up again in the next frame
 		public static void PressKey(KeyCode key) { _key = key; _keyFrame = Time.frameCount + 1; }
 		public static bool GetMouseButton(int button) { return false; }
-		public static bool GetMouseButtonDown(int button) { return false; }
-		public static bool GetMouseButtonUp(int button) { return false; }
-		public static float GetAxis(string axisName) { return 0f; }
-		public static bool GetButtonDown(string buttonName) { return false; }
 	}
 
 	public enum BatteryStatus { Unknown, Charging, Discharging, NotCharging, Full }
@@ -269,12 +227,6 @@ namespace UnityEngine
 	public static class SystemInfo
 	{
 		public static string deviceModel { get { return "Host"; } }
-		public static string deviceName { get { return Environment.MachineName; } }
-		public static string deviceUniqueIdentifier { get { return "host-device-0001"; } }
-		public static string operatingSystem { get { return Environment.OSVersion.ToString(); } }
-		public static int systemMemorySize { get { return 4096; } }
-		public static float batteryLevel { get { return 1f; } }
-		public static BatteryStatus batteryStatus { get { return BatteryStatus.Full; } }
 	}
 
 	public static class Gizmos
@@ -283,9 +235,6 @@ namespace UnityEngine
 		public static void DrawSphere(Vector3 center, float radius) { }
 		public static void DrawWireSphere(Vector3 center, float radius) { }
 		public static void DrawRay(Vector3 from, Vector3 direction) { }
-		public static void DrawLine(Vector3 from, Vector3 to) { }
-		public static void DrawWireCube(Vector3 center, Vector3 size) { }
-		public static void DrawCube(Vector3 center, Vector3 size) { }
 	}
 
 	public class TextAsset : Object
@@ -294,7 +243,6 @@ namespace UnityEngine
 		public TextAsset() : this("") { }
 		public TextAsset(string text) { _text = text; }
 		public string text { get { return _text; } }
-		public byte[] bytes { get { return System.Text.Encoding.UTF8.GetBytes(_text); } }
 		public override string ToString() { return _text; }
 	}
 }

@@ -33,9 +33,7 @@ namespace UnityEngine
 		}
 
 		public Transform transform { get { return (Transform)_components[0]; } }
-		public GameObject gameObject { get { return this; } }
 		public int layer { get; set; }
-		public bool isStatic { get; set; }
 		public string tag { get { return _tag; } set { _tag = value; } }
 		public bool CompareTag(string tag) { return _tag == tag; }
 		public Scene scene { get { return new Scene(_dontDestroy ? -1 : _scene); } }
@@ -56,11 +54,8 @@ namespace UnityEngine
 		public Component[] GetComponents(Type type) { return Engine.Comps(this, type, false, 0).ToArray(); }
 		public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
 		public T GetComponentInChildren<T>(bool includeInactive) { return (T)(object)GetComponentInChildren(typeof(T), includeInactive); }
-		public Component GetComponentInChildren(Type type) { return GetComponentInChildren(type, false); }
 		public Component GetComponentInChildren(Type type, bool includeInactive) { return Engine.Comps(this, type, includeInactive, 1).FirstOrDefault(); }
-		public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive) { return Engine.Comps(this, typeof(T), includeInactive, 1).Cast<T>().ToArray(); }
-		public void GetComponentsInChildren<T>(List<T> results) { GetComponentsInChildren(false, results); }
 		public void GetComponentsInChildren<T>(bool includeInactive, List<T> results) { results.Clear(); results.AddRange(GetComponentsInChildren<T>(includeInactive)); }
 		public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) { return Engine.Comps(this, type, includeInactive, 1).ToArray(); }
 		public T GetComponentInParent<T>() { return GetComponentInParent<T>(false); }
@@ -83,8 +78,6 @@ namespace UnityEngine
 
 		public static GameObject Find(string name) { return Engine.FindGameObject(name); }
 		public static GameObject FindWithTag(string tag) { return Engine.Find(typeof(GameObject), false).Cast<GameObject>().FirstOrDefault(g => g.CompareTag(tag)); }
-		public static GameObject FindGameObjectWithTag(string tag) { return FindWithTag(tag); }
-		public static GameObject[] FindGameObjectsWithTag(string tag) { return Engine.Find(typeof(GameObject), false).Cast<GameObject>().Where(g => g.CompareTag(tag)).ToArray(); }
 	}
 
 	public class Component : Object
@@ -99,38 +92,13 @@ namespace UnityEngine
 		public bool CompareTag(string tag) { return _gameObject.CompareTag(tag); }
 
 		public T GetComponent<T>() { return _gameObject.GetComponent<T>(); }
-		public Component GetComponent(Type type) { return _gameObject.GetComponent(type); }
-		public Component GetComponent(string type) { return _gameObject.GetComponent(type); }
-		public bool TryGetComponent<T>(out T component) { return _gameObject.TryGetComponent(out component); }
 		public T[] GetComponents<T>() { return _gameObject.GetComponents<T>(); }
-		public void GetComponents<T>(List<T> results) { _gameObject.GetComponents(results); }
-		public Component[] GetComponents(Type type) { return _gameObject.GetComponents(type); }
 		public T GetComponentInChildren<T>() { return _gameObject.GetComponentInChildren<T>(false); }
-		public T GetComponentInChildren<T>(bool includeInactive) { return _gameObject.GetComponentInChildren<T>(includeInactive); }
-		public Component GetComponentInChildren(Type t) { return _gameObject.GetComponentInChildren(t, false); }
-		public Component GetComponentInChildren(Type t, bool includeInactive) { return _gameObject.GetComponentInChildren(t, includeInactive); }
 		public T[] GetComponentsInChildren<T>() { return _gameObject.GetComponentsInChildren<T>(false); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive) { return _gameObject.GetComponentsInChildren<T>(includeInactive); }
-		public void GetComponentsInChildren<T>(List<T> results) { _gameObject.GetComponentsInChildren(false, results); }
 		public void GetComponentsInChildren<T>(bool includeInactive, List<T> results) { _gameObject.GetComponentsInChildren(includeInactive, results); }
-		public Component[] GetComponentsInChildren(Type t, bool includeInactive = false) { return _gameObject.GetComponentsInChildren(t, includeInactive); }
 		public T GetComponentInParent<T>() { return _gameObject.GetComponentInParent<T>(false); }
-		public T GetComponentInParent<T>(bool includeInactive) { return _gameObject.GetComponentInParent<T>(includeInactive); }
-		public Component GetComponentInParent(Type t, bool includeInactive = false) { return _gameObject.GetComponentInParent(t, includeInactive); }
-		public T[] GetComponentsInParent<T>() { return _gameObject.GetComponentsInParent<T>(false); }
-		public T[] GetComponentsInParent<T>(bool includeInactive) { return _gameObject.GetComponentsInParent<T>(includeInactive); }
-		public void GetComponentsInParent<T>(bool includeInactive, List<T> results) { _gameObject.GetComponentsInParent(includeInactive, results); }
-		public Component[] GetComponentsInParent(Type t, bool includeInactive = false) { return _gameObject.GetComponentsInParent(t, includeInactive); }
 
-		public void SendMessage(string methodName) { _gameObject.SendMessage(methodName); }
-		public void SendMessage(string methodName, object value) { _gameObject.SendMessage(methodName, value); }
-		public void SendMessage(string methodName, SendMessageOptions options) { _gameObject.SendMessage(methodName, options); }
-		public void SendMessage(string methodName, object value, SendMessageOptions options) { _gameObject.SendMessage(methodName, value, options); }
-		public void BroadcastMessage(string methodName) { _gameObject.BroadcastMessage(methodName); }
-		public void BroadcastMessage(string methodName, object parameter) { _gameObject.BroadcastMessage(methodName, parameter); }
-		public void BroadcastMessage(string methodName, SendMessageOptions options) { _gameObject.BroadcastMessage(methodName, options); }
-		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options) { _gameObject.BroadcastMessage(methodName, parameter, options); }
-		public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { _gameObject.SendMessageUpwards(methodName, value, options); }
 	}
 
 	public class Behaviour : Component
@@ -143,9 +111,5 @@ namespace UnityEngine
 
 	public class ScriptableObject : Object
 	{
-		public static ScriptableObject CreateInstance(Type type) { return Engine.CreateScriptable(type, null); }
-		public static ScriptableObject CreateInstance(string className) { return Engine.CreateScriptable(Engine.FindType(className), null); }
-		public static T CreateInstance<T>() where T : ScriptableObject { return (T)Engine.CreateScriptable(typeof(T), null); }
-		public void SetDirty() { }
 	}
 }

@@ -11,7 +11,6 @@ namespace UnityEngine
 	{
 		internal bool _started;
 		public bool useGUILayout { get; set; }
-		public bool runInEditMode { get; set; }
 
 		public Coroutine StartCoroutine(IEnumerator routine) { return Coroutines.Start(this, routine, null); }
 		public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
@@ -23,16 +22,9 @@ namespace UnityEngine
 			return Coroutines.Start(this, e, methodName);
 		}
 		public void StopCoroutine(Coroutine routine) { Coroutines.Stop(this, c => c == routine); }
-		public void StopCoroutine(IEnumerator routine) { Coroutines.Stop(this, c => c._root == routine); }
 		public void StopCoroutine(string methodName) { Coroutines.Stop(this, c => c._method == methodName); }
 		public void StopAllCoroutines() { Coroutines.Stop(this, c => true); }
 
-		public void Invoke(string methodName, float time) { Coroutines.AddInvoke(this, methodName, time, -1f); }
-		public void InvokeRepeating(string methodName, float time, float repeatRate) { Coroutines.AddInvoke(this, methodName, time, repeatRate); }
-		public void CancelInvoke() { Coroutines._invokes.RemoveAll(i => i.owner == this); }
-		public void CancelInvoke(string methodName) { Coroutines._invokes.RemoveAll(i => i.owner == this && i.method == methodName); }
-		public bool IsInvoking() { return Coroutines._invokes.Exists(i => i.owner == this); }
-		public bool IsInvoking(string methodName) { return Coroutines._invokes.Exists(i => i.owner == this && i.method == methodName); }
 
 		public static void print(object message) { Debug.Log(message); }
 	}
@@ -71,21 +63,18 @@ namespace UnityEngine
 	public class WaitForSecondsRealtime : CustomYieldInstruction
 	{
 		float _until;
-		public WaitForSecondsRealtime(float time) { _until = Time.realtimeSinceStartup + time; }
 		public override bool keepWaiting { get { return Time.realtimeSinceStartup < _until; } }
 	}
 
 	public sealed class WaitUntil : CustomYieldInstruction
 	{
 		readonly Func<bool> _predicate;
-		public WaitUntil(Func<bool> predicate) { _predicate = predicate; }
 		public override bool keepWaiting { get { return !_predicate(); } }
 	}
 
 	public sealed class WaitWhile : CustomYieldInstruction
 	{
 		readonly Func<bool> _predicate;
-		public WaitWhile(Func<bool> predicate) { _predicate = predicate; }
 		public override bool keepWaiting { get { return _predicate(); } }
 	}
 

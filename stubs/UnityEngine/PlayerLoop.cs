@@ -6,7 +6,6 @@ namespace UnityEngine
 	public static class PlayerLoop
 	{
 		public static string resourcesPath { get { return Resources.root; } set { Resources._root = value; Resources.Forget(); } }
-		public static string persistentDataPath { get { return Application.persistentDataPath; } set { Application._persistent = value; PlayerPrefs.Forget(); } }
 
 		public static void RunFrame(float deltaTime)
 		{

@@ -53,8 +53,6 @@ namespace UnityEngine
 		readonly Dictionary<string, object> _props = new Dictionary<string, object>();
 		internal Material() { }
 		public Material(Shader shader) { _shader = shader; }
-		public Material(Material source) { _shader = source._shader; foreach (var p in source._props) _props[p.Key] = p.Value; }
-		public Shader shader { get { return _shader; } set { _shader = value; } }
 		public void SetTexture(string name, Texture value) { _props[name] = value; }
 		public void SetTextureOffset(string name, Vector2 value) { _props[name + "_ST"] = value; }
 		public Vector2 GetTextureOffset(string name) { return _props.TryGetValue(name + "_ST", out var v) ? (Vector2)v : Vector2.zero; }

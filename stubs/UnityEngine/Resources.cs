@@ -32,11 +32,8 @@ namespace UnityEngine
 		internal static string root { get { return _root ?? (_root = Path.Combine(AppContext.BaseDirectory, "Resources")); } }
 		static readonly Dictionary<string, Object> _cache = new Dictionary<string, Object>();
 
-		public static Object Load(string path) { return Load(path, typeof(Object)); }
 		public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
 		public static Object Load(string path, Type systemTypeInstance) { return Adapt(LoadAsset(path, systemTypeInstance), systemTypeInstance); }
-		public static Object[] LoadAll(string path) { return LoadAll(path, typeof(Object)); }
-		public static T[] LoadAll<T>(string path) where T : Object { return LoadAll(path, typeof(T)).Cast<T>().ToArray(); }
 		public static Object[] LoadAll(string path, Type systemTypeInstance)
 		{
 			var list = new List<Object>();
@@ -52,12 +49,9 @@ namespace UnityEngine
 			}
 			return list.ToArray();
 		}
-		public static ResourceRequest LoadAsync(string path) { return LoadAsync(path, typeof(Object)); }
 		public static ResourceRequest LoadAsync<T>(string path) where T : Object { return LoadAsync(path, typeof(T)); }
 		public static ResourceRequest LoadAsync(string path, Type type) { var r = new ResourceRequest { _asset = Load(path, type) }; r.Complete(); return r; }
 		public static AsyncOperation UnloadUnusedAssets() { var op = new AsyncOperation(); op.Complete(); return op; }
-		public static void UnloadAsset(Object assetToUnload) { }
-		public static T[] FindObjectsOfTypeAll<T>() where T : Object { return FindObjectsOfTypeAll(typeof(T)).Cast<T>().ToArray(); }
 		public static Object[] FindObjectsOfTypeAll(Type type) { return Engine._live.Concat(_cache.Values).Where(o => Object.Alive(o) && type.IsInstanceOfType(o)).Distinct().ToArray(); }
 
 		internal static void Forget() { _cache.Clear(); }

@@ -16,15 +16,10 @@ namespace UnityEngine.SceneManagement
 		SceneManager.Info info { get { int h = _handle; return SceneManager._scenes.FirstOrDefault(s => s.handle == h); } }
 		public int handle { get { return _handle; } }
 		public string name { get { return info?.name; } }
-		public string path { get { return info == null ? "" : "Scenes/" + info.name; } }
 		public int buildIndex { get { return info?.buildIndex ?? -1; } }
-		public bool isLoaded { get { return info != null; } }
 		public bool IsValid() { return info != null; }
-		public int rootCount { get { return GetRootGameObjects().Length; } }
 		public GameObject[] GetRootGameObjects() { int h = _handle; return Engine.Roots().Where(g => g.scene._handle == h).ToArray(); }
 		public void GetRootGameObjects(List<GameObject> rootGameObjects) { rootGameObjects.Clear(); rootGameObjects.AddRange(GetRootGameObjects()); }
-		public static bool operator ==(Scene a, Scene b) { return a._handle == b._handle; }
-		public static bool operator !=(Scene a, Scene b) { return a._handle != b._handle; }
 		public bool Equals(Scene o) { return _handle == o._handle; }
 		public override bool Equals(object o) { return o is Scene s && Equals(s); }
 		public override int GetHashCode() { return _handle; }
@@ -40,12 +35,9 @@ namespace UnityEngine.SceneManagement
 		static int _nextHandle = 1;
 
 		public static int sceneCount { get { return _scenes.Count; } }
-		public static int sceneCountInBuildSettings { get { return BuildList().Length; } }
 		public static Scene GetActiveScene() { return new Scene(_active); }
-		public static bool SetActiveScene(Scene scene) { if (!scene.IsValid()) return false; _active = scene.handle; return true; }
 		public static Scene GetSceneAt(int index) { return new Scene(_scenes[index].handle); }
 		public static Scene GetSceneByName(string name) { return new Scene(_scenes.FirstOrDefault(s => s.name == name)?.handle ?? 0); }
-		public static Scene GetSceneByBuildIndex(int buildIndex) { return new Scene(_scenes.FirstOrDefault(s => s.buildIndex == buildIndex)?.handle ?? 0); }
 
 		public static void LoadScene(string sceneName, LoadSceneMode mode = LoadSceneMode.Single) { LoadSceneAsync(sceneName, mode); }
 		public static void LoadScene(int sceneBuildIndex, LoadSceneMode mode = LoadSceneMode.Single) { LoadSceneAsync(sceneBuildIndex, mode); }
@@ -63,8 +55,6 @@ namespace UnityEngine.SceneManagement
 			_pending.Add(new Pending { name = name, mode = mode, op = op });
 			return op;
 		}
-		public static AsyncOperation UnloadSceneAsync(string sceneName) { return Unload(GetSceneByName(sceneName)); }
-		public static AsyncOperation UnloadSceneAsync(Scene scene) { return Unload(scene); }
 
 		static AsyncOperation Unload(Scene scene)
 		{

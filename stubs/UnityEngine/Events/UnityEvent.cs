@@ -87,8 +87,6 @@ namespace UnityEngine.Events
 	public class UnityEvent<T0> : UnityEventBase
 	{
 		event UnityAction<T0> _runtime;
-		public void AddListener(UnityAction<T0> call) { _runtime += call; }
-		public void RemoveListener(UnityAction<T0> call) { _runtime -= call; }
 		public override void RemoveAllListeners() { _runtime = null; }
 		public void Invoke(T0 arg0)
 		{

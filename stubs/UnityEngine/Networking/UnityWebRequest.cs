@@ -22,7 +22,6 @@ namespace UnityEngine.Networking
 	public class DownloadHandler
 	{
 		internal byte[] _data;
-		public byte[] data { get { return _data; } }
 		public string text { get { return _data == null ? null : Encoding.UTF8.GetString(_data); } }
 		internal virtual void Received() { }
 	}

@@ -55,8 +55,6 @@ namespace UnityEngine.UI
 		public override void SetLayoutVertical() { }
 	}
 
-	public class HorizontalLayoutGroup : HorizontalOrVerticalLayoutGroup { }
-	public class VerticalLayoutGroup : HorizontalOrVerticalLayoutGroup { }
 
 	public class LayoutElement : UIBehaviour
 	{

@@ -36,7 +36,6 @@ namespace UnityEngine.UI
 		[SerializeField] OnChangeEvent _onValueChanged = new OnChangeEvent();
 		[SerializeField] SubmitEvent _onEndEdit = new SubmitEvent();
 
-		public OnChangeEvent onValueChanged { get { return _onValueChanged; } set { _onValueChanged = value; } }
 		public SubmitEvent onEndEdit { get { return _onEndEdit; } set { _onEndEdit = value; } }
 		public string text
 		{
