@@ -28,11 +28,9 @@ namespace Vellatix.GameServerStub
 		readonly ConcurrentDictionary<Conn, byte> _conns = new();
 
 		public Game game { get; }
-		public int port { get; }
 
-		Server(int port, Seed seed)
+		Server(Seed seed)
 		{
-			this.port = port;
 			game = new Game(seed);
 			game.toClan = (clan, name, data) => Send(_conns.Keys.Where(k => clan.members.Any(m => m.id == k.pid)), name, data);
 			game.toGroup = (gid, name, data) => Send(_conns.Keys.Where(k => { lock(k.groups) return k.groups.Contains(gid); }), name, data);
@@ -43,7 +41,7 @@ namespace Vellatix.GameServerStub
 		{
 			seedPath ??= Path.Combine(Path.GetDirectoryName(typeof(Server).Assembly.Location), "seed.json");
 			var options = new JsonSerializerOptions { IncludeFields = true, PropertyNameCaseInsensitive = true, ReadCommentHandling = JsonCommentHandling.Skip };
-			var server = new Server(port, JsonSerializer.Deserialize<Seed>(File.ReadAllText(seedPath), options));
+			var server = new Server(JsonSerializer.Deserialize<Seed>(File.ReadAllText(seedPath), options));
 			server._listener.Prefixes.Add($"http://127.0.0.1:{port}/");
 			server._listener.Start();
 			_ = server.Loop();

@@ -83,9 +83,6 @@ namespace UnityEngine.Purchasing
 
 	public static class UnityPurchasing
 	{
-		// Only a test sets this: the next purchases are then handed to ProcessPurchase with a test receipt.
-		public static bool testPaid;
-
 		public static void Initialize(IStoreListener listener, ConfigurationBuilder builder)
 		{
 			var controller = new StoreController(listener);
@@ -101,7 +98,6 @@ namespace UnityEngine.Purchasing
 	class StoreController : IStoreController, IExtensionProvider
 	{
 		readonly IStoreListener _listener;
-		int _transactions;
 
 		public StoreController(IStoreListener listener) { _listener = listener; }
 
@@ -110,14 +106,8 @@ namespace UnityEngine.Purchasing
 		public void InitiatePurchase(string productId, string payload)
 		{
 			var product = products.WithID(productId);
-			Debug.Log("UnityPurchasing: purchase " + productId + (UnityPurchasing.testPaid ? " (test: paid)" : " (unpaid)"));
-			if (product != null && UnityPurchasing.testPaid) {
-				product.transactionID = "test-" + (++_transactions);
-				product.receipt = "{\"Store\":\"Test\",\"TransactionID\":\"" + product.transactionID + "\",\"Payload\":\"\"}";
-				StoreCallbacks.Post(() => _listener.ProcessPurchase(new PurchaseEventArgs { purchasedProduct = product }));
-			} else {
-				StoreCallbacks.Post(() => _listener.OnPurchaseFailed(product, product == null ? PurchaseFailureReason.ProductUnavailable : PurchaseFailureReason.PaymentDeclined));
-			}
+			Debug.Log("UnityPurchasing: purchase " + productId + " (unpaid)");
+			StoreCallbacks.Post(() => _listener.OnPurchaseFailed(product, product == null ? PurchaseFailureReason.ProductUnavailable : PurchaseFailureReason.PaymentDeclined));
 		}
 
 		public void ConfirmPendingPurchase(Product product) { }

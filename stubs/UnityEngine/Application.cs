@@ -14,7 +14,6 @@ namespace UnityEngine
 		public static float unscaledTime { get; internal set; }
 		public static float unscaledDeltaTime { get; internal set; }
 		public static float realtimeSinceStartup { get { return unscaledTime; } }
-		internal static float _levelLoad;
 		public static int frameCount { get; internal set; }
 		public static float timeScale { get; set; } = 1f;
 		public static float fixedDeltaTime { get { return _fixedStep; } set { _fixedStep = value; } }
@@ -110,7 +109,6 @@ namespace UnityEngine
 		Slovenian, Spanish, Swedish, Thai, Turkish, Ukrainian, Vietnamese, ChineseSimplified, ChineseTraditional, Unknown
 	}
 
-	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
 
 	public static class Application
 	{
@@ -181,7 +179,6 @@ namespace UnityEngine
 			try { File.WriteAllText(FilePath, JsonSerializer.Serialize(_set)); }
 			catch (Exception e) { Debug.LogWarning("PlayerPrefs: " + e.Message); }
 		}
-		internal static void Forget() { _loaded = false; _set.Clear(); }
 	}
 
 	public sealed class SleepTimeout { public const int SystemSetting = -2; }
@@ -221,7 +218,6 @@ namespace UnityEngine
 		public string text { get; set; } = "";
 		public bool active { get; set; }
 		public bool done { get; set; } = true;
-		public static TouchScreenKeyboard Open(string text) { return new TouchScreenKeyboard { text = text }; }
 	}
 
 	public static class SystemInfo

@@ -296,7 +296,7 @@ namespace UnityEngine
 			foreach (var go in Roots()) DestroyNow(go);
 			foreach (var o in _live.ToArray()) DestroyNow(o);
 			_live.Clear(); _behaviours.Clear(); _pendingStart.Clear(); _destroyQueue.Clear(); _timed.Clear();
-			Coroutines._all.Clear(); Coroutines._invokes.Clear();
+			Coroutines._all.Clear();
 		}
 
 		internal static void DontDestroy(Object target)

@@ -47,37 +47,22 @@ namespace UnityEngine
 
 		public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
 		public Component GetComponent(Type type) { foreach (var c in _components) if (type.IsInstanceOfType(c) && Alive(c)) return c; return null; }
-		public Component GetComponent(string type) { foreach (var c in _components) if (c.GetType().Name == type || c.GetType().FullName == type) return c; return null; }
-		public bool TryGetComponent<T>(out T component) { component = GetComponent<T>(); return component != null; }
 		public T[] GetComponents<T>() { return Engine.Comps(this, typeof(T), false, 0).Cast<T>().ToArray(); }
-		public void GetComponents<T>(List<T> results) { results.Clear(); results.AddRange(GetComponents<T>()); }
-		public Component[] GetComponents(Type type) { return Engine.Comps(this, type, false, 0).ToArray(); }
 		public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
 		public T GetComponentInChildren<T>(bool includeInactive) { return (T)(object)GetComponentInChildren(typeof(T), includeInactive); }
 		public Component GetComponentInChildren(Type type, bool includeInactive) { return Engine.Comps(this, type, includeInactive, 1).FirstOrDefault(); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive) { return Engine.Comps(this, typeof(T), includeInactive, 1).Cast<T>().ToArray(); }
 		public void GetComponentsInChildren<T>(bool includeInactive, List<T> results) { results.Clear(); results.AddRange(GetComponentsInChildren<T>(includeInactive)); }
-		public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) { return Engine.Comps(this, type, includeInactive, 1).ToArray(); }
 		public T GetComponentInParent<T>() { return GetComponentInParent<T>(false); }
 		public T GetComponentInParent<T>(bool includeInactive) { return (T)(object)GetComponentInParent(typeof(T), includeInactive); }
 		public Component GetComponentInParent(Type type, bool includeInactive = false) { return Engine.Comps(this, type, includeInactive, 2).FirstOrDefault(); }
 		public T[] GetComponentsInParent<T>() { return GetComponentsInParent<T>(false); }
 		public T[] GetComponentsInParent<T>(bool includeInactive) { return Engine.Comps(this, typeof(T), includeInactive, 2).Cast<T>().ToArray(); }
-		public void GetComponentsInParent<T>(bool includeInactive, List<T> results) { results.Clear(); results.AddRange(GetComponentsInParent<T>(includeInactive)); }
-		public Component[] GetComponentsInParent(Type type, bool includeInactive = false) { return Engine.Comps(this, type, includeInactive, 2).ToArray(); }
 
 		public void SendMessage(string methodName) { Engine.SendMessage(this, methodName, null, SendMessageOptions.RequireReceiver, 0); }
-		public void SendMessage(string methodName, object value) { Engine.SendMessage(this, methodName, value, SendMessageOptions.RequireReceiver, 0); }
 		public void SendMessage(string methodName, SendMessageOptions options) { Engine.SendMessage(this, methodName, null, options, 0); }
-		public void SendMessage(string methodName, object value, SendMessageOptions options) { Engine.SendMessage(this, methodName, value, options, 0); }
-		public void BroadcastMessage(string methodName) { Engine.SendMessage(this, methodName, null, SendMessageOptions.RequireReceiver, 1); }
-		public void BroadcastMessage(string methodName, object parameter) { Engine.SendMessage(this, methodName, parameter, SendMessageOptions.RequireReceiver, 1); }
-		public void BroadcastMessage(string methodName, SendMessageOptions options) { Engine.SendMessage(this, methodName, null, options, 1); }
-		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options) { Engine.SendMessage(this, methodName, parameter, options, 1); }
-		public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { Engine.SendMessage(this, methodName, value, options, 2); }
 
 		public static GameObject Find(string name) { return Engine.FindGameObject(name); }
-		public static GameObject FindWithTag(string tag) { return Engine.Find(typeof(GameObject), false).Cast<GameObject>().FirstOrDefault(g => g.CompareTag(tag)); }
 	}
 
 	public class Component : Object
@@ -88,7 +73,6 @@ namespace UnityEngine
 		public GameObject gameObject { get { return _gameObject; } }
 		public Transform transform { get { return _gameObject == null ? null : _gameObject.transform; } }
 		public override string name { get { return _gameObject == null ? base.name : _gameObject.name; } set { if (_gameObject != null) _gameObject.name = value; else base.name = value; } }
-		public string tag { get { return _gameObject.tag; } set { _gameObject.tag = value; } }
 		public bool CompareTag(string tag) { return _gameObject.CompareTag(tag); }
 
 		public T GetComponent<T>() { return _gameObject.GetComponent<T>(); }

@@ -34,7 +34,6 @@ namespace UnityEngine
 	public sealed class Coroutine : YieldInstruction
 	{
 		internal MonoBehaviour _owner;
-		internal IEnumerator _root;
 		internal string _method;
 		internal readonly Stack<IEnumerator> _stack = new Stack<IEnumerator>();
 		internal object _wait;
@@ -60,23 +59,8 @@ namespace UnityEngine
 		public virtual void Reset() { }
 	}
 
-	public class WaitForSecondsRealtime : CustomYieldInstruction
-	{
-		float _until;
-		public override bool keepWaiting { get { return Time.realtimeSinceStartup < _until; } }
-	}
 
-	public sealed class WaitUntil : CustomYieldInstruction
-	{
-		readonly Func<bool> _predicate;
-		public override bool keepWaiting { get { return !_predicate(); } }
-	}
 
-	public sealed class WaitWhile : CustomYieldInstruction
-	{
-		readonly Func<bool> _predicate;
-		public override bool keepWaiting { get { return _predicate(); } }
-	}
 
 	public class AsyncOperation : YieldInstruction
 	{
@@ -84,18 +68,15 @@ namespace UnityEngine
 		internal float _progress;
 		public bool isDone { get { return _done; } }
 		public float progress { get { return _done ? 1f : _progress; } }
-		public int priority { get; set; }
 		public bool allowSceneActivation { get; set; } = true;
 		public event Action<AsyncOperation> completed;
 		internal void Complete() { _done = true; _progress = 1f; completed?.Invoke(this); }
 	}
 
-	// the scheduler of coroutines and Invoke calls, stepped by PlayerLoop
+	// the scheduler of coroutines, stepped by PlayerLoop
 	static class Coroutines
 	{
-		internal struct Call { public MonoBehaviour owner; public string method; public float at; public float repeat; }
 		internal static readonly List<Coroutine> _all = new List<Coroutine>();
-		internal static readonly List<Call> _invokes = new List<Call>();
 
 		internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine, string method)
 		{
@@ -105,7 +86,7 @@ namespace UnityEngine
 				Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
 				return null;
 			}
-			var c = new Coroutine { _owner = owner, _root = routine, _method = method };
+			var c = new Coroutine { _owner = owner, _method = method };
 			c._stack.Push(routine);
 			_all.Add(c);
 			Step(c);
@@ -167,28 +148,6 @@ namespace UnityEngine
 				if (Ready(c, endOfFrame)) Step(c);
 			}
 			_all.RemoveAll(c => c._done);
-		}
-
-		internal static void AddInvoke(MonoBehaviour owner, string method, float time, float repeat)
-		{
-			_invokes.Add(new Call { owner = owner, method = method, at = Time.time + time, repeat = repeat });
-		}
-
-		internal static void RunInvokes()
-		{
-			_invokes.RemoveAll(c => !Object.Alive(c.owner));
-			var due = _invokes.Where(c => Time.time >= c.at).ToArray();
-			foreach (var call in due)
-			{
-				int i = _invokes.IndexOf(call);
-				if (i < 0) continue;
-				if (call.repeat > 0f) { var next = call; next.at += call.repeat; _invokes[i] = next; }
-				else _invokes.RemoveAt(i);
-				if (!Object.Alive(call.owner) || call.repeat > 0f && !call.owner._gameObject.activeInHierarchy) continue;
-				var m = Engine.FindMethod(call.owner.GetType(), call.method);
-				if (m == null) Debug.LogError("Trying to Invoke method: " + call.owner.GetType().Name + "." + call.method + " couldn't be called.");
-				else Engine.Call(call.owner, m, null);
-			}
 		}
 	}
 }

@@ -23,7 +23,6 @@ namespace UnityEngine
 				Engine.RunMessage("FixedUpdate");
 			}
 			Engine.RunMessage("Update");
-			Coroutines.RunInvokes();
 			Coroutines.Run(false);
 			Engine.RunStarts();
 			Engine.RunMessage("LateUpdate");

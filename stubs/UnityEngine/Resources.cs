@@ -34,25 +34,9 @@ namespace UnityEngine
 
 		public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
 		public static Object Load(string path, Type systemTypeInstance) { return Adapt(LoadAsset(path, systemTypeInstance), systemTypeInstance); }
-		public static Object[] LoadAll(string path, Type systemTypeInstance)
-		{
-			var list = new List<Object>();
-			var dir = Path.Combine(root, Norm(path));
-			IEnumerable<string> files = Directory.Exists(dir) ? Directory.GetFiles(dir, "*", SearchOption.AllDirectories) : new string[0];
-			if (!Directory.Exists(dir) && FindFile(path) != null) files = new[] { FindFile(path) };
-			foreach (var f in files.OrderBy(x => x, StringComparer.Ordinal))
-			{
-				var rel = Path.GetRelativePath(root, f).Replace('\\', '/');
-				rel = rel.Substring(0, rel.Length - Path.GetExtension(rel).Length);
-				var o = Adapt(LoadAsset(rel, systemTypeInstance), systemTypeInstance);
-				if (o != null && !list.Contains(o)) list.Add(o);
-			}
-			return list.ToArray();
-		}
 		public static ResourceRequest LoadAsync<T>(string path) where T : Object { return LoadAsync(path, typeof(T)); }
 		public static ResourceRequest LoadAsync(string path, Type type) { var r = new ResourceRequest { _asset = Load(path, type) }; r.Complete(); return r; }
 		public static AsyncOperation UnloadUnusedAssets() { var op = new AsyncOperation(); op.Complete(); return op; }
-		public static Object[] FindObjectsOfTypeAll(Type type) { return Engine._live.Concat(_cache.Values).Where(o => Object.Alive(o) && type.IsInstanceOfType(o)).Distinct().ToArray(); }
 
 		internal static void Forget() { _cache.Clear(); }
 

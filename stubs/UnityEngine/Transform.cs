@@ -55,9 +55,7 @@ namespace UnityEngine
 			return new Vector3(Div(v.x, _localScale.x), Div(v.y, _localScale.y), Div(v.z, _localScale.z));
 		}
 		static float Div(float a, float b) { return b == 0f ? 0f : a / b; }
-		public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
 
-		public void Translate(Vector3 translation, Space relativeTo = Space.Self) { position += relativeTo == Space.Self ? TransformDirection(translation) : translation; }
 		public void Rotate(Vector3 eulers, Space relativeTo = Space.Self)
 		{
 			var q = Quaternion.Euler(eulers);
@@ -133,8 +131,6 @@ namespace UnityEngine
 
 	public sealed class RectTransform : Transform
 	{
-		public enum Axis { Horizontal, Vertical }
-		public enum Edge { Left, Right, Top, Bottom }
 
 		internal RectTransform() { }
 		public Vector2 anchorMin { get; set; } = new Vector2(0.5f, 0.5f);
@@ -160,22 +156,6 @@ namespace UnityEngine
 				if (_parent is RectTransform p) size += Vector2.Scale(p.rect.size, anchorMax - anchorMin);
 				return new Rect(-pivot.x * size.x, -pivot.y * size.y, size.x, size.y);
 			}
-		}
-		public void SetSizeWithCurrentAnchors(Axis axis, float size)
-		{
-			var parentSize = _parent is RectTransform p ? p.rect.size : Vector2.zero;
-			var s = sizeDelta;
-			int i = (int)axis;
-			s[i] = size - parentSize[i] * (anchorMax[i] - anchorMin[i]);
-			sizeDelta = s;
-		}
-		public void GetLocalCorners(Vector3[] corners)
-		{
-			var r = rect;
-			corners[0] = new Vector3(r.xMin, r.yMin, 0f);
-			corners[1] = new Vector3(r.xMin, r.yMax, 0f);
-			corners[2] = new Vector3(r.xMax, r.yMax, 0f);
-			corners[3] = new Vector3(r.xMax, r.yMin, 0f);
 		}
 
 		internal override void CopyFrom(Transform t)

@@ -1,4 +1,4 @@
-// Stand-in for Unity UI's layout (LayoutGroup, Horizontal/VerticalLayoutGroup, LayoutElement, LayoutRebuilder): groups lay out at the end of the frame they are enabled or marked in
+// Stand-in for Unity UI's layout (LayoutGroup, LayoutElement, LayoutRebuilder): groups lay out at the end of the frame they are enabled or marked in
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine.EventSystems;
@@ -48,12 +48,6 @@ namespace UnityEngine.UI
 		}
 	}
 
-	public abstract class HorizontalOrVerticalLayoutGroup : LayoutGroup
-	{
-		public override void CalculateLayoutInputVertical() { }
-		public override void SetLayoutHorizontal() { }
-		public override void SetLayoutVertical() { }
-	}
 
 
 	public class LayoutElement : UIBehaviour
