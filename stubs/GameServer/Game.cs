@@ -273,7 +273,7 @@ namespace Vellatix.GameServerStub
 			Wear(part);
 			me.name = name;
 			me.tutorial = false;
-			return new() { ["profile"] = ProfileJson() };
+			return new() { ["profile"] = ProfileJson(), ["balance"] = Balance(), ["shop"] = Copy(shop) };
 		}
 
 		JsonObject Rename(JsonObject req)

@@ -132,6 +132,7 @@ namespace Duels.Tests
             RunUntil(() => GUIFrames.instance.IsShowed(Frame("MainMenu")));
             Assert.Null(Popup<RewardGUIView>());
             Assert.False(App.instance.isTutorial);
+            Assert.NotEmpty(ShopController.instance.crateReceipts);
             var profile = ServerProfile();
             Assert.Equal("Newbie", (string)profile["name"]);
             Assert.Contains(preview.part.id, profile["character"]["parts"].AsArray().Select(p => (string)p["__id"]));

@@ -131,6 +131,9 @@ public class App : Singleton<App> {
                 if(!ServerErrors.ShowError(response)) {
                     tutorial = null;
                     profile = new Profile(response.json.GetChild("profile"));
+                    BalanceController.instance.Init(response.json.GetChild("balance"));
+                    ShopController.instance.Init(response.json.GetChild("shop"));
+                    SyncController.instance.Init(response.json.GetChild("profile"));
                     CommonUtils.SafeInvoke(OnLoginSuccess);
                     GUIGame.instance.UpdateAllViews();
                     GUIGame.instance.MainMenus();
