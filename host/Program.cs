@@ -164,7 +164,10 @@ public static class Program
 	static T Handler<T>(GameObject go) where T : class
 	{
 		for (var t = go.transform; t != null; t = t.parent)
-			if (t.GetComponent<T>() != null) return t.GetComponent<T>();
+		{
+			var handler = t.GetComponent<T>();
+			if (handler != null) return handler;
+		}
 		return null;
 	}
 

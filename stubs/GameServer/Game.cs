@@ -342,27 +342,31 @@ namespace Vellatix.GameServerStub
 			_activeBattle = true;
 			_pendingCrate = null;
 			var resp = new JsonObject();
-			string ws = c.winstreak + "@Value";
 			if(win)
 			{
 				Gain(10, 25);
 				int total = c.crates.Values.Where(cr => cr.chance > 0).Sum(cr => cr.chance), roll = rng.Next(Math.Max(1, total));
 				_pendingCrate = c.crates.FirstOrDefault(cr => cr.Value.chance > 0 && (roll -= cr.Value.chance) < 0).Key;
 				if(_pendingCrate != null) battle["reward"] = CrateReward(_pendingCrate);
-				SetCur(ws, Cur(ws) + 1);
-				if(Cur(ws) >= Cur(c.winstreak + "@Max"))
-				{
-					SetCur(ws, 0);
-					SetCur(c.keys + "@Value", Cur(c.keys + "@Value") + 2);
-					resp["rewards"] = new JsonArray(new JsonObject { ["type"] = "Key", ["reward"] = 2 });
-				}
 			}
-			else SetCur(ws, 0);
+			if(CountWinstreak(win)) resp["rewards"] = new JsonArray(new JsonObject { ["type"] = "Key", ["reward"] = 2 });
 			foreach(var kv in battle) resp[kv.Key] = Copy(kv.Value);
 			resp["battle"] = battle;
-			resp[ws] = Cur(ws);
+			resp[c.winstreak + "@Value"] = Cur(c.winstreak + "@Value");
 			resp["_u"] = U(c.keys, c.winstreak);
 			return resp;
+		}
+
+		// a win adds to the winstreak and a full streak pays two keys (true) and starts again; a loss resets it
+		bool CountWinstreak(bool win)
+		{
+			string ws = c.winstreak + "@Value";
+			if(!win) { SetCur(ws, 0); return false; }
+			SetCur(ws, Cur(ws) + 1);
+			if(Cur(ws) < Cur(c.winstreak + "@Max")) return false;
+			SetCur(ws, 0);
+			SetCur(c.keys + "@Value", Cur(c.keys + "@Value") + 2);
+			return true;
 		}
 
 		JsonObject RandomBattle(JsonObject req)
@@ -381,15 +385,12 @@ namespace Vellatix.GameServerStub
 			if(amount < 1 || amount > 10) return Error(100, "Wrong amount of battles");
 			var results = new JsonArray();
 			int wins = 0;
-			string ws = c.winstreak + "@Value";
 			for(int i = 0; i < amount; i++)
 			{
 				var enemy = RandomOther(null);
 				Fight(enemy, out bool win);
 				if(win) { wins++; Gain(10, 25); }
-				// each counts toward the winstreak as a loot battle does
-				SetCur(ws, win ? Cur(ws) + 1 : 0);
-				if(Cur(ws) >= Cur(c.winstreak + "@Max")) { SetCur(ws, 0); SetCur(c.keys + "@Value", Cur(c.keys + "@Value") + 2); }
+				CountWinstreak(win); // each counts toward the winstreak as a loot battle does
 				results.Add(new JsonObject { ["opponent"] = enemy.name, ["result"] = win });
 			}
 			return new() { ["battles"] = results, ["wins"] = wins, ["changes"] = Changes(), ["_u"] = U(c.keys, c.winstreak) };
@@ -412,26 +413,29 @@ namespace Vellatix.GameServerStub
 		JsonObject OpenCrate(JsonObject req)
 		{
 			if(_pendingCrate == null) return Error(500, "No active crate to open");
-			var crate = c.crates[_pendingCrate];
-			if(!Spend(c.keys + "@Value", crate.price)) return Error(150, "Insufficient keys");
-			var parts = Enumerable.Range(0, crate.amount).Select(_ => NewPart(crate.rarities)).ToList();
-			me.inventory.AddRange(parts);
-			var json = CrateReward(_pendingCrate);
-			json["isOpen"] = true;
-			json["rewards"] = Arr(parts, p => new JsonObject { ["type"] = "CharacterPart", ["reward"] = PartJson(p) });
-			_pendingCrate = null;
-			return new() { ["crate"] = json, ["changes"] = Changes(), ["_u"] = U(c.keys) };
+			var resp = Open(_pendingCrate);
+			if(resp.ContainsKey("crate")) _pendingCrate = null;
+			return resp;
 		}
 
 		// a crate of the Store sold for keys at its catalogue price, opened as a won crate is
 		JsonObject BuyCrate(JsonObject req)
 		{
 			if(shop["crates"] is not JsonArray sold || !sold.Any(cr => Str((JsonObject)cr, "info") == Str(req, "info"))) return Error(100, "Unknown crate");
-			var pending = _pendingCrate;
-			_pendingCrate = Str(req, "info");
-			var resp = OpenCrate(req);
-			_pendingCrate = pending;
-			return resp;
+			return Open(Str(req, "info"));
+		}
+
+		// the crate's price in keys spent and its parts rolled into the inventory
+		JsonObject Open(string name)
+		{
+			var crate = c.crates[name];
+			if(!Spend(c.keys + "@Value", crate.price)) return Error(150, "Insufficient keys");
+			var parts = Enumerable.Range(0, crate.amount).Select(_ => NewPart(crate.rarities)).ToList();
+			me.inventory.AddRange(parts);
+			var json = CrateReward(name);
+			json["isOpen"] = true;
+			json["rewards"] = Arr(parts, p => new JsonObject { ["type"] = "CharacterPart", ["reward"] = PartJson(p) });
+			return new() { ["crate"] = json, ["changes"] = Changes(), ["_u"] = U(c.keys) };
 		}
 
 		JsonObject ApplyCrate(JsonObject req)

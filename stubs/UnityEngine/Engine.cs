@@ -223,13 +223,16 @@ namespace UnityEngine
 			}
 		}
 
-		internal static void RunMessage(string name, bool startedOnly = true)
+		// onEach: told which behaviour is about to receive the message
+		internal static void RunMessage(string name, bool startedOnly = true, Action<MonoBehaviour> onEach = null)
 		{
 			foreach (var mb in _behaviours.ToArray())
 				if ((mb._started || !startedOnly) && mb._onEnabled && !mb._destroyed)
 				{
 					var m = FindMethod(mb.GetType(), name);
-					if (m != null && m.GetParameters().Length == 0) Call(mb, m, null);
+					if (m == null || m.GetParameters().Length != 0) continue;
+					onEach?.Invoke(mb);
+					Call(mb, m, null);
 				}
 		}
 

@@ -36,14 +36,7 @@ namespace UnityEngine
 		internal static void RunOnGUI()
 		{
 			_drawing.Clear();
-			foreach (var mb in Engine._behaviours.ToArray())
-			{
-				if (!mb._started || !mb._onEnabled || mb._destroyed) continue;
-				var m = Engine.FindMethod(mb.GetType(), "OnGUI");
-				if (m == null || m.GetParameters().Length != 0) continue;
-				_owner = mb;
-				Engine.Call(mb, m, null);
-			}
+			Engine.RunMessage("OnGUI", onEach: mb => _owner = mb);
 			_owner = null;
 			_pressed = null;
 			var last = _drawn;
