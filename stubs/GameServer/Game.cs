@@ -97,7 +97,7 @@ namespace Vellatix.GameServerStub
 				["__id"] = p.id, ["__type"] = info.type, ["info"] = p.info, ["rarity"] = p.rarity, ["quality"] = p.quality, ["lvl"] = p.lvl,
 				["stat"] = new JsonObject { ["info"] = info.stat, ["value"] = p.value },
 				["resistances"] = Arr(p.res, r => new JsonObject { ["info"] = r.Key, ["value"] = r.Value }),
-				["brms"] = new JsonArray(), ["mpdpoints"] = Mpd(p), ["action"] = info.action
+				["brms"] = Arr(p.brms, m => new JsonObject { ["info"] = m.Key, ["value"] = m.Value }), ["mpdpoints"] = Mpd(p), ["action"] = info.action
 			};
 		}
 
@@ -204,6 +204,7 @@ namespace Vellatix.GameServerStub
 			int r = c.rarities.IndexOf(part.rarity);
 			part.value = rng.Next(pi.min, pi.max + 1) * (100 + 25 * r) / 100;
 			if(r > 0) part.res[c.resistances.Keys.ElementAt(rng.Next(c.resistances.Count))] = 5 * r;
+			if(r > 0) part.brms[c.modificators[rng.Next(c.modificators.Count)]] = r / 20.0;
 			return part;
 		}
 
@@ -294,7 +295,7 @@ namespace Vellatix.GameServerStub
 			return new() { ["characterChanges"] = new JsonObject { ["facebookId"] = fb, ["name"] = me.name } };
 		}
 
-		PlayerState PlayerById(string id) => id == me.id ? me : others.FirstOrDefault(p => p.id == id);
+		PlayerState PlayerById(string id) => _players.Concat(others).FirstOrDefault(p => p.id == id);
 
 		JsonObject Details(JsonObject req)
 		{

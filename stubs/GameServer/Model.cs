@@ -26,7 +26,7 @@ namespace Vellatix.GameServerStub
 		public Dictionary<string, CrateInfo> crates = new();
 		public Dictionary<string, MasteryInfo> masteries = new();
 		public List<string> rarities = new();
-		public List<string> qualities = new();
+		public List<string> qualities = new(), modificators = new();
 		public string keys, winstreak, mastery, healthStat, agilityStat;
 		public int actionCratePrice;
 	}
@@ -43,6 +43,7 @@ namespace Vellatix.GameServerStub
 		public string id, info, rarity, quality;
 		public int value, lvl = 1;
 		public Dictionary<string, int> res = new();
+		public Dictionary<string, double> brms = new();
 	}
 
 	public class ProfileAction

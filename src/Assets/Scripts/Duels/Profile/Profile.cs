@@ -133,6 +133,12 @@ namespace Vellatix.Duels
 			CommonUtils.SafeInvoke(OnActionChanged, originAction, newAction);
 		}
 
+		public void AddAction(ProfileAction action)
+		{
+			actions.Add(action);
+			CommonUtils.SafeInvoke(OnActionChanged, null, action);
+		}
+
 		public string GetString(string key, string defaultValue = "")
 		{
 			return _data.GetString(key, defaultValue);

@@ -394,7 +394,7 @@ public class App : Singleton<App> {
                     profile.ChangeAction(owned, action);
                 }
                 else {
-                    profile.actions.Add(action);
+                    profile.AddAction(action);
                 }
                 GUIPopups.instance.HideAll();
                 GUIGame.instance.ShowActionCratePopup(action);
