@@ -123,7 +123,8 @@ namespace Duels.Tests
                 Tap(GUIFrames.instance.GetCurrentFrame(), "Continue");
             }
             Assert.True(battle.rewards.Single().isWinstreakReward);
-            RunUntil(() => Popup<RewardGUIView>() != null);
+            RunUntil(() => Popup<RewardGUIView>() != null && Popup<RewardGUIView>().transform.Find("Keys").gameObject.activeSelf);
+            Assert.Equal("Keys +2", Popup<RewardGUIView>().transform.Find("Keys").GetComponent<Text>().text);
             Tap(Popup<RewardGUIView>(), "Take");
             RunUntil(() => InMenu());
             Assert.Equal(keys + 2, GameDefaults.instance.keyCurrencyInfo.value);

@@ -73,6 +73,27 @@ namespace Duels.Tests
         }
     }
 
+    // a player who owns no action cards yet: whatever the action crate draws is new
+    public class NewActionCrateTests : GameSession
+    {
+        public NewActionCrateTests() : base(seed => seed["player"]["actions"] = new System.Text.Json.Nodes.JsonArray())
+        {
+        }
+
+        [Fact]
+        public void ANewActionFromTheActionCrateIsListedOnTheActionsPage()
+        {
+            RunUntil(() => Object.FindObjectOfType<MainMenuGUIView>() != null && Object.FindObjectOfType<MainMenuGUIView>().loaded);
+            Object.FindObjectOfType<MainMenuGUIView>().GetComponentsInChildren<MainMenuTabGUIView>().First(t => t.tab.frame.name == "Actions").GetComponent<Button>().onClick.Invoke();
+            Tap(CrateTests.Store(), "ActionCrate");
+            RunUntil(() => Object.FindObjectsOfType<ActionCrateGUIItemView>().Any(v => v.showed));
+            var drawn = Object.FindObjectOfType<ActionCrateGUIItemView>();
+            Tap(drawn, "Continue");
+
+            RunUntil(() => Object.FindObjectsOfType<ProfileActionGUIPopupItemView>().Any(v => v.info == drawn.info && v.GetComponentInParent<ProfileActionsGUIView>() != null));
+        }
+    }
+
     // a player with fewer keys than the crate costs
     public class ShortKeysCrateTests : GameSession
     {
