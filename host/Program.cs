@@ -43,7 +43,7 @@ public static class Program
 			{
 				var cmd = line.Trim();
 				if (cmd == "quit") break;
-				if (cmd.StartsWith("wait ")) waitFrames = (int)(float.Parse(cmd.Substring(5), System.Globalization.CultureInfo.InvariantCulture) * 60f);
+				if (cmd.StartsWith("wait ")) try { waitFrames = (int)(float.Parse(cmd.Substring(5), System.Globalization.CultureInfo.InvariantCulture) * 60f); } catch (FormatException e) { Console.WriteLine("! " + e.Message); }
 				else if (cmd.Length > 0) Run(cmd);
 			}
 			else if (_lines.IsCompleted) break;

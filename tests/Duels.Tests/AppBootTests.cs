@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -67,6 +68,32 @@ namespace Duels.Tests
             Assert.Equal("Error", overlay.transform.Find("Title").GetComponent<Text>().text);
             Assert.False(string.IsNullOrEmpty(overlay.errorLog));
             Assert.Null(App.instance.profile);
+        }
+
+        [Fact]
+        public void SavedLocalDataWithoutItemListsStillLoads()
+        {
+            // as an older version of the app wrote it
+            PlayerPrefs.SetString("DuelsData", "{\"rankSeen\":3}");
+            Program.CreateBoot();
+            GameSession.RunUntil(() => ProfileLocalData.instance != null);
+            PlayerPrefs.DeleteAll();
+            Assert.Equal(3, ProfileLocalData.instance.rankSeen);
+        }
+
+        [Fact]
+        public void TheHostAnswersAWaitThatIsNoNumberAndGoesOn()
+        {
+            var start = new ProcessStartInfo("dotnet", "host.dll") { WorkingDirectory = AppContext.BaseDirectory, RedirectStandardInput = true, RedirectStandardOutput = true };
+            using (var host = Process.Start(start))
+            {
+                host.StandardInput.Write("wait soon\nquit\n");
+                host.StandardInput.Close();
+                var output = host.StandardOutput.ReadToEnd();
+                host.WaitForExit();
+                Assert.Equal(0, host.ExitCode);
+                Assert.Contains("! The input string 'soon' was not in a correct format.", output);
+            }
         }
     }
 }

@@ -28,6 +28,16 @@ namespace Duels.Tests
         }
 
         [Fact]
+        public void LevelUpCallsTheCallersCallbackOnceDone()
+        {
+            // Slash has 12 of the 10 cards a level needs
+            bool called = false;
+            App.instance.ActionLevelUp(App.instance.profile.actions.First(a => a.info.name == "Slash"), () => called = true);
+            RunUntil(() => called);
+            Assert.Equal(2, App.instance.profile.actions.First(a => a.info.name == "Slash").lvl);
+        }
+
+        [Fact]
         public void WithNoServerBuyingACrateShowsTheNetworkError()
         {
             PointAt(FreePort());

@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using System.Text.Json.Nodes;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -54,6 +56,29 @@ namespace Duels.Tests
             }
             var replacements = GameDefaults.instance.partsReplacements.replacementParts;
             Assert.All(App.instance.profile.character.parts, p => Assert.Contains(p.info, replacements));
+        }
+
+        [Fact]
+        public void BackToTheMenuShowsTheChosenLoadingScreenForALocationWithoutOne()
+        {
+            RunUntil(() => GUIFrames.instance.IsShowed(DB.GetItem<GUIFrameInfo>("MainMenu", true)));
+            var location = App.instance.profile.currentLocation;
+            typeof(LocationInfo).GetField("_loadingScreen", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(location, null);
+            bool fight = false, menu = false;
+            SceneLoader.instance.LoadBattle(location, () => fight = true);
+            RunUntil(() => fight);
+            var shown = new List<GUIPopupInfo>();
+            GUIPopups.afterShow += shown.Add;
+            try
+            {
+                SceneLoader.instance.LoadMenu(location, null, () => menu = true);
+                RunUntil(() => menu);
+            }
+            finally
+            {
+                GUIPopups.afterShow -= shown.Add;
+            }
+            Assert.Contains(GameDefaults.instance.defaultLoadingScreen, shown);
         }
     }
 

@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using Vellatix;
 using Vellatix.Duels;
@@ -42,6 +43,31 @@ namespace Duels.Tests
             Assert.Equal(infos[0], character.PartByType(infos[0].type).info);
             Assert.Equal(11, character.StatByInfo(stat).value);
             Assert.Equal(2, changed);
+
+            // a rename's changes keep the part replaced above
+            character.Update(Hash.FromString("{\"name\":\"Ann\"}"));
+            Assert.Equal("Ann", character.name);
+            Assert.Equal("p3", character.PartByType(infos[0].type).id);
+            Assert.Equal(11, character.StatByInfo(stat).value);
+        }
+
+        [Fact]
+        public void TimedCurrencyUpdateIsSeenWholeByItsListeners()
+        {
+            var keys = new TimedCurrencyInfo { name = "Keys" };
+            int max = 0, left = 0;
+            keys.OnUpdate += () => { max = keys.maxValue; left = keys.timeLeft; };
+            keys.UpdateValues(Hash.FromString("{\"Keys@Value\":3,\"Keys@Max\":12,\"Keys@ReplenishRate\":60}"));
+            Assert.Equal(12, max);
+            Assert.InRange(left, 55, 60);
+        }
+
+        [Fact]
+        public void TimerCountsFromTheServersClock()
+        {
+            // the server's clock is 100 s ahead of the device's; its expiry is 900 s from the server's now
+            var timer = new Timer(DateTime.UtcNow.AddSeconds(100), DateTime.UtcNow.AddSeconds(1000));
+            Assert.InRange(timer.secondsLeft, 898, 900);
         }
     }
 }

@@ -134,9 +134,9 @@ namespace Vellatix.Duels
 				// Load json
 				_data = (Dictionary<string, object>)MiniJSON.Deserialize(json);
 				_newItems = new List<string>();
-				_newItems.AddRange(_data.GetArray<string>("newItems", null));
+				_newItems.AddRange(_data.GetArray<string>("newItems", new string[0]));
 				_unseenItems = new List<string>();
-				_unseenItems.AddRange(_data.GetArray<string>("unseenItems", null));
+				_unseenItems.AddRange(_data.GetArray<string>("unseenItems", new string[0]));
 				masteriesSeenCount = _data.GetInt32("masteriesSeenCount", 0);
 				rankSeen = _data.GetInt32("rankSeen", -1);
 			}

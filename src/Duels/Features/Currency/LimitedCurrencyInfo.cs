@@ -10,8 +10,8 @@ namespace Vellatix.Duels
 		protected int _maxValue;
 		
 		public override void UpdateValues(IDictionary<string, object> json) {
-			base.UpdateValues(json);
 			_maxValue = JsonValuesUtils.GetInt32(json, name + "@Max", _maxValue);
+			base.UpdateValues(json);
 		}
 
         public virtual int maxValue

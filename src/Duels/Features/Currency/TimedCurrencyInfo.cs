@@ -28,9 +28,9 @@ namespace Vellatix.Duels
 		}
 
 		public override void UpdateValues(IDictionary<string, object> json) {
-			base.UpdateValues(json);
 			_replenishRate = JsonValuesUtils.GetInt32(json, name + "@ReplenishRate", 10 * 60);
 			_lastReplenish = JsonValuesUtils.GetUtcDateTime(json, name + "@LastReplenish", _lastReplenish);
+			base.UpdateValues(json);
 		}
 	}
 }

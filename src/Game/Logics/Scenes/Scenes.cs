@@ -322,7 +322,7 @@ namespace Vellatix
 			if (prefab != null)
 			{
 				this.Log("Create scene prefab");
-				prefab.Clone(Vector3.zero, Quaternion.identity);
+				prefab = prefab.Clone(Vector3.zero, Quaternion.identity);
 
 				SceneObject scene = prefab.GetComponent<SceneObject>();
 				if (SceneObject.instance == scene || SceneObject.instance == null)

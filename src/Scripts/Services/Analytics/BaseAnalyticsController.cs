@@ -59,6 +59,7 @@ namespace Vellatix.Duels
 		private void OnDisable()
 		{
 			UnityIAPStore.OnProductPurchaseSucess -= UnityIAPStore_OnProductPurchaseSucess;
+			App.OnLoginSuccess -= App_OnLoginSuccess;
 			Profile.OnRewardClaim -= Profile_OnRewardClaim;
 			Profile.OnCrateClaim -= Profile_OnCrateClaim;
 			Profile.OnKeyChanged -= Profile_OnKeyChanged;

@@ -80,7 +80,7 @@ namespace Vellatix.Duels
             string signature = payload.GetString("signature", string.Empty);
             string json = payload.GetString("json", string.Empty);
             
-            GameAnalytics.NewBusinessEventGooglePlay(product.metadata.isoCurrencyCode, amount * 100, itemType, product.definition.id, cartType, json, signature);
+            GameAnalytics.NewBusinessEventGooglePlay(product.metadata.isoCurrencyCode, amount * (int)(product.metadata.localizedPrice * 100), itemType, product.definition.id, cartType, json, signature);
         }
     }
 }

@@ -27,7 +27,7 @@ namespace Vellatix {
 					result = ToBase64(encrypted);
 				}
 				return true;
-			} catch (CryptographicException error) {
+			} catch (Exception error) when (error is CryptographicException || error is FormatException || error is ArgumentException) {
 				Debug.LogException(error);
 				result = null;
 				return false;
@@ -55,7 +55,7 @@ namespace Vellatix {
 					result = DecryptStringFromBytes(encrypted, rijndaelManaged.Key, rijndaelManaged.IV);
 				}
 				return true;
-			} catch (CryptographicException error) {
+			} catch (Exception error) when (error is CryptographicException || error is FormatException || error is ArgumentException) {
 				Debug.LogException(error);
 				result = null;
 				return false;

@@ -10,7 +10,7 @@ namespace Vellatix {
 		private long _value;
 
 		public SafeInt64() {
-			_codeKey = (long)(Random.value * long.MaxValue);
+			_codeKey = ((long)Random.Range(int.MinValue, int.MaxValue) << 32) | (uint)Random.Range(int.MinValue, int.MaxValue);
 			value = 0L;
 		}
 

@@ -67,7 +67,7 @@ namespace Vellatix.Duels
                 loadingScreen = GameDefaults.instance.defaultLoadingScreen;
             }
             
-            _LoadScene(locationInfo.menuScene, locationInfo.loadingScreen, true, onLoaded);
+            _LoadScene(locationInfo.menuScene, loadingScreen, true, onLoaded);
         }
         
         public void LoadMenu(LocationInfo locationInfo, Action onLoaded)

@@ -123,6 +123,7 @@ namespace Vellatix {
 					} else {
 						_lastResponse = "Empty Response\n";
 						Debug.Log(_lastResponse);
+						callback.Return(false);
 					}
 				};
 		}

@@ -19,7 +19,7 @@ namespace Vellatix.Duels
     {
       get
       {
-        int seconds = (int)(expired - DateTime.UtcNow).TotalSeconds + deltaSeconds;
+        int seconds = (int)(expired - DateTime.UtcNow).TotalSeconds - deltaSeconds;
         return seconds < 0 ? 0 : seconds;
       }
     }

@@ -249,6 +249,17 @@ namespace Vellatix
                 return clone;
             }
 
+            if ( type.CanConvert( typeof ( IList ) ) )
+            {
+                var clone = ( IList )Activator.CreateInstance( type );
+                foreach ( var item in ( IList )original )
+                {
+                    clone.Add( CloneField( item, deep + 1 ) );
+                }
+
+                return clone;
+            }
+
             var obj = Activator.CreateInstance( type );
             foreach ( var field in GetSerializableFields( type ) )
             {

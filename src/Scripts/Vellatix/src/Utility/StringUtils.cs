@@ -28,7 +28,7 @@ namespace Vellatix
 
         public static string DecodeEncodedNonAsciiCharacters( this string value )
         {
-            return Regex.Replace( value, @"\\u(?<Value>[a-zA-Z0-9]{4})", m => ( ( char )int.Parse( m.Groups[ "Value" ].Value, NumberStyles.HexNumber ) ).ToString() );
+            return Regex.Replace( value, @"\\u(?<Value>[a-fA-F0-9]{4})", m => ( ( char )int.Parse( m.Groups[ "Value" ].Value, NumberStyles.HexNumber ) ).ToString() );
         }
 
         public static bool ContainsMask( this string s, string mask )

@@ -82,12 +82,17 @@ namespace Vellatix.Duels
 
 		public void Update(IDictionary<string, object> changes)
 		{
+			// parts and actions changed since the last Decode are kept unless the changes carry them
+			var currentParts = parts;
+			var currentActions = actions;
 			foreach (var pair in changes)
 			{
 				_data.AddOrSet(pair.Key, pair.Value);
 			}
 			Decode(_data);
-			FireOnChanged();
+			if (!changes.ContainsKey("parts")) parts = currentParts;
+			if (!changes.ContainsKey("actions")) actions = currentActions;
+			OnPartsChanged();
 		}
 
 		public void FireOnChanged()

@@ -671,6 +671,7 @@ public class App : Singleton<App> {
                 ProfileAction updatedAction = response.json.GetDecoding<ProfileAction>("action");
                 App.instance.profile.ChangeAction(action, updatedAction);
                 GUIGame.instance.ShowActionLevelUp(new ProfileActionLevelUpContainer(action, updatedAction));
+                CommonUtils.SafeInvoke(callback);
             }
         });
     }

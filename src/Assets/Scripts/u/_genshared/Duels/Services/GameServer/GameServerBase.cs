@@ -64,7 +64,7 @@ namespace Vellatix.Duels {
 		[SerializeField] int _managementPort = 8008;
 
 		public string host {
-			get {return _host + (_port != 80 ? ":" + _port : "/");}
+			get {return _host + (_port != 80 ? ":" + _port : "");}
 		}
 
 		public string managementHost {get {return _host + ":" + _managementPort;}}
