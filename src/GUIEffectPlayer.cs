@@ -52,7 +52,7 @@ namespace Vellatix
         public void PlayWithDirection(bool forward)
         {
             CheckInitialization();
-            StopAllCoroutines();
+            StopEffect();
             if (gameObject.activeInHierarchy == false)
                 return;
             switch (playMode)

@@ -30,7 +30,9 @@ namespace Vellatix.Duels
             if (character != _character)
             {
                 _character = character;
-                if (_character.facebookId.IsNullOrEmpty() || FacebookManager.instance == null)
+                if (_character == null)
+                    _image.enabled = false;
+                else if (_character.facebookId.IsNullOrEmpty() || FacebookManager.instance == null)
                 {
                     Singleton<CharacterRenderer>.instance.RenderCharacter(PropertyDelegateUtils.Get<Character>(_itemsProperty), _image);
                     _image.enabled = true;
@@ -39,7 +41,7 @@ namespace Vellatix.Duels
                 {
                     FacebookManager.instance.GetPicture(_character.facebookId, result =>
                     {
-                        if (!_image)
+                        if (!_image || character != _character)
                             return;
 
                         if (result.isError)

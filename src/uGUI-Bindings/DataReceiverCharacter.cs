@@ -40,6 +40,8 @@ namespace Vellatix.uGUI.Bindings
                 _view.character = character;
                 _view.gameObject.SetLayer(gameObject.layer);
             }
+            else if (character != null && _view.character != character)
+                _view.character = character;
         }
 
         protected override IEnumerable<object> GetDataSources()

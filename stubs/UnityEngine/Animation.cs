@@ -237,6 +237,8 @@ namespace UnityEngine
 			}
 		}
 
+		public void AddClip(AnimationClip clip, string newName) { _states[newName] = new AnimationState { _clip = clip }; }
+
 		public bool isPlaying { get { return _playing != null && Time.time < _end; } }
 
 		public bool Play() { return _clip != null && Play(_clip.name); }

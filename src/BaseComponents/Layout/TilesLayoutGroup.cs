@@ -51,7 +51,7 @@ namespace Vellatix
 
             var grainVector = childAlignment == TextAnchor.UpperLeft ? new Vector2(-width, height) :
                                    childAlignment == TextAnchor.UpperCenter ? new Vector2(0, height) :
-                                   childAlignment == TextAnchor.UpperRight ? new Vector2(width, 0) :
+                                   childAlignment == TextAnchor.UpperRight ? new Vector2(width, height) :
                                    childAlignment == TextAnchor.MiddleLeft ? new Vector2(-width, 0) :
                                    childAlignment == TextAnchor.MiddleRight ? new Vector2(width, 0) :
                                    childAlignment == TextAnchor.LowerLeft ? new Vector2(-width, -height) :

@@ -10,7 +10,7 @@ namespace Vellatix
         private Queue<GameObject> _objectsToEnable = new Queue<GameObject>();
         void Start()
         {
-    
+            StartCoroutine(C_Enable());
         }
         
         protected override AnimationFixer GetThis()

@@ -30,5 +30,10 @@ namespace Vellatix.Duels
 
             _graphic.materialForRendering.SetTextureOffset("_MainTex", _uvOffset);
         }
+
+        void OnDestroy()
+        {
+            Destroy(_graphic.material);
+        }
     }
 }

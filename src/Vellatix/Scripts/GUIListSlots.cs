@@ -16,7 +16,7 @@ namespace Vellatix.Duels
                 if (i < this._slots.Length)
                 {
                     t.ResetPRS(this._slots[i]);
-                    t.position = Vector3.zero;
+                    t.localPosition = Vector3.zero;
                 }
                 else
                 {

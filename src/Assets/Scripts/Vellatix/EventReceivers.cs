@@ -54,9 +54,15 @@ namespace Vellatix
             }
 
             _invoking = true;
-            PrepareCache();
-            InvokeCache();
-            _invoking = false;
+            try
+            {
+                PrepareCache();
+                InvokeCache();
+            }
+            finally
+            {
+                _invoking = false;
+            }
 
             if (_repeat)
             {

@@ -68,9 +68,10 @@ namespace Vellatix.Duels {
         void SetSelected(object item) {
             if(item != _list.selectedItem)
                 _list.selectedItem = item;
-            if(item != _selectedItem) {
+            var index = _list.currentElements.FirstIndexOf(item);
+            if(item != _selectedItem || index != _selectedItemIndex) {
                 _selectedItem = item;
-                _selectedItemIndex = _list.currentElements.FirstIndexOf(_selectedItem);
+                _selectedItemIndex = index;
                 OnBehaviourUpdated();
             }
         }

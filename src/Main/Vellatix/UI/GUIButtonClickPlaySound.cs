@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 public class GUIButtonClickPlaySound : MonoBehaviour {
-    AudioClip _clip;
+    [SerializeField] AudioClip _clip;
 
     void OnEnable() {
         var button = GetComponent<Button>();

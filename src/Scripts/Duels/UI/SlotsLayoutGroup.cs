@@ -77,7 +77,7 @@ namespace Vellatix.Duels
 
         private RectTransform GetEmptySlot()
         {
-            var slots = _slots.Where(s => s.childCount == 0).SelectNotNull();
+            var slots = _slots.SelectNotNull().Where(s => s.childCount == 0);
             if (slots.Count() == 0)
             {
                 return null;
@@ -110,7 +110,7 @@ namespace Vellatix.Duels
 
         private void RefreshPositions()
         {
-            _slots.ForEach(s =>
+            _slots.SelectNotNull().ForEach(s =>
             {
                 s.GetChildren().ForEach(c =>
                 {

@@ -107,7 +107,7 @@ namespace Vellatix.Duels
             }
             else
             {
-                if (vertical)
+                if (vertical || horizontal)
                 {
                     base.OnDrag(eventData);
                 }

@@ -235,6 +235,11 @@ namespace Vellatix.Duels
 
             _currentPage = nextPage;
 
+            if (_closerDragCoroutine != null)
+            {
+                StopCoroutine(_closerDragCoroutine);
+            }
+
             _closerDragCoroutine = StartCoroutine(C_CloserDrag(closerValues[_selectedScreen].closerValue));
         }
 

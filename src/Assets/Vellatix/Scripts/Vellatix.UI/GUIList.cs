@@ -116,7 +116,7 @@ namespace Vellatix
 
         protected ElementData GetElementData(object item)
         {
-            return elements.FirstOrDefault(e => e.item == item);
+            return elements.FirstOrDefault(e => object.Equals(e.item, item));
         }
 
         public object       selectedItem           { get { return _selectedItem; } set { SetSelectedItem(value); } }

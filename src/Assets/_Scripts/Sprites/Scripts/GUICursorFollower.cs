@@ -15,7 +15,8 @@ public class GUICursorFollower : MonoBehaviour
     private void FixedUpdate()
     {
         Vector2 mousePosition = Input.mousePosition.ToVector2();
-        mousePosition = Input.touches[0].position;
+        if (Input.touchCount > 0)
+            mousePosition = Input.touches[0].position;
         if (mousePosition != Vector2.zero)
         {
             transform.position = mousePosition + _offset;

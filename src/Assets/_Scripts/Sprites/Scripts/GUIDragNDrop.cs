@@ -66,7 +66,8 @@ public class GUIDragNDrop : MonoBehaviour, IGUIDragNDrop
         var follower = dragObject.gameObject.AddComponent<GUICursorFollower>();
 
         var mousePosition = Input.mousePosition.ToVector2();
-        mousePosition = Input.touches[0].position;
+        if (Input.touchCount > 0)
+            mousePosition = Input.touches[0].position;
 
         follower.Setup(dragObject.transform.position.ToVector2() - mousePosition);
 

@@ -35,6 +35,8 @@ namespace Vellatix
 			if (_clip == null)
 				return false;
 
+			if (_animation[_clip.name] == null)
+				_animation.AddClip(_clip, _clip.name);
 			_state = _animation[_clip.name];
 			_state.speed = 0f;
 

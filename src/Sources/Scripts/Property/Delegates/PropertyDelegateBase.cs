@@ -157,14 +157,35 @@ namespace Vellatix
 				value = Convert.ChangeType(value, type);
 			}
 
+			var owner = GetOwner();
 			var field = member as FieldInfo;
 			if (field != null)
 			{
-				field.SetValue(GetOwner(), value);
+				field.SetValue(owner, value);
 			}
 			else
 			{
-				((PropertyInfo)member).SetValue(GetOwner(), value, null);
+				((PropertyInfo)member).SetValue(owner, value, null);
+			}
+
+			// a struct owner is a boxed copy: store it back into its own owner, up the path
+			for (int depth = _path.Length - 2; depth >= 0 && owner is ValueType; depth--)
+			{
+				var parent = GetTarget();
+				for (int i = 0; i < depth && parent != null; i++)
+				{
+					parent = GetMemberValue(_path[i], parent);
+				}
+				field = _path[depth] as FieldInfo;
+				if (field != null)
+				{
+					field.SetValue(parent, owner);
+				}
+				else
+				{
+					((PropertyInfo)_path[depth]).SetValue(parent, owner, null);
+				}
+				owner = parent;
 			}
 		}
 

@@ -31,7 +31,7 @@ namespace Vellatix.Duels
 			{
 				_rank = rank;
 
-				if (StringUtils.IsNullOrEmpty(_rank.facebookId) || FacebookManager.instance == null)
+				if (_rank == null || StringUtils.IsNullOrEmpty(_rank.facebookId) || FacebookManager.instance == null)
 				{
 					return;
 				}
@@ -39,7 +39,7 @@ namespace Vellatix.Duels
 				FacebookManager.instance.GetPicture(_rank.facebookId, result =>
 					result.Check(() =>
 					{
-						if (!_image)
+						if (!_image || !ReferenceEquals(rank, _rank))
 						{
 							return;
 						}

@@ -12,7 +12,7 @@ namespace Vellatix.Duels
     public class DataReceiverStatuses : DataReceiver
     {
         [SerializeField]
-        [PropertyDelegateSettings(typeof(IDataSource), typeof(IEnumerable<BatteryStatus>))]
+        [PropertyDelegateSettings(typeof(IDataSource), typeof(IEnumerable<BattleStatus>))]
         private PropertyDelegate _sourceProperty;
 
         protected override bool Init()

@@ -29,7 +29,7 @@ namespace Vellatix.uGUI.Bindings
 		{
 			var value = PropertyDelegateUtils.Get<object>(_sourceProperty);
 
-			_text.text = value.ToString();
+			_text.text = value == null ? string.Empty : value.ToString();
 		}
 
 		protected override IEnumerable<object> GetDataSources()

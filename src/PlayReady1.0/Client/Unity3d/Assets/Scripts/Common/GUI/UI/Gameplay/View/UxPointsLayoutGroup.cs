@@ -99,7 +99,7 @@ namespace Vellatix.UI
     public void RemoveAllChildPoints()
     {
       CheckPointsParent();
-      validChildren.ForEach(c =>
+      TransformUtils.GetChildren(_pointsParent).ForEach(c =>
       {
         Destroy(c.gameObject);
       });
