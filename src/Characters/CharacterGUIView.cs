@@ -90,7 +90,8 @@ namespace Vellatix.Duels
 			
 			ActiveOtherViews(true);
 			
-			yield return _profileCharacterView.Restore();
+			if (_profileCharacterView != null)
+				yield return _profileCharacterView.Restore();
 			
 			Singleton<GUIGame>.instance.HideLoadingOverlay();
 			GUIPopups.instance.Hide(GetComponent<GUIPopup>().info);

@@ -57,6 +57,43 @@ namespace Duels.Tests
         }
 
         [Fact]
+        public void TheRewardsCloseCallbackRunsOnce()
+        {
+            RunUntil(() => GUIFrames.instance.IsShowed(DB.GetItem<GUIFrameInfo>("MainMenu", true)) && !GUIPopups.instance.GetCurrentPopups().Any());
+            int closed = 0;
+            GUIGame.instance.ShowRewardsScreen(new List<Reward> { new MasteryPointReward() }, () => { closed++; GUIGame.instance.ShowMainMenu(); });
+            RunUntil(() => Popup<RewardGUIView>() != null && Popup<RewardGUIView>().showed);
+            Tap(Popup<RewardGUIView>(), "Take");
+
+            RunUntil(() => GUIFrames.instance.IsShowed(DB.GetItem<GUIFrameInfo>("MainMenu", true)));
+            Assert.Equal(1, closed);
+        }
+
+        [Fact]
+        public void ABoughtCrateRunsItsOwnOpenCallback()
+        {
+            RunUntil(() => GUIFrames.instance.IsShowed(DB.GetItem<GUIFrameInfo>("MainMenu", true)));
+            bool stale = false;
+            GUIGame.instance.ShowCrateFrame(() => stale = true);
+            RunUntil(() => GUIFrames.instance.IsShowed(DB.GetItem<GUIFrameInfo>("MainMenuCrate", true)));
+            GUIGame.instance.ShowShopPopup();
+            RunUntil(() => Popup<ShopDataSource>() != null && Popup<ShopDataSource>().GetComponentsInChildren<CrateShopGUIView>().Length == 3);
+            Popup<ShopDataSource>().GetComponentsInChildren<CrateShopGUIView>().First(c => c.info.name == "RareCrate").GetComponent<Button>().onClick.Invoke();
+            RunUntil(() => Popup<CrateShopGUIView>() != null && Popup<CrateShopGUIView>().showed);
+            Tap(Popup<CrateShopGUIView>(), "Buy");
+            RunUntil(() => App.instance.profile.unclaimedCrate != null && GUIFrames.instance.IsShowed(DB.GetItem<GUIFrameInfo>("MainMenuCrate", true)));
+            Tap(GUIFrames.instance.GetCurrentFrame(), "Open");
+            for (int i = 0; i < 2; i++)
+            {
+                RunUntil(() => Popup<RewardGUIView>() != null && Popup<RewardGUIView>().showed);
+                Tap(Popup<RewardGUIView>(), "Take");
+            }
+
+            RunUntil(() => stale || Popup<ShopDataSource>() != null);
+            Assert.False(stale);
+        }
+
+        [Fact]
         public void ActionCrateShowsTheDrawnActionAndContinueReturnsToTheMenu()
         {
             var before = App.instance.profile.actions.ToDictionary(a => a.info.name, a => a.amount);

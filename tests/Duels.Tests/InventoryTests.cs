@@ -102,6 +102,30 @@ namespace Duels.Tests
         }
 
         [Fact]
+        public void BreedingAPartWithAResistanceKeepsTheResistance()
+        {
+            var inventory = Page<InventoryGUIView>();
+            inventory.SwitchModes();
+            inventory.SwitchModes();
+            TapItem<CharacterPartInventoryGUIView>(inventory.transform.Find("Parts"), "p009");
+            TapItem<CharacterPartInventoryGUIView>(inventory.transform.Find("Parts"), "p009");
+
+            var bred = inventory.parts.OfType<CharacterPart>().Single(p => p.info.name == "MageHood");
+            Assert.NotEqual("p009", bred.id);
+            Assert.Equal(5, bred.resistances.Single().value);
+        }
+
+        [Fact]
+        public void TheInverseSortDirectionSortsTheOtherWay()
+        {
+            var inventory = Page<InventoryGUIView>();
+            inventory.Sort(InventoryGUIView.SortBy.Stat, InventoryGUIView.SortDirection.Inverse);
+            Assert.Equal(new[] { "p011", "p009", "p010" }, inventory.parts.OfType<CharacterPart>().Select(p => p.id));
+            inventory.Sort(InventoryGUIView.SortBy.Stat, InventoryGUIView.SortDirection.Direct);
+            Assert.Equal(new[] { "p010", "p009", "p011" }, inventory.parts.OfType<CharacterPart>().Select(p => p.id));
+        }
+
+        [Fact]
         public void TheComparePopupFromTheInventoryOffersEquipButNoExchange()
         {
             var popup = CompareFromInventory("p009").transform;
@@ -139,6 +163,20 @@ namespace Duels.Tests
         }
 
         [Fact]
+        public void TheBattleOrderFollowsANewCharacter()
+        {
+            var order = _menu.GetComponentsInChildren<CharacterActionsGUIView>().First(v => v.showActions);
+            Assert.Equal("Helmet", order.sortedActions[0].partType.name);
+            var profile = ServerProfile();
+            profile["character"]["actions"][0]["index"] = 7;
+            profile["character"]["actions"][7]["index"] = 0;
+            App.instance.profile = new Profile(Vellatix.Json.Hash.FromString(profile.ToJsonString()));
+            order.GetComponentInParent<PlayerCharacterDataSource>().ForceRefresh(null);
+
+            Assert.Equal("Offhand", order.sortedActions[0].partType.name);
+        }
+
+        [Fact]
         public void ReplacingAnActionInHandSendsItToTheServer()
         {
             var actions = Page<ProfileActionsGUIView>();
@@ -161,6 +199,27 @@ namespace Duels.Tests
 
             RunUntil(() => (int)ServerProfile()["masteries"].AsArray().First(m => (string)m["info"] == "FireMastery")["points"] == 1);
             Assert.Equal(1, (int)ServerProfile()["MasteryCurrency@Value"]);
+        }
+    }
+
+    // a player whose helmet slot is empty
+    public class EmptySlotTests : GameSession
+    {
+        public EmptySlotTests() : base(seed => seed["player"]["parts"].AsArray().RemoveAt(0))
+        {
+        }
+
+        [Fact]
+        public void APartForAnEmptySlotAddsItsWholeStat()
+        {
+            RunUntil(() => GUIFrames.instance.IsShowed(DB.GetItem<GUIFrameInfo>("MainMenu", true)));
+            GUIGame.instance.ShowPartsByType(DB.GetItem<CharacterPartTypeInfo>("Helmet"));
+            RunUntil(() => Popup<CharacterPartTypeDetailGUIView>() != null && Popup<CharacterPartTypeDetailGUIView>().showed);
+            var details = Popup<CharacterPartTypeDetailGUIView>();
+            details.SelectPart(App.instance.profile.inventory.parts.First(p => p.id == "p009"));
+
+            var intellect = DB.GetItem<CharacterStatInfo>("Intellect");
+            Assert.Equal(App.instance.profile.character.StatByInfo(intellect).value + 7, details.GetChangedStatValue(intellect));
         }
     }
 }

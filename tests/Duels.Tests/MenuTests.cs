@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Reflection;
 using System.Text.Json.Nodes;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -41,6 +42,43 @@ namespace Duels.Tests
             Assert.True(MenuPlacement.instance.character.activeInHierarchy);
             Assert.False(MenuPlacement.instance.crate.activeSelf);
             Assert.Same(App.instance.profile.character, ProfileCharacterView.instance.character);
+        }
+
+        [Fact]
+        public void TheMenuShownAgainKeepsOneRankingHandler()
+        {
+            var mainMenu = DB.GetItem<GUIFrameInfo>("MainMenu", true);
+            RunUntil(() => GUIFrames.instance.IsShowed(mainMenu) && GUIFrames.instance.GetCurrentFrame().GetComponent<MainMenuGUIView>().loaded);
+            GUIGame.instance.ShowClanCreateScreen();
+            RunUntil(() => GUIFrames.instance.IsShowed(DB.GetItem<GUIFrameInfo>("ClanCreate", true)));
+            GUIFrames.instance.GetCurrentFrame().Close();
+            RunUntil(() => GUIFrames.instance.IsShowed(mainMenu) && GUIFrames.instance.GetCurrentFrame().GetComponent<MainMenuGUIView>().loaded);
+
+            var refresh = (Delegate)typeof(RankingController).GetField("OnRefresh", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+            Assert.Single(refresh.GetInvocationList(), d => d.Target is MainMenuGUIView);
+        }
+
+        [Fact]
+        public void RestoringTheShownCharacterKeepsItCreated()
+        {
+            RunUntil(() => ProfileCharacterView.instance != null && ProfileCharacterView.instance.characterViewCreated);
+            ProfileCharacterView.instance.Restore();
+            PlayerLoop.RunFrame(1f / 60f);
+            Assert.True(ProfileCharacterView.instance.characterViewCreated);
+        }
+
+        [Fact]
+        public void TheCharacterPopupClosesWithNoMenuCharacter()
+        {
+            RunUntil(() => ProfileCharacterView.instance != null && ProfileCharacterView.instance.characterViewCreated);
+            Object.Destroy(ProfileCharacterView.instance.gameObject);
+            var popup = DB.GetItem<GUIPopupInfo>("Character", true);
+            GUIPopups.instance.Show(popup, ShowOptions.None, App.instance.profile.character);
+            RunUntil(() => Popup<CharacterGUIView>() != null && Popup<CharacterGUIView>().showed);
+            RunUntil(() => !GUIPopups.instance.IsShowed(DB.GetItem<GUIPopupInfo>("LoadingOverlay", true)));
+            Tap(Popup<CharacterGUIView>(), "Close");
+
+            RunUntil(() => !GUIPopups.instance.IsShowed(popup) && !GUIPopups.instance.IsShowed(DB.GetItem<GUIPopupInfo>("LoadingOverlay", true)));
         }
 
         [Fact]

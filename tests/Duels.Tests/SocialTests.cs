@@ -70,6 +70,14 @@ namespace Duels.Tests
         }
 
         [Fact]
+        public void TheClanSourceTellsThePlayerHasAClan()
+        {
+            var source = new GameObject("clan source").AddComponent<DataSourceClan>();
+            RunUntil(() => ClanController.instance.clan != null);
+            Assert.True(source.hasClan);
+        }
+
+        [Fact]
         public void JoiningAClanFromItsInfoShowsItsScreen()
         {
             var search = LeaveClan();

@@ -135,13 +135,8 @@ namespace Vellatix.Duels
                 else if (frame.GetComponentInChildren<RankBaseGUIView>())
                 {
                     this._mainMenuTab = frameInfo;
-                    RankingController.OnRefresh += () =>
-                    {
-                        if (this._selectedTabIndex != this._frameInfos.FirstIndexOf(this._mainMenuTab))
-                        {
-                            OnDataChanged();
-                        }
-                    };
+                    RankingController.OnRefresh -= RankingController_OnRefresh;
+                    RankingController.OnRefresh += RankingController_OnRefresh;
                     SetTabCallback(frameInfo, () =>
                     {
                         return this._selectedTabIndex != this._frameInfos.FirstIndexOf(this._mainMenuTab) &&
@@ -171,6 +166,19 @@ namespace Vellatix.Duels
             }
 
             onFinish.SafeInvoke();
+        }
+
+        private void RankingController_OnRefresh()
+        {
+            if (this._selectedTabIndex != this._frameInfos.FirstIndexOf(this._mainMenuTab))
+            {
+                OnDataChanged();
+            }
+        }
+
+        private void OnDestroy()
+        {
+            RankingController.OnRefresh -= RankingController_OnRefresh;
         }
 
         private void SetTabCallback(GUIFrameInfo frameInfo, Func<bool> hasNewStuff)

@@ -18,7 +18,7 @@ public class DataSourceClan : DataSource
     {
         get
         {
-            return clan == null;
+            return clan != null;
         }
     }	
 

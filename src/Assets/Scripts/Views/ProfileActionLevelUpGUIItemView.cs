@@ -29,7 +29,7 @@ namespace Vellatix.Duels
 		}
 		public DamageTypeInfo damageType {
 			get {
-				return DB.GetItems<DamageTypeInfo>().Where(dti => dti.damageType == container.before.damageType).First() ?? DB.GetItems<DamageTypeInfo>().RandomItem();
+				return DB.GetItems<DamageTypeInfo>().Where(dti => dti.damageType == container.before.damageType).FirstOrDefault() ?? DB.GetItems<DamageTypeInfo>().RandomItem();
 			}
 		}
 		public CharacterStatInfo affectedStatInfo {

@@ -13,7 +13,7 @@ namespace Vellatix.Duels
 
         public DamageTypeInfo damageType
         {
-            get { return DB.GetItems<DamageTypeInfo>().Where(dti => dti.damageType == affix.info.damageTypeInfo.damageType).First() ?? DB.GetItems<DamageTypeInfo>().RandomItem(); }
+            get { return DB.GetItems<DamageTypeInfo>().Where(dti => dti.damageType == affix.info.damageTypeInfo.damageType).FirstOrDefault() ?? DB.GetItems<DamageTypeInfo>().RandomItem(); }
         }
 
         public int value

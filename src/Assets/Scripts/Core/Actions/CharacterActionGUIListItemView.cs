@@ -42,7 +42,7 @@ namespace Vellatix.Duels {
 
         public DamageTypeInfo damageType {
             get {
-                return DB.GetItems<DamageTypeInfo>().Where(dti => dti.damageType == part.action.damageType).First()
+                return DB.GetItems<DamageTypeInfo>().Where(dti => dti.damageType == part.action.damageType).FirstOrDefault()
                        ?? DB.GetItems<DamageTypeInfo>().RandomItem();
             }
         }

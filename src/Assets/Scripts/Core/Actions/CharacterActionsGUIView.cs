@@ -91,6 +91,10 @@ namespace Vellatix.Duels {
         }
 
         protected override void PrepareData(ref bool changed) {
+            if(_character != _sourceProperty.Get<Character>()) {
+                _actions = _sortedActions = null;
+                _parts = null;
+            }
             _character = _sourceProperty.Get<Character>();
             changed = true;
         }

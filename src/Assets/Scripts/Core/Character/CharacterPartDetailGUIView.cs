@@ -107,7 +107,7 @@ namespace Vellatix.Duels {
 
         public string compareValueDelta {
             get {
-                return part.CompareTo(App.instance.profile.character.PartByType(part.info.type)).FormatDelta();
+                return (part.info != null ? part.CompareTo(App.instance.profile.character.PartByType(part.info.type)) : 0).FormatDelta();
             }
         }
 

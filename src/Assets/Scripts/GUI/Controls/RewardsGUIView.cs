@@ -121,7 +121,9 @@ namespace Vellatix.Duels
             }
             else if (_onClose != null)
             {
-                CommonUtils.SafeInvoke(_onClose);
+                var onClose = _onClose;
+                _onClose = null;
+                CommonUtils.SafeInvoke(onClose);
             }
             else
             {
@@ -153,14 +155,8 @@ namespace Vellatix.Duels
         {
             RestorePopups();
 
-            if (_onClose == null)
-            {
-                base.OnHide();
-            }
-            else
-            {
-                CommonUtils.SafeInvoke(_onClose);
-            }
+            base.OnHide();
+            CommonUtils.SafeInvoke(_onClose);
         }
     }
 }

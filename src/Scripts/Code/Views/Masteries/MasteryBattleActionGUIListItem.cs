@@ -59,8 +59,11 @@ namespace Vellatix.Duels
         {
             get
             {
-                if (wrapper.mastery.points == actionInfo.minMasteryPoints)
+                if (wrapper.mastery.points == actionInfo.minMasteryPoints && !_wasUnlocked)
+                {
+                    _wasUnlocked = true;
                     _onUnlocked.TryInvoke();
+                }
                 return wrapper.isUnlocked;
             }
         }

@@ -149,7 +149,7 @@ namespace Vellatix.Duels
 		protected override void CacheTexture(object item, int width, int height, Texture2D renderedTexture)
 		{
 			base.CacheTexture(item, width, height, renderedTexture);
-			if (_cache.Count >= _cacheSize)
+			if (_cache.Count > 0 && _cache.Count >= _cacheSize)
 			{
 				_cache.Remove(_cache.FirstOrDefault().Key);
 			}

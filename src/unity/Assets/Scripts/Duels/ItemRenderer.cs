@@ -42,6 +42,8 @@ namespace Vellatix.Duels
 
 		private Queue<IconRequest> _requests = new Queue<IconRequest>();
 
+		private HashSet<Texture> _rendered = new HashSet<Texture>();
+
 		public Camera camera
 		{
 			get
@@ -126,10 +128,18 @@ namespace Vellatix.Duels
 				cameraImage.Apply(false);
 				if ((bool)request.image)
 				{
+					if (_rendered.Remove(request.image.texture))
+					{
+						Destroy(request.image.texture);
+					}
 					request.image.texture = cameraImage;
 					request.image.enabled = true;
 				}
 				CacheTexture(request.item, request.width, request.height, cameraImage);
+				if (GetFromCache(request.item, request.width, request.height) != cameraImage)
+				{
+					_rendered.Add(cameraImage);
+				}
 				RenderTexture.active = null;
 				camera.targetTexture = null;
 				RenderTexture.ReleaseTemporary(rt);

@@ -194,11 +194,13 @@ namespace Vellatix.Duels{
 			} else if(_sortMethod == SortBy.Rarity){
 				parts.AddRange(allParts);
 				parts.Sort(p => (p as CharacterPart) == null ? -1 : (p as CharacterPart).quality.index);
-				parts.Reverse();
+				if(_sortDirection == SortDirection.Direct)
+					parts.Reverse();
 			} else if(_sortMethod == SortBy.Stat){
 				parts.AddRange(allParts);
 				parts.Sort(p => (p as CharacterPart) == null ? -1 : (p as CharacterPart).statValue);
-				parts.Reverse();
+				if(_sortDirection == SortDirection.Direct)
+					parts.Reverse();
 			} else if(_sortMethod == SortBy.BestOfType){
 				parts.Clear();
 				var sortedByTypes = new Dictionary<CharacterPartTypeInfo, List<CharacterPart>>();
@@ -299,7 +301,7 @@ namespace Vellatix.Duels{
 				var hasOne = hasInOrigin1 || hasInOrigin2;
 
 				if (hasOne) {
-					var originalValue = Mathf.Max(hasInOrigin1 ? origin1.battleResultModifiers.Where(r => r.info == info).FirstOrDefault().value : 0, hasInOrigin2 ? origin2.battleResultModifiers.Where(r => r.info == info).FirstOrDefault().value : 0);
+					var originalValue = Mathf.Max(hasInOrigin1 ? origin1.resistances.Where(r => r.info == info).FirstOrDefault().value : 0, hasInOrigin2 ? origin2.resistances.Where(r => r.info == info).FirstOrDefault().value : 0);
 					var resistanceData = new Dictionary<string, object>();
 					resistanceData.AddOrSet("info", info.name);
 					resistanceData.AddOrSet("value", originalValue);

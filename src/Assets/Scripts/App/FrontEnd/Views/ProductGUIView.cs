@@ -17,7 +17,7 @@ namespace Vellatix.Duels
         public float priceUSD
         { get { return receipt.info.priceUSD; } }
         public string price
-        { get { return productStoreData.priceShort; } }
+        { get { return productStoreData == null ? string.Empty : productStoreData.priceShort; } }
         public string currency
         { get { return productStoreData == null ? string.Empty : productStoreData.currency; } }
 

@@ -106,7 +106,10 @@ namespace Vellatix.Duels
             }
 
             if (_characterView.character == character)
+            {
+                characterViewCreated = true;
                 yield break;
+            }
 
             _characterView.character = character;
 

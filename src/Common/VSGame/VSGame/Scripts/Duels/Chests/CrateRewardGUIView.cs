@@ -67,6 +67,7 @@ namespace Vellatix.Duels
         public override void OnParams(params object[] args)
         {
             base.OnParams(args);
+            _onOpen = null;
 
             if (args != null && args.Length > 0)
                 args.ForEach(a =>

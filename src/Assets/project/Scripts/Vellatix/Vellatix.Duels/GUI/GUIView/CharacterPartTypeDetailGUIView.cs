@@ -177,7 +177,7 @@ public class CharacterPartTypeDetailGUIView : GUIItemView
     public int GetChangedStatValue(CharacterStatInfo statInfo)
     {
         var newPart = selectedPart == null ? defaultPart : Singleton<App>.instance.profile.character.parts
-                        .Where(p => p.info.type == selectedPart.info.type).First();
+                        .Where(p => p.info.type == selectedPart.info.type).FirstOrDefault();
         var stat = Singleton<App>.instance.profile.character.stats
                         .Where(s => s.info == statInfo).First();
         var value = stat.value;
@@ -195,7 +195,7 @@ public class CharacterPartTypeDetailGUIView : GUIItemView
     public int GetChangedResistanceValue(ResistanceAffixInfo resistanceInfo)
     {
         var newPart = selectedPart == null ? defaultPart : Singleton<App>.instance.profile.character.parts
-                        .Where(p => p.info.type == selectedPart.info.type).First();
+                        .Where(p => p.info.type == selectedPart.info.type).FirstOrDefault();
         var ra = Singleton<App>.instance.profile.character.resistances
                     .Where(r => r.info == resistanceInfo).First();
 
@@ -220,7 +220,7 @@ public class CharacterPartTypeDetailGUIView : GUIItemView
     public float GetChangedBattleResultModifierValue(BattleResultModificatorInfo brmInfo)
     {
         var newPart = selectedPart == null ? defaultPart : Singleton<App>.instance.profile.character.parts
-                        .Where(p => p.info.type == selectedPart.info.type).First();
+                        .Where(p => p.info.type == selectedPart.info.type).FirstOrDefault();
 
         var brm = Singleton<App>.instance.profile.character.modifiers.Where(r => r.info == brmInfo).First();
 

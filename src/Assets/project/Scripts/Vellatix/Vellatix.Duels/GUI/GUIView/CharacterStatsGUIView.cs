@@ -25,6 +25,7 @@ public class CharacterStatsGUIView : GUIView
             var item = source.Clone();
             item.transform.SetParent(_root);
             item.transform.ResetPRS();
+            item.SetItem(stat);
         }
     }
 
