@@ -55,7 +55,7 @@ namespace Vellatix.Duels
 
         public BattleCharacterController LoadMirroredBattleController()
         {
-            return DBUtils.Load<BattleCharacterController>(this, "BattleController");
+            return DBUtils.Load<BattleCharacterController>(this, "MirroredBattleController");
         }
 
         public CharacterView LoadMenuView()

@@ -67,13 +67,13 @@ namespace Vellatix.Duels
             {
                 return;
             }
-            _subscribed = true;
             if (_characterController == null)
             {
                 _characterController = PropertyDelegateUtils.Get<BattleCharacterController>(_characterControllerSource);
             }
             if (_characterController != null)
             {
+                _subscribed = true;
                 _characterController.ActionStartExecute += _playerController_ActionStartExecute;
             }
         }

@@ -102,6 +102,7 @@ namespace Vellatix.Duels {
                 player2Controller.CheckAndProccedStatuses(_currentAction);
 
                 var walk = StartCoroutine(CheckDistance());
+                yield return walk;
 
                 BattleCharacterController responsePlayerController = null;
 

@@ -41,7 +41,7 @@ namespace Vellatix.Duels {
         }
 
         public void Encode(IDictionary<string, object> data) {
-            data.AddOrSet("source", source.name);
+            data.AddOrSet("source", source != null ? source.name : null);
             data.AddOrSet("type", (int) type);
             data.AddOrSet("target", (int) target);
             data.AddOrSet("value", value);

@@ -75,6 +75,7 @@ namespace Vellatix.Duels
 			}
 			if(_opponent != null && _opponent.isWalled)
 			{
+				stuckInOppositeWall = false;
 				RaycastHit hit;
 				if (Physics.Raycast(transform.position + new Vector3(0, 0.3f, 0),
 											transform.forward, out hit, 2) && hit.collider.GetComponentInParent<RingBorder>()) {
@@ -110,7 +111,10 @@ namespace Vellatix.Duels
 			{
 				isWalled = false;
 			}
-			_opponent = null;
+			if(GameObjectUtils.InLayer(other.gameObject, _characterLayer))
+			{
+				_opponent = null;
+			}
 		}
 
 		public void CheckTriggerStay(Collider other)

@@ -126,7 +126,7 @@ namespace Vellatix.Duels
 
             
 
-            float newDistance = Mathf.Tan(_playerTrueX / (_camera.fieldOfView / 2));
+            float newDistance = _playerTrueX / Mathf.Tan(_camera.fieldOfView / 2 * Mathf.Deg2Rad);
             newDistance = (newDistance > _maxDistance) ? _maxDistance : ((newDistance < _minDistance) ? _minDistance : newDistance);
 
             var needUpdateTargetDistance = false;

@@ -44,7 +44,7 @@ namespace Vellatix.Duels
         {
             get
             {
-                return Fight.instance.allAllyControllers != null && Fight.instance.allOpponentsControllers != null &&
+                return Fight.instance != null && Fight.instance.allAllyControllers != null && Fight.instance.allOpponentsControllers != null &&
                     Fight.instance.allAllyControllers.SelectNotNull().Count() > 0 && Fight.instance.allOpponentsControllers.SelectNotNull().Count() > 0;
             }
         }

@@ -28,11 +28,17 @@ namespace Vellatix.Duels {
         protected override void OnEnable() {
             base.OnEnable();
             playerController.ActionStartExecute += OnActionUsed;
+            if(opponentController != null) {
+                opponentController.ActionStartExecute += OnActionUsed;
+            }
         }
 
         protected override void OnDisable() {
             base.OnDisable();
             playerController.ActionStartExecute -= OnActionUsed;
+            if(opponentController != null) {
+                opponentController.ActionStartExecute -= OnActionUsed;
+            }
         }
 
         protected virtual void OnActionUsed(BattleAction action) {
@@ -102,6 +108,12 @@ namespace Vellatix.Duels {
                     return FindObjectOfType<BattleCharacterController>();
                 }
                 return BattleController.instance.player1Controller;
+            }
+        }
+
+        public BattleCharacterController opponentController {
+            get {
+                return BattleController.instance == null ? null : BattleController.instance.player2Controller;
             }
         }
     }

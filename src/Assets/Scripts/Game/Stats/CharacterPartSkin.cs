@@ -75,7 +75,7 @@ namespace Vellatix.Duels
             mesh.rootBone = bones[rootBone];
 
             // Bones in clip also depens on rootbone var
-            mesh.bones = mesh.bones.Select(bone => bones.ContainsKey(bone.name) ? bones[bone.name] : null).SelectNotNull().ToArray();
+            mesh.bones = mesh.bones.Select(bone => bones.ContainsKey(bone.name) ? bones[bone.name] : bone).SelectNotNull().ToArray();
             mesh.gameObject.layer = root.gameObject.layer;
 
             if (_setMaterialsByIndex)

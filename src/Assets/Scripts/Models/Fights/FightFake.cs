@@ -1,5 +1,7 @@
 using UnityEngine;
 using System.Collections;
+using System.Collections.Generic;
+using Vellatix.Json;
 
 namespace Vellatix.Duels
 {
@@ -10,11 +12,12 @@ namespace Vellatix.Duels
     protected override void Awake()
     {
       base.Awake();
+      _fakeQueue = FightQueue.Create(new BattleAction[0]);
     }
 
     public void AddAction(BattleActionInfo actionInfo) 
     {
-      BattleAction action = null;
+      BattleAction action = JsonCodingUtils.CreateDecoding<BattleAction>(new Dictionary<string, object> { { "info", actionInfo.name } });
       _fakeQueue.Add(action);
     }
 

@@ -52,11 +52,16 @@ namespace Vellatix.Duels
         public override void Encode(IDictionary<string, object> data)
         {
             base.Encode(data);
+            data.AddOrSet("value", value);
             data.AddOrSet("isPlayer", isPlayer);
+            data.AddOrSet("dmgSource", (int) dmgSource);
 
-            var damageDict = new Dictionary<string, object>();
-            damage.Encode(damageDict);
-            data.AddOrSet("damage", damageDict);
+            if (damage != null)
+            {
+                var damageDict = new Dictionary<string, object>();
+                damage.Encode(damageDict);
+                data.AddOrSet("damage", damageDict);
+            }
 
             var statusesList = new List<Dictionary<string, object>>();
             statuses.ForEach(s =>

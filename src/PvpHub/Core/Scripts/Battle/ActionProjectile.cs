@@ -39,7 +39,7 @@ namespace Vellatix.Duels
             StartCoroutine("C_Suicide");
         }
 
-        private IEnumerator C_Suicide()
+        protected virtual IEnumerator C_Suicide()
         {
             yield return new WaitForSeconds(3);
             Singleton<BattleController>.instance.OnHit();

@@ -49,6 +49,12 @@ namespace Vellatix.Duels
             Destroy(gameObject);
         }
 
+        // the falling projectile hits and destroys itself after its own delays
+        protected override IEnumerator C_Suicide()
+        {
+            yield break;
+        }
+
         protected override void Update()
         {
         }

@@ -201,7 +201,8 @@ namespace Vellatix.Duels
 			{
 				if (distance < _minDistance)
 				{
-					transform.position = GetTargetPoint(target.transform.position) * -1f;
+					transform.LookAt(target);
+					_rigidbody.velocity = transform.forward * -_moveSpeed;
 					approached = false;
 				}
 				else

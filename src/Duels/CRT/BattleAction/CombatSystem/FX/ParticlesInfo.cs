@@ -50,7 +50,7 @@ namespace Vellatix.Duels {
 				
 				if (scaleOffset.magnitude > 0)
 				{
-					nt.localScale = scaleOffset;
+					nt.localScale = mirrored ? new Vector3(scaleOffset.x, scaleOffset.y, -1 * scaleOffset.z) : scaleOffset;
 				}
 				
 				if (disattach) {

@@ -53,7 +53,7 @@ namespace Vellatix.Duels
 
         void SwitchParticles(bool on)
         {
-            if (!on)
+            if (!on && (_particlesToEnable == null || _particlesToEnable.All(ps => ps.gameObject.activeSelf)))
             {
                 _particlesToEnable = GetComponentsInChildren<ParticleSystem>().ToArray();    
             }

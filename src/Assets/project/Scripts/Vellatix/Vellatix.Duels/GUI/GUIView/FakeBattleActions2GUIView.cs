@@ -66,7 +66,7 @@ namespace Vellatix.Duels
                 {"info", fakeBattleActionInfo.name},
                 {"value", 1},
                 {"damage", damage},
-                {"isPlayer", true},
+                {"isPlayer", isPlayer},
                 {"statuses", new object[0]},
                 {"result", 1}
             };

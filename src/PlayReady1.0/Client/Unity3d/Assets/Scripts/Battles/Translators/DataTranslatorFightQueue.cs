@@ -85,6 +85,8 @@ namespace Vellatix.Duels
 
       _battle = battle;
       allActions = _battle.actions.ToArray();
+      _playerActions = null;
+      _opponentActions = null;
 
       OnDataChanged();
       changed = true;
