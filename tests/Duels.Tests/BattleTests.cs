@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Reflection;
 using System.Text.Json.Nodes;
 using UnityEngine;
 using UnityEngine.UI;
@@ -101,6 +102,26 @@ namespace Duels.Tests
             Tap(GUIPopups.instance.GetComponent(popup), "Continue");
             RunUntil(() => GUIFrames.instance.IsShowed(Frame("MainMenu")));
         }
+
+        // a falling projectile that is not to hit, still falling after three seconds, calls no hit when its fight has ended
+        [Fact]
+        public void FallingProjectileWithoutHitCallsNoHit()
+        {
+            RunUntil(() => GUIFrames.instance.IsShowed(Frame("MainMenu")));
+            Fight(null);
+            int hits = 0;
+            System.Action<BattleAction> hit = a => hits++;
+            BattleController.OnActionCommitted += hit;
+            var projectile = new GameObject("Meteor").AddComponent<FallingActionProjectile>();
+            projectile.callHit = false;
+            typeof(FallingActionProjectile).GetField("_delayBeforeDestroy", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(projectile, 4f);
+            projectile.Setup(BattleController.instance.currentAction, BattleController.instance.player1Controller.transform);
+            float end = Time.time + 3.5f;
+            RunUntil(() => Time.time > end);
+            BattleController.OnActionCommitted -= hit;
+            Assert.Equal(0, hits);
+            Assert.True(projectile != null);
+        }
     }
     // a sword that wins every duel
     public class WinStreakTests : GameSession
@@ -144,6 +165,99 @@ namespace Duels.Tests
             Assert.Equal((string)ServerProfile()["_reward"]["info"], battle.crateReward.info.name);
             Assert.Same(battle.crateReward, App.instance.profile.unclaimedReward);
             RunUntil(() => GUIFrames.instance.GetCurrentFrameInfo()?.name == "LootWin");
+        }
+    }
+
+    // the fight scene's parts on their own: effects, movement, camera and the fake fight
+    public class BattleSceneTests : System.IDisposable
+    {
+        public BattleSceneTests() { PlayerLoop.Reset(); }
+        public void Dispose() { PlayerLoop.Reset(); }
+
+        static void Set(object target, string field, object value)
+        {
+            target.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(target, value);
+        }
+
+        [Fact]
+        public void MirroredParticlesAreFlippedWithTheirScaleOffset()
+        {
+            var target = new GameObject("Target").transform;
+            var point = new ParticlesInfo.ParticlesPoint { particles = new GameObject("Sparks") };
+            Assert.Equal(new Vector3(1, 1, -1), point.Setup(target, target, true).transform.localScale);
+            Assert.Equal(Vector3.one, point.Setup(target, target, false).transform.localScale);
+        }
+
+        [Fact]
+        public void CharacterTooCloseStepsBackFromItsTarget()
+        {
+            var fighter = new GameObject("Fighter");
+            var body = fighter.AddComponent<Rigidbody>();
+            var movement = fighter.AddComponent<CharacterMovement>();
+            Set(movement, "_direction", CharacterMovement.MoveDirection.Backward);
+            Set(movement, "_moveSpeed", 2f);
+            fighter.transform.position = new Vector3(3, 0, 0);
+            movement.target = new GameObject("Opponent").transform;
+            movement.target.position = new Vector3(3.5f, 0, 0);
+
+            PlayerLoop.RunFrame(1f / 60f);
+            Assert.Equal(new Vector3(3, 0, 0), fighter.transform.position);
+            Assert.True(body.velocity.x < 0);
+        }
+
+        [Fact]
+        public void RotateCameraWaitsForTheFight()
+        {
+            var errors = new System.Collections.Generic.List<string>();
+            Application.LogCallback log = (text, trace, type) => { if (type == LogType.Exception) errors.Add(text); };
+            Application.logMessageReceived += log;
+            new GameObject("Camera").AddComponent<Camera>().gameObject.AddComponent<FightRotateCamera>();
+            for (int i = 0; i < 3; i++) PlayerLoop.RunFrame(1f / 60f);
+            Application.logMessageReceived -= log;
+            Assert.Empty(errors);
+        }
+
+        [Fact]
+        public void MirroredBattleControllerIsTheMirroredCharacter()
+        {
+            var controller = DB.GetItem<CharacterInfo>("Human").InstantiateBattleController(Vector3.zero, true);
+            var view = controller.GetComponent<CharacterView>();
+            Assert.True((bool)typeof(CharacterView).GetField("_mirrored", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(view));
+        }
+
+        class BattleSource : Vellatix.Binding.DataSource { public BaseBattle battle; }
+
+        static BaseBattle Battle(string playerAction)
+        {
+            return new BaseBattle(Vellatix.Json.Hash.FromString("{\"opponent\":{\"name\":\"Grimwald\"},\"log\":[{\"info\":\"" + playerAction + "\",\"isPlayer\":true},{\"info\":\"Slash\",\"isPlayer\":false}]}"));
+        }
+
+        [Fact]
+        public void FightQueueShowsTheNewBattlesActions()
+        {
+            var go = new GameObject("Queue");
+            go.SetActive(false);
+            var source = go.AddComponent<BattleSource>();
+            source.battle = Battle("Bash");
+            var queue = go.AddComponent<DataTranslatorFightQueue>();
+            var property = new PropertyDelegate();
+            Set(property, "_target", source);
+            Set(property, "_propertyName", "battle");
+            Set(queue, "_queueSource", property);
+            go.SetActive(true);
+            Assert.Equal("Bash", queue.playerActions.Single().info.name);
+
+            source.battle = Battle("Heal");
+            queue.UpdateReceiver();
+            Assert.Equal("Heal", queue.playerActions.Single().info.name);
+        }
+
+        [Fact]
+        public void FakeFightQueuesTheAddedAction()
+        {
+            var bash = DB.GetItem<BattleActionInfo>("Bash");
+            new GameObject("Fight").AddComponent<FightFake>().AddAction(bash);
+            Assert.Same(bash, Object.FindObjectOfType<FightQueue>().Next().info);
         }
     }
 }

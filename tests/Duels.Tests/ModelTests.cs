@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Reflection;
 using Vellatix;
 using Vellatix.Duels;
 using Vellatix.Json;
@@ -42,6 +43,34 @@ namespace Duels.Tests
             Assert.Equal(infos[0], character.PartByType(infos[0].type).info);
             Assert.Equal(11, character.StatByInfo(stat).value);
             Assert.Equal(2, changed);
+        }
+
+        // a battle log entry encoded again as the game read it: its value and damage source kept, a missing damage or damage source left out
+        [Fact]
+        public void BattleActionEncodesWhatItDecoded()
+        {
+            var action = Hash.FromString("{\"info\":\"PoisonStab\",\"value\":34,\"isPlayer\":false,\"dmgSource\":\"Poison\",\"damage\":{\"type\":\"Poison\",\"target\":\"Player\",\"value\":-34,\"result\":\"Success\"},\"statuses\":[]}").CreateDecoding<BattleAction>();
+            var data = new Hash();
+            action.Encode(data);
+            var again = data.CreateDecoding<BattleAction>();
+            Assert.Equal(34, again.value);
+            Assert.Equal(DamageType.Poison, again.dmgSource);
+            Assert.Equal(-34, again.damage.value);
+            Assert.Null(again.damage.source);
+
+            var heal = Hash.FromString("{\"info\":\"Heal\",\"value\":20,\"isPlayer\":true,\"statuses\":[]}").CreateDecoding<BattleAction>();
+            data = new Hash();
+            heal.Encode(data);
+            Assert.Null(data.CreateDecoding<BattleAction>().damage);
+        }
+
+        // an animation set without an entry for an action type has no animation for it
+        [Fact]
+        public void AnimationSetWithoutAnEntryHasNoAnimation()
+        {
+            var set = (AnimationsSetInfo)System.Activator.CreateInstance(typeof(AnimationsSetInfo), true);
+            typeof(AnimationsSetInfo).GetField("_actions", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(set, new AnimationsSetInfo.Action[0]);
+            Assert.Null(set.idleFight);
         }
     }
 }
