@@ -52,6 +52,12 @@ namespace Vellatix.Duels
             Destroy(gameObject);
         }
 
+        // the launched projectiles hit; the launcher destroys itself after its launches
+        protected override IEnumerator C_Suicide()
+        {
+            yield break;
+        }
+
         protected override void Update()
         {
         }
