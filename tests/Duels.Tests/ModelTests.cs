@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Reflection;
 using Vellatix;
 using Vellatix.Duels;
 using Vellatix.Json;
@@ -68,6 +69,34 @@ namespace Duels.Tests
             // the server's clock is 100 s ahead of the device's; its expiry is 900 s from the server's now
             var timer = new Timer(DateTime.UtcNow.AddSeconds(100), DateTime.UtcNow.AddSeconds(1000));
             Assert.InRange(timer.secondsLeft, 898, 900);
+        }
+
+        // a battle log entry encoded again as the game read it: its value and damage source kept, a missing damage or damage source left out
+        [Fact]
+        public void BattleActionEncodesWhatItDecoded()
+        {
+            var action = Hash.FromString("{\"info\":\"PoisonStab\",\"value\":34,\"isPlayer\":false,\"dmgSource\":\"Poison\",\"damage\":{\"type\":\"Poison\",\"target\":\"Player\",\"value\":-34,\"result\":\"Success\"},\"statuses\":[]}").CreateDecoding<BattleAction>();
+            var data = new Hash();
+            action.Encode(data);
+            var again = data.CreateDecoding<BattleAction>();
+            Assert.Equal(34, again.value);
+            Assert.Equal(DamageType.Poison, again.dmgSource);
+            Assert.Equal(-34, again.damage.value);
+            Assert.Null(again.damage.source);
+
+            var heal = Hash.FromString("{\"info\":\"Heal\",\"value\":20,\"isPlayer\":true,\"statuses\":[]}").CreateDecoding<BattleAction>();
+            data = new Hash();
+            heal.Encode(data);
+            Assert.Null(data.CreateDecoding<BattleAction>().damage);
+        }
+
+        // an animation set without an entry for an action type has no animation for it
+        [Fact]
+        public void AnimationSetWithoutAnEntryHasNoAnimation()
+        {
+            var set = (AnimationsSetInfo)System.Activator.CreateInstance(typeof(AnimationsSetInfo), true);
+            typeof(AnimationsSetInfo).GetField("_actions", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(set, new AnimationsSetInfo.Action[0]);
+            Assert.Null(set.idleFight);
         }
     }
 }
