@@ -208,6 +208,7 @@ namespace Duels.Tests
         [Fact]
         public void RotateCameraWaitsForTheFight()
         {
+            typeof(Singleton<Fight>).GetProperty("instance").SetValue(null, null);
             var errors = new System.Collections.Generic.List<string>();
             Application.LogCallback log = (text, trace, type) => { if (type == LogType.Exception) errors.Add(text); };
             Application.logMessageReceived += log;

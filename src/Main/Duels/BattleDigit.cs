@@ -80,7 +80,7 @@ namespace Vellatix.Duels {
             _value = value;
             _battleDigitValue = damage.value;
             this.damageTypeInfo =
-                DB.GetItems<DamageTypeInfo>().Where(dti => dti.damageType == damage.type).First() ??
+                DB.GetItems<DamageTypeInfo>().Where(dti => dti.damageType == damage.type).FirstOrDefault() ??
                 DB.GetItems<DamageTypeInfo>().RandomItem();
             _alpha = 1;
             _hitPosition = position;
