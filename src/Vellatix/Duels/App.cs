@@ -1,6 +1,5 @@
 using System;
 using Vellatix.Json;
-using Logs;
 using UnityEngine;
 
 namespace Vellatix.Duels {
