@@ -31,7 +31,7 @@ namespace Vellatix
             _receivers.AddFirst(receiver);
         }
 
-        public void RemoverReceiver(T receiver)
+        public void RemoveReceiver(T receiver)
         {
             _receivers.Remove(receiver);
         }

@@ -4,14 +4,14 @@ namespace Vellatix
 {
     public static class DataBindingUtils
     {
-        public static void AddRecevier(this IDataSource source, IDataReceiver receiver)
+        public static void AddReceiver(this IDataSource source, IDataReceiver receiver)
         {
             source.receivers.AddReceiver(receiver);
         }
 
-        public static void RemoveRecevier(this IDataSource source, IDataReceiver receiver)
+        public static void RemoveReceiver(this IDataSource source, IDataReceiver receiver)
         {
-            source.receivers.RemoverReceiver(receiver);
+            source.receivers.RemoveReceiver(receiver);
         }
 
         public static void UpdateReceivers(this IDataSource source)

@@ -47,7 +47,7 @@ namespace Vellatix.Binding
 
             for (int i = 0; i < _dataSources.Length; i++)
             {
-                _dataSources[i].AddRecevier(this);
+                _dataSources[i].AddReceiver(this);
             }
         }
 
@@ -57,7 +57,7 @@ namespace Vellatix.Binding
             {
                 for (int i = 0; i < _dataSources.Length; i++)
                 {
-                    _dataSources[i].RemoveRecevier(this);
+                    _dataSources[i].RemoveReceiver(this);
                 }
             }
         }
