@@ -58,7 +58,7 @@ namespace Vellatix.Duels{
 		public int partsCount{get{ return inventory.parts.Length;}}
 		public int partsMaxCount{get{ return inventory.limit;}}
 		public int currentMasteryPoints{get{ return GameDefaults.instance.masteryPoints.now;}}
-		public int MaxasteryPoints{get{ return GameDefaults.instance.masteryPoints.now;}}		
+		public int maxMasteryPoints{get{ return GameDefaults.instance.masteryPoints.now;}}		
 		public bool isDetailsMode { get { return mode == Mode.Details || mode == Mode.CompareEquip; } }
 		public bool isDisassembleMode { get { return mode == Mode.Disassemble; } }
 

@@ -18,7 +18,7 @@ namespace Vellatix.Duels
 				return (action.multiplier * 100).ToString("#");
 			}
 		}
-		public string valueDescritpion {
+		public string valueDescription {
 			get {
 				if (action.info.type == BattleValueType.Offensive) {
 					return DamageTypeInfo.ByDamageType(action.damageType).title_temp + " damage";

@@ -13,32 +13,32 @@ namespace Vellatix.Duels
 
         bool _battleLoading;
 
-        private BattleOpponentsPair _opponenetsPair;
-        private BattleOpponentsPair opponenetsPair
+        private BattleOpponentsPair _opponentsPair;
+        private BattleOpponentsPair opponentsPair
         {
             get
             {
-                if (_opponenetsPair == null) { _opponenetsPair = GetItem<BattleOpponentsPair>(); }
-                return _opponenetsPair;
+                if (_opponentsPair == null) { _opponentsPair = GetItem<BattleOpponentsPair>(); }
+                return _opponentsPair;
             }
         }
 
         public bool loading { get; private set; }
 
-        private BaseBattle battle { get { return opponenetsPair == null ? null : opponenetsPair.battle; } }
+        private BaseBattle battle { get { return opponentsPair == null ? null : opponentsPair.battle; } }
 
-        public Character playerCharacter { get { return opponenetsPair.player1Character; } }
+        public Character playerCharacter { get { return opponentsPair.player1Character; } }
         public List<CharacterStat> playerStats { get { return playerCharacter.stats; } }
         public string playerName { get { return playerCharacter.name; } }
 
-        public Character opponentCharacter { get { return opponenetsPair.player2Character; } }
+        public Character opponentCharacter { get { return opponentsPair.player2Character; } }
         public List<CharacterStat> opponentStats { get { return opponentCharacter.stats; } }
         public string opponentName { get { return opponentCharacter.name; } }
 
         public bool isDungeon { get { return battle is DungeonBattle; } }
 
         public bool canOpponentBeRerolled {
-            get { return opponenetsPair != null && (battle == null || battle is LootBattle); }
+            get { return opponentsPair != null && (battle == null || battle is LootBattle); }
         }
 
         public CharacterInfo opponentCharacterInfo
@@ -118,7 +118,7 @@ namespace Vellatix.Duels
 
         private IEnumerator C_OpponentPairInited()
         {
-            while (opponenetsPair == null) { yield return null; }
+            while (opponentsPair == null) { yield return null; }
             MessageDelegateUtils.TryInvoke(_battleInitedMessages);
         }
 
@@ -219,7 +219,7 @@ namespace Vellatix.Duels
             {
                 Singleton<App>.instance.StartRandomBattle(true, (lootBattle) =>
                 {
-                    _opponenetsPair = BattleOpponentsPair.FromBattle(lootBattle);
+                    _opponentsPair = BattleOpponentsPair.FromBattle(lootBattle);
                     OnDataChanged();
                 });
             }
@@ -240,7 +240,7 @@ namespace Vellatix.Duels
                     Debug.LogError("ADS::::REWARD");
                     Singleton<App>.instance.GetOpponent(true, (newOpponent) =>
                     {
-                        _opponenetsPair = BattleOpponentsPair.FromOpponent(newOpponent);
+                        _opponentsPair = BattleOpponentsPair.FromOpponent(newOpponent);
                         OnDataChanged();
                     });
                 }
