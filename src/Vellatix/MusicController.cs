@@ -15,7 +15,7 @@ namespace Vellatix
         private const string EnabledKey = "com.fennerel.music_controller_allowed";
         private const string VolumeKey = "com.fennerel.music_controller_volume";
     
-        private const bool DefailtAllowed = true;
+        private const bool DefaultAllowed = true;
         private const float MaxVolume = 1;
     
         private static bool? _allowed;
@@ -39,7 +39,7 @@ namespace Vellatix
             {
                 if (_allowed == null)
                 {
-                    _allowed = PlayerPrefs.GetInt(EnabledKey, (DefailtAllowed ? 1 : 0) ) > 0;
+                    _allowed = PlayerPrefs.GetInt(EnabledKey, (DefaultAllowed ? 1 : 0) ) > 0;
                 }
 
                 return _allowed.Value;

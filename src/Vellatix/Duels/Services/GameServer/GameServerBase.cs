@@ -173,7 +173,7 @@ namespace Vellatix.Duels {
 		}
     }
 
-	public static class UnityWebRequestExtentions {
+	public static class UnityWebRequestExtensions {
 		public static IDictionary<string, object> Json(this DownloadHandler downloadHandler) {
 			return (IDictionary<string, object>)MiniJSON.Deserialize(downloadHandler.text);
 		}
