@@ -126,8 +126,8 @@ namespace Vellatix.Duels {
             }
             var pickable = dragObject.GetComponent<GUIDragNDropPickable>();
             var container = pickable.container;
-            var look = container.GetComponent<GUIListItem>();
-            if(look == null) {
+            var otherListItem = container.GetComponent<GUIListItem>();
+            if(otherListItem == null) {
                 Debug.LogError("Other listItem is null", listItem);
                 return;
             }
@@ -141,13 +141,13 @@ namespace Vellatix.Duels {
                 return;
             }
             var items = list.currentListItems.SelectNotNull().SelectNotNull(i => i.item).ToArray();
-            var pickedItem = look.item;
+            var pickedItem = otherListItem.item;
 			int pickedIndex = list.currentListItems.Where(i => i.item == pickedItem).FirstOrDefault().index;
             var newItems = new List<object> ();
             for(int i = 0; i < items.Length; i++) {
                 var item = items[i];
 				int index = list.currentListItems.Where(itm => itm.item == item).FirstOrDefault().index;
-                if(item == pickedItem || item == look.item) {
+                if(item == pickedItem || item == otherListItem.item) {
                     continue;
                 } else if(item == listItem.item) {
                     if(index > pickedIndex) {

@@ -57,7 +57,7 @@ namespace Vellatix.Duels {
             }
         }
 
-        private void Player2Controller_ActionStartExecute(BattleAction action) {
+        private void Controller_ActionStartExecute(BattleAction action) {
             if (this.action == action) {
                 this.EffectAction(e => {
                     e.Play();
@@ -67,16 +67,16 @@ namespace Vellatix.Duels {
 
         private void Subscribe() {
             if ((!this._subscribed && (BattleController.instance != null)) && ((BattleController.instance.player1Controller != null) && (BattleController.instance.player2Controller != null))) {
-                BattleController.instance.player1Controller.ActionStartExecute += new Action<BattleAction>(this.Player2Controller_ActionStartExecute);
-                BattleController.instance.player2Controller.ActionStartExecute += new Action<BattleAction>(this.Player2Controller_ActionStartExecute);
+                BattleController.instance.player1Controller.ActionStartExecute += new Action<BattleAction>(this.Controller_ActionStartExecute);
+                BattleController.instance.player2Controller.ActionStartExecute += new Action<BattleAction>(this.Controller_ActionStartExecute);
                 this._subscribed = true;
             }
         }
 
         private void Unsubscribe() {
             if ((this._subscribed && (BattleController.instance != null)) && ((BattleController.instance.player1Controller != null) && (BattleController.instance.player2Controller != null))) {
-                BattleController.instance.player1Controller.ActionStartExecute -= new Action<BattleAction>(this.Player2Controller_ActionStartExecute);
-                BattleController.instance.player2Controller.ActionStartExecute -= new Action<BattleAction>(this.Player2Controller_ActionStartExecute);
+                BattleController.instance.player1Controller.ActionStartExecute -= new Action<BattleAction>(this.Controller_ActionStartExecute);
+                BattleController.instance.player2Controller.ActionStartExecute -= new Action<BattleAction>(this.Controller_ActionStartExecute);
                 this._subscribed = false;
             }
         }

@@ -39,11 +39,11 @@ namespace Vellatix.Duels
 			get { return _unclaimedReward; }
 			set
 			{
-				var tmp = _unclaimedReward;
+				var claimedReward = _unclaimedReward;
 				_unclaimedReward = value;
 				if (value == null)
 				{
-					CommonUtils.SafeInvoke(OnRewardClaim, tmp);
+					CommonUtils.SafeInvoke(OnRewardClaim, claimedReward);
 				}
 			}
 		}
