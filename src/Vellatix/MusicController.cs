@@ -201,7 +201,7 @@ namespace Vellatix
             Debug.Log("Music Play shot " + overlayName + "start:" + start + "delta:" + delta);
         
             audioSource.time = 0;
-            audioSource.PlayDelayed((float)delta);
+            audioSource.PlayDelayed(delta);
         }
 
         private IEnumerator C_Volume(string overlayName, float volume, float duration = 0f)

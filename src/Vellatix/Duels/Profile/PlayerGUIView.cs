@@ -6,7 +6,7 @@ namespace Vellatix.Duels
 	{
 		protected Player player
 		{
-			get { return GetItem<Player>() as Player; }
+			get { return GetItem<Player>(); }
 		}
 
 		public Character character

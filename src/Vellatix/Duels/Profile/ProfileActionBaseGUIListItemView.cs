@@ -8,7 +8,7 @@ namespace Vellatix.Duels
 	{
 		public ProfileActionBase baseAction
 		{
-			get { return GetItem<ProfileActionBase>() as ProfileActionBase; }
+			get { return GetItem<ProfileActionBase>(); }
 		}
 
 		public BattleActionInfo info

@@ -56,9 +56,9 @@ namespace Vellatix.Duels
 
         private CharacterPart GetOtherPart(CharacterPart part)
         {
-            if ((object) newPart == (object) part)
+            if (newPart == part)
                 return existedPart;
-            if ((object) existedPart == (object) part)
+            if (existedPart == part)
                 return newPart;
             return null;
         }

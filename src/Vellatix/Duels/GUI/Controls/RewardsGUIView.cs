@@ -32,7 +32,7 @@ namespace Vellatix.Duels
             _onClose = args.Length > 1 ? args[1] as Action : null;
         }
 
-        public List<Reward> rewards { get { var rewards = crate == null ? (item is List<Reward> ? item as List<Reward> : new List<Reward>()) : crate.rewards; return rewards; } }
+        public List<Reward> rewards { get { return crate == null ? (item is List<Reward> ? item as List<Reward> : new List<Reward>()) : crate.rewards; } }
         public string title { get { return crate.info.title_temp; } }
 
         private void CheckRewards()
