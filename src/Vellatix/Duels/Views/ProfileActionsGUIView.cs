@@ -8,10 +8,10 @@ namespace Vellatix.Duels
 		public static ProfileActionsGUIView instance { get; private set; }
 		public bool replaceMode {
 			get {
-				return replacableAction != null;
+				return replaceableAction != null;
 			}
 		}
-		public ProfileAction replacableAction { get; private set; }
+		public ProfileAction replaceableAction { get; private set; }
 		private List<ProfileAction> parts {
 			get {
 				return App.instance.profile.actions;
@@ -94,16 +94,16 @@ namespace Vellatix.Duels
 			Profile.OnActionChanged -= Profile_OnActionChanged;
 		}
 		public void StartReplacing (ProfileAction newAction) {
-			replacableAction = newAction;
+			replaceableAction = newAction;
 			OnBehaviourUpdated();
 		}
 		public void CancelReplacing () {
-			replacableAction = null;
+			replaceableAction = null;
 			OnBehaviourUpdated();
 		}
 		public void ConfirmReplacing (ProfileAction oldAction) {
-			App.instance.profile.ApplyActionChange(oldAction, replacableAction);
-			replacableAction = null;
+			App.instance.profile.ApplyActionChange(oldAction, replaceableAction);
+			replaceableAction = null;
 			OnBehaviourUpdated();
 		}
 		public RectTransform actionsList;
