@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using Vellatix;
-using Vellatix.DataBind.Components;
 
 namespace Vellatix
 {

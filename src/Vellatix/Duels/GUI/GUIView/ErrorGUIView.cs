@@ -1,5 +1,4 @@
 using System;
-using Vellatix.Log;
 
 namespace Vellatix.Duels
 {
