@@ -64,9 +64,9 @@ namespace Vellatix
 		    _isInit = true;
 	    }
 
-        private void SetSelectedListItem(GUIListItem lisItem)
+        private void SetSelectedListItem(GUIListItem listItem)
         {
-            if (_selectedListItem == lisItem && !canReselect)
+            if (_selectedListItem == listItem && !canReselect)
             {
                 this.LogWarning("Can't reselect " + _selectedItem);
                 return;
@@ -74,14 +74,14 @@ namespace Vellatix
 
             var oldSelectedItem     = _selectedListItem;
             var oldSelectedElement  = _selectedItem;
-            _selectedListItem = lisItem;
-            _selectedItem     = lisItem == null ? null : lisItem.item;
+            _selectedListItem = listItem;
+            _selectedItem     = listItem == null ? null : listItem.item;
 
             if (oldSelectedItem != null)
                 oldSelectedItem.UpdateSelection();
 
-            if (lisItem != null)
-                lisItem.UpdateSelection();
+            if (listItem != null)
+                listItem.UpdateSelection();
 
 	        OnSelectItemChanged();
 

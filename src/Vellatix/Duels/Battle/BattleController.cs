@@ -216,7 +216,7 @@ namespace Vellatix.Duels {
 			if (EndBattleResultEvent != null) EndBattleResultEvent(battle.isWin);
         }
 
-        public static event System.Action<BattleAction> OnBattleActionResponce;
+        public static event System.Action<BattleAction> OnBattleActionResponse;
         public static event System.Action<BaseBattle> OnBattleFinished;
         public static event System.Action<BattleAction> OnActionCommitted;
         public static event System.Action<BattleAction> DamageDealt;
@@ -265,8 +265,8 @@ namespace Vellatix.Duels {
                     FinishBattle();
                 }
 
-                if (OnBattleActionResponce != null) {
-                    OnBattleActionResponce(_currentAction);
+                if (OnBattleActionResponse != null) {
+                    OnBattleActionResponse(_currentAction);
                 }
             }
         }

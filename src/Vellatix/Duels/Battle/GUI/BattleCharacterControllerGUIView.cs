@@ -5,7 +5,7 @@ namespace Vellatix.Duels {
         protected override void OnUpdateItem() {
             base.OnUpdateItem();
 
-            BattleController.OnBattleActionResponce += OnBattleActionUpdate;
+            BattleController.OnBattleActionResponse += OnBattleActionUpdate;
             _controller.OnStatusApplied += OnStatusChanged;
             _controller.OnStatusRemoved += OnStatusChanged;
             _controller.OnDefeated += _controller_OnDefeated;
@@ -15,7 +15,7 @@ namespace Vellatix.Duels {
         protected override void OnClear() {
             base.OnClear();
 
-            BattleController.OnBattleActionResponce -= OnBattleActionUpdate;
+            BattleController.OnBattleActionResponse -= OnBattleActionUpdate;
             _controller.OnStatusApplied -= OnStatusChanged;
             _controller.OnStatusRemoved -= OnStatusChanged;
             _controller.OnDefeated -= _controller_OnDefeated;
