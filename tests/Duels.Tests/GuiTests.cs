@@ -91,7 +91,7 @@ namespace Duels.Tests
             var rows = new GameObject("stats").AddComponent<CharacterStatsGUIView>();
             typeof(CharacterStatsGUIView).GetField("source", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
                 .SetValue(rows, Resources.Load<GameObject>("DB/GUI/ListItems/ChangedStat@Prefab").GetComponent<CharacterStatGUIView>());
-            rows.SetParts(App.instance.profile.character.stats);
+            rows.SetStats(App.instance.profile.character.stats);
             Assert.Equal(App.instance.profile.character.stats, rows.GetComponentsInChildren<CharacterStatGUIView>().Select(v => v.item));
         }
 

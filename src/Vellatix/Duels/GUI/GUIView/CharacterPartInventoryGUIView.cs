@@ -110,9 +110,9 @@ public class CharacterPartInventoryGUIView : GUIItemView
     {
         get
         {
-            var ln = GetComponent<GUIListItem>();
-            var ls = ln.selected || ln.list.selectedItem == part;
-            return ls && GetComponentInParent<GUIInventoryItemSelectableIndicator>() != null;
+            var listItem = GetComponent<GUIListItem>();
+            var selected = listItem.selected || listItem.list.selectedItem == part;
+            return selected && GetComponentInParent<GUIInventoryItemSelectableIndicator>() != null;
         }
     }
 

@@ -176,14 +176,14 @@ public class CharacterPartTypeDetailGUIView : GUIItemView
 
     public int GetChangedStatValue(CharacterStatInfo statInfo)
     {
-        var newPart = selectedPart == null ? defaultPart : Singleton<App>.instance.profile.character.parts
+        var equippedPart = selectedPart == null ? defaultPart : Singleton<App>.instance.profile.character.parts
                         .Where(p => p.info.type == selectedPart.info.type).FirstOrDefault();
         var stat = Singleton<App>.instance.profile.character.stats
                         .Where(s => s.info == statInfo).First();
         var value = stat.value;
-        if (newPart != null && newPart.statInfo == statInfo)
+        if (equippedPart != null && equippedPart.statInfo == statInfo)
         {
-            value -= newPart.statValue;
+            value -= equippedPart.statValue;
         }
         if (selectedPart != null && selectedPart.statInfo == statInfo)
         {
@@ -194,17 +194,17 @@ public class CharacterPartTypeDetailGUIView : GUIItemView
 
     public int GetChangedResistanceValue(ResistanceAffixInfo resistanceInfo)
     {
-        var newPart = selectedPart == null ? defaultPart : Singleton<App>.instance.profile.character.parts
+        var equippedPart = selectedPart == null ? defaultPart : Singleton<App>.instance.profile.character.parts
                         .Where(p => p.info.type == selectedPart.info.type).FirstOrDefault();
         var ra = Singleton<App>.instance.profile.character.resistances
                     .Where(r => r.info == resistanceInfo).First();
 
         var value = ra.value;
-        if (newPart != null)
+        if (equippedPart != null)
         {
-            if (newPart.resistances.Select(r => r.info).Contains(resistanceInfo))
+            if (equippedPart.resistances.Select(r => r.info).Contains(resistanceInfo))
             {
-                value -= newPart.resistances.Where(r => r.info == resistanceInfo).First().value;
+                value -= equippedPart.resistances.Where(r => r.info == resistanceInfo).First().value;
             }
         }
         if (selectedPart != null)
@@ -219,17 +219,17 @@ public class CharacterPartTypeDetailGUIView : GUIItemView
 
     public float GetChangedBattleResultModifierValue(BattleResultModificatorInfo brmInfo)
     {
-        var newPart = selectedPart == null ? defaultPart : Singleton<App>.instance.profile.character.parts
+        var equippedPart = selectedPart == null ? defaultPart : Singleton<App>.instance.profile.character.parts
                         .Where(p => p.info.type == selectedPart.info.type).FirstOrDefault();
 
         var brm = Singleton<App>.instance.profile.character.modifiers.Where(r => r.info == brmInfo).First();
 
         var value = brm.value;
-        if (newPart != null)
+        if (equippedPart != null)
         {
-            if (newPart.battleResultModifiers.Select(r => r.info).Contains(brmInfo))
+            if (equippedPart.battleResultModifiers.Select(r => r.info).Contains(brmInfo))
             {
-                value -= newPart.battleResultModifiers.Where(r => r.info == brmInfo).First().value;
+                value -= equippedPart.battleResultModifiers.Where(r => r.info == brmInfo).First().value;
             }
         }
         if (selectedPart != null)

@@ -16,7 +16,7 @@ public class CharacterStatsGUIView : GUIView
         _root = transform;
     }
 
-    public void SetParts(List<CharacterStat> stats)
+    public void SetStats(List<CharacterStat> stats)
     {
         Clear();
 
