@@ -42,8 +42,6 @@ namespace Vellatix
 		{
 			if(_instance != null) return;
 			
-			float	time = Time.realtimeSinceStartup;
-			
 			_instance = (DBLoader)Resources.Load(LoaderPath, typeof(DBLoader));
 			
 			if(_instance == null)

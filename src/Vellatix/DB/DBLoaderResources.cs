@@ -34,12 +34,8 @@ namespace Vellatix
 		{
 			Clear();
 			
-			float	time = Time.realtimeSinceStartup;
-			
 			for(int i = 0; i < paths.Length; i++)
 			{
-				float	timeI = Time.realtimeSinceStartup;
-				
 				string	path = paths[i];
 				
 				DBItem	item = linksMode ? items.ElementAtOrDefault(i) : LoadAsset<DBItem>(path);
@@ -60,8 +56,6 @@ namespace Vellatix
 					_items.Add(item, path);
 				}
 
-				Type	type = item.GetType();
-				
 				_initProgress = CalculateProgress(i, paths.Length);
 			}
 

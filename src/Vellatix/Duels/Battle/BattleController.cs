@@ -101,8 +101,7 @@ namespace Vellatix.Duels {
                 player1Controller.CheckAndProccedStatuses(_currentAction);
                 player2Controller.CheckAndProccedStatuses(_currentAction);
 
-                var walk = StartCoroutine(CheckDistance());
-                yield return walk;
+                yield return StartCoroutine(CheckDistance());
 
                 BattleCharacterController responsePlayerController = null;
 
