@@ -54,7 +54,7 @@ namespace Vellatix.Duels
 
             var damage = new Dictionary<string, object>
             {
-                {"result", 1},
+                {"result", (int) DamageResult.Success},
                 {"source", fakeBattleActionInfo.name},
                 {"type", fakeBattleActionInfo.damageType},
                 {"target", fakeBattleActionInfo.type == BattleValueType.Defensive ? DamageTarget.Player : DamageTarget.Nemesis},
