@@ -1,6 +1,5 @@
 namespace Vellatix.Duels {
 	using Vellatix.Json;
-	using Vellatix.Helpers;
 
 	public class RankingGroupBaseGUIView : GUIItemView {
 		private RankingGroupBase rgroup {

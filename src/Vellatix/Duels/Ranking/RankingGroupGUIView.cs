@@ -2,7 +2,6 @@ namespace Vellatix.Duels {
 	using System.Collections.Generic;
 	using System;
 	using Vellatix.Json;
-    using Vellatix.Helpers;
 	using UnityEngine;
 
 	public class RankingGroupGUIView : GUIItemView {

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Vellatix.Json;
-using Stores;
 using UnityEngine;
 using UnityEngine.Purchasing;
 

@@ -1,4 +1,3 @@
-using Stores;
 using UnityEngine;
 using UnityEngine.Purchasing;
 

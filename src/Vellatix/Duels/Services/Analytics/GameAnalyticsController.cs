@@ -2,7 +2,6 @@ using System.Linq;
 using Vellatix.Json;
 using GameAnalyticsSDK;
 using GameAnalyticsSDK.Events;
-using Stores;
 using UnityEngine;
 using UnityEngine.Purchasing;
 

@@ -1,5 +1,4 @@
 using Kochava;
-using Stores;
 using UnityEngine;
 using UnityEngine.Purchasing;
 
