@@ -95,7 +95,7 @@ namespace Vellatix {
 			get {
 				// also creates GameObject if 'instance' doesn't exist in scene yet
 				if (_instance == null) {
-					var obj = new GameObject("Music", typeof(Music));
+					new GameObject("Music", typeof(Music));
 				}
 				return _instance;
 			}

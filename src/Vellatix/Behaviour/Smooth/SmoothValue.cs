@@ -144,7 +144,7 @@ namespace Vellatix {
 				del = null;
 				return false;
 			}
-			if (del != null && (object)del.Target == target) {
+			if (del != null && del.Target == target) {
 				return true;
 			}
 			del = CreateGetPropertyDelegate<T>(propertyName, target, throwOnBindFailure);
@@ -156,7 +156,7 @@ namespace Vellatix {
 				del = null;
 				return false;
 			}
-			if (del != null && (object)del.Target == target) {
+			if (del != null && del.Target == target) {
 				return true;
 			}
 			del = CreateSetPropertyDelegate<T>(propertyName, target, throwOnBindFailure);

@@ -17,14 +17,14 @@ namespace Vellatix.Duels {
 		public int index = -10;
 
 		void IJsonDecoding.Decode(IDictionary<string, object> data) {
-			isEmpty = (bool)data.GetBool("isEmpty", false);
+			isEmpty = data.GetBool("isEmpty", false);
 			if (!isEmpty) {
-				id = (string)data.GetString("pid", string.Empty);
-				name = (string)data.GetString("name", string.Empty);
-				country = (string)data.GetString("country", "XX");
-				facebookId = (string)data.GetString("facebookId", string.Empty);
-				index = (int)data.GetInt32("i", 0);
-				winsMask = (int)data.GetInt32("winsMask", 0);
+				id = data.GetString("pid", string.Empty);
+				name = data.GetString("name", string.Empty);
+				country = data.GetString("country", "XX");
+				facebookId = data.GetString("facebookId", string.Empty);
+				index = data.GetInt32("i", 0);
+				winsMask = data.GetInt32("winsMask", 0);
 				wins = CountBits(winsMask);
 			}
 		}

@@ -32,11 +32,11 @@ namespace Vellatix.Duels
             protected set;
         }
         void IJsonDecoding.Decode(System.Collections.Generic.IDictionary<string, object> data) {
-            gid = (string)data.GetString("gid", string.Empty);
-            name = (string)data.GetString("name", string.Empty);
-            place = (int)data.GetInt32("place", 0);
-            wins = (int)data.GetInt32("wins", 0);
-            isActive = (bool)data.GetBool("isActive", false);
+            gid = data.GetString("gid", string.Empty);
+            name = data.GetString("name", string.Empty);
+            place = data.GetInt32("place", 0);
+            wins = data.GetInt32("wins", 0);
+            isActive = data.GetBool("isActive", false);
             division = data.GetDBItem<DivisionInfo>("division");
             expiredTimer = new Timer(data.GetUtcDateTime("_sdt"), data.GetUtcDateTime("expiredAt"));
         }

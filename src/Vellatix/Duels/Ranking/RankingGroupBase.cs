@@ -33,11 +33,10 @@ namespace Vellatix.Duels {
 
         public virtual void Decode(IDictionary<string, object> data) {
             serverDateTime = data.GetDateTime("_sdt");
-            var json = data;
-            id = (string)json.GetString("_id", string.Empty);
-            divisionInfo = json.GetDBItem<DivisionInfo>("division");
-            createdAt = json.GetUtcDateTime("createdAt");
-            expiredAt = json.GetUtcDateTime("expiredAt");
+            id = data.GetString("_id", string.Empty);
+            divisionInfo = data.GetDBItem<DivisionInfo>("division");
+            createdAt = data.GetUtcDateTime("createdAt");
+            expiredAt = data.GetUtcDateTime("expiredAt");
             expiredTimer = new Timer(serverDateTime, expiredAt);
             members = new List<Rank>();
             members.SetItems(JsonCodingUtils.GetDecodings<Rank>(data, "members"));

@@ -59,11 +59,11 @@ namespace Vellatix {
 		}
 
 		public static double TicksToSeconds(long ticks) {
-			return (double)ticks * 0.001 / (double)10000;
+			return ticks * 0.001 / 10000;
 		}
 
 		public static long SecondsToTicks(double seconds) {
-			return (long)((double)1000 * seconds * (double)10000);
+			return (long)(1000 * seconds * 10000);
 		}
 
 		public static double DateTimeToSeconds(DateTime dateTime) {

@@ -36,7 +36,6 @@ namespace Vellatix.Duels
 
     protected override IEnumerator C_Fight()
     {
-      var index = 0;
       yield return new WaitForSeconds(0.5f);
     }
 
