@@ -546,7 +546,7 @@ public class App : Singleton<App> {
             }
             else {
                 if(response.json.ContainsKey("clans")) {
-                    GUIGame.instance.ShowClanSeachScreen(response.json.GetDecodings<BaseClan>("clans").ToList());
+                    GUIGame.instance.ShowClanSearchScreen(response.json.GetDecodings<BaseClan>("clans").ToList());
                 }
                 else {
                     GUIGame.instance.ShowClanScreen(response.json.GetDecoding<Clan>("clan"));
@@ -593,7 +593,7 @@ public class App : Singleton<App> {
             }
             else {
                 App.instance.profile.UpdateClan(null);
-                GUIGame.instance.ShowClanSeachScreen(response.json.GetDecodings<BaseClan>("clans").ToList());
+                GUIGame.instance.ShowClanSearchScreen(response.json.GetDecodings<BaseClan>("clans").ToList());
             }
         });
     }

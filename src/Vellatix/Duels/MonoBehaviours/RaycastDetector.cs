@@ -6,18 +6,18 @@ namespace Vellatix.Duels
   {
     public bool CanMove()
     {
-      return DoRaycast(rayLenght: 1);
+      return DoRaycast(rayLength: 1);
     }
 
     public bool CanFall()
     {
-      return DoRaycast(rayLenght: 2);
+      return DoRaycast(rayLength: 2);
     }
 
-    private bool DoRaycast(int rayLenght)
+    private bool DoRaycast(int rayLength)
     {
       RaycastHit hit;
-      if(Physics.Raycast(transform.position, transform.forward, out hit, rayLenght))
+      if(Physics.Raycast(transform.position, transform.forward, out hit, rayLength))
       {
         var ringBorder = hit.collider.GetComponent<RingBorder>();
         if (ringBorder != null)

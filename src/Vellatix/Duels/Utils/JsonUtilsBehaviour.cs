@@ -23,7 +23,7 @@ namespace Vellatix.Duels
             return data.ToBehaviour<T, B>("Prefab");
         }
 
-        public static B GetBehavoiur<T, B>(this IDictionary<string, object> data, string key, string prefabKey)
+        public static B GetBehaviour<T, B>(this IDictionary<string, object> data, string key, string prefabKey)
             where T : DBItem
             where B : JsonDecodingBehaviour<T>
         {
@@ -31,14 +31,14 @@ namespace Vellatix.Duels
             return item.ToBehaviour<T, B>(prefabKey);
         }
 
-        public static B GetBehavoiur<T, B>(this IDictionary<string, object> data, string key)
+        public static B GetBehaviour<T, B>(this IDictionary<string, object> data, string key)
             where T : DBItem
             where B : JsonDecodingBehaviour<T>
         {
-            return data.GetBehavoiur<T, B>(key, "Prefab");
+            return data.GetBehaviour<T, B>(key, "Prefab");
         }
 
-        public static IEnumerable<B> GetBehavoiurs<T, B>(this IDictionary<string, object> data, string key, string prefabKey)
+        public static IEnumerable<B> GetBehaviours<T, B>(this IDictionary<string, object> data, string key, string prefabKey)
             where T : DBItem
             where B : JsonDecodingBehaviour<T>
         {
@@ -55,11 +55,11 @@ namespace Vellatix.Duels
             return items.ToArray();
         }
 
-        public static IEnumerable<B> GetBehavoiurs<T, B>(this IDictionary<string, object> data, string key)
+        public static IEnumerable<B> GetBehaviours<T, B>(this IDictionary<string, object> data, string key)
             where T : DBItem
             where B : JsonDecodingBehaviour<T>
         {
-            return data.GetBehavoiurs<T, B>(key, "Prefab");
+            return data.GetBehaviours<T, B>(key, "Prefab");
         }
     }
 }

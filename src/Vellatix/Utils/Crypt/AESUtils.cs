@@ -8,7 +8,7 @@ namespace Vellatix {
 	/// Utility for AES encoding/decoding
 	/// </summary>
 	public static class AESUtils {
-		private const int MinKeyBitSizeSize = 16;
+		private const int KeySize = 16;
 
 		private const int IVSize = 16;
 
@@ -136,7 +136,7 @@ namespace Vellatix {
 			}
 
 			var content = GetBytes(textKey);
-			var result = new byte[MinKeyBitSizeSize];
+			var result = new byte[KeySize];
 			if (content.Length < result.Length) {
 				for (var i = 0; i < result.Length; i++) {
 					result[i] = content[i % content.Length];

@@ -69,11 +69,11 @@ namespace Vellatix.Duels
         }
 
         public StatusInfo status { get { return actionInfo.statusInfo; } }
-        public float statusValueePercent { get { return actionInfo.statusInfo.multiplier * 100; } }
+        public float statusValuePercent { get { return actionInfo.statusInfo.multiplier * 100; } }
         public float statusDuration { get { return actionInfo.statusInfo.duration; } }
         public float statusLevel { get { return 1; } }
 
-        public string statusDescription { get { return string.Format(status.mechanic.GetDescription(), statusDuration, statusValueePercent); } }
+        public string statusDescription { get { return string.Format(status.mechanic.GetDescription(), statusDuration, statusValuePercent); } }
         public bool hasStatus { get { return status != null; } }
 
         public void ShowDetails()
