@@ -65,8 +65,8 @@ public class RuntimeToolCharacterAction : RuntimeToolDBItemsDetector {
 		    && Singleton<BattleController>.instance.player1Controller != null && Singleton<BattleController>.instance.player2Controller != null) {
 			
 			_subscribed = true;
-			Singleton<BattleController>.instance.player1Controller.ActionStartExecute += Player1Controller_ActionExecuted;
-			Singleton<BattleController>.instance.player2Controller.ActionStartExecute += Player1Controller_ActionExecuted;
+			Singleton<BattleController>.instance.player1Controller.ActionStartExecute += Controller_ActionStartExecute;
+			Singleton<BattleController>.instance.player2Controller.ActionStartExecute += Controller_ActionStartExecute;
 			
 		} else {
 			
@@ -77,13 +77,13 @@ public class RuntimeToolCharacterAction : RuntimeToolDBItemsDetector {
 		} // if
 	} // method Subscribe
 	
-	void Player1Controller_ActionExecuted (BattleAction action)
+	void Controller_ActionStartExecute (BattleAction action)
 	{
 		if (_usedActions == null) {
 			_usedActions = new List<BattleAction>();
 		} // if 
 		
 		_usedActions.Add (action);
-	} // event Player1Controller_ActionExecuted
+	} // event Controller_ActionStartExecute
 	
 } // class RuntimeToolCharacterAction
