@@ -54,7 +54,7 @@ namespace Vellatix.Duels
                         statusDictionary.AddOrSet("remain", 1);
                         statusDictionary.AddOrSet("target", a.statusInfo.mechanic.type != BattleValueType.Defensive ? DamageTarget.Player : DamageTarget.Nemesis);
                         statusDictionary.AddOrSet("damage", damageInfo);
-                        var statusIsPlayerAction = isPlayer ? a.statusInfo.mechanic.type != default(BattleValueType) : a.statusInfo.mechanic.type == default(BattleValueType);
+                        var statusIsPlayerAction = isPlayer ? a.statusInfo.mechanic.type != BattleValueType.Offensive : a.statusInfo.mechanic.type == BattleValueType.Offensive;
                         statusDictionary.AddOrSet("isPlayer", statusIsPlayerAction);
                         statusDictionary.AddOrSet("isNew", true);
                         battleAction.Add("statuses", new object[] { statusDictionary });
