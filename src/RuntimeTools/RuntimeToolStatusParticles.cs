@@ -26,7 +26,7 @@ public class RuntimeToolStatusParticles : RuntimeToolCharacterBased {
 				_controller = GetCharacterView();
 			}
 			ArrayUtils.ForEach (_statusInfos
-			                    , new System.Action<StatusInfo> (s => {
+			                    , s => {
 				
 				if (Button(s.name)) {
 					if (!LinqReplacement.Contains<StatusInfo>(_statuses.Keys, s)) {
@@ -34,15 +34,15 @@ public class RuntimeToolStatusParticles : RuntimeToolCharacterBased {
 						ParticlesInfo pInfo = DBUtils.Load<ParticlesInfo>(s, "Particles");
 						List<Particles> particles = new List<Particles>();
 						
-						ArrayUtils.ForEach(pInfo.particlesPoints, new System.Action<ParticlesInfo.ParticlesPoint>(p => {
+						ArrayUtils.ForEach(pInfo.particlesPoints, p => {
 							particles.Add(p.Setup (_controller.transform, _controller.GetComponentInChildren<UnityEngine.Animator>().transform));
-						}));
+						});
 						
 						ArrayUtils.AddOrSet(_statuses, s, particles);
 
 					}
 				}
-			}));	
+			});	
 			
 			if (Button ("Remove all statuses")) {
 				
