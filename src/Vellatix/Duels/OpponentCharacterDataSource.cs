@@ -1,6 +1,5 @@
 using Vellatix.Binding;
 using Vellatix.UI;
-using Vellatix.UX;
 using UnityEngine;
 
 namespace Vellatix.Duels

@@ -1,7 +1,6 @@
 using System.Linq;
 using Vellatix.Binding;
 using Vellatix.UI;
-using Vellatix.UX;
 using UnityEngine;
 
 namespace Vellatix.Duels

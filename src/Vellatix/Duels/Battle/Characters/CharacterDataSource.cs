@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Vellatix.Binding;
 using Vellatix.UI;
-using Vellatix.UX;
 using UnityEngine;
 
 namespace Vellatix.Duels
