@@ -53,7 +53,7 @@ namespace Vellatix.Duels
 
 		private void SetLayer(Transform parent)
 		{
-			parent.gameObject.layer = 8;
+			parent.gameObject.layer = GameLayers.Character;
 			parent.GetChildren().ForEach(delegate(Transform child)
 			{
 				SetLayer(child);

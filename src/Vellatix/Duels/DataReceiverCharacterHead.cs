@@ -29,7 +29,7 @@ namespace Vellatix.Duels
 
             _characterView.character = PropertyDelegateUtils.Get<Character>(_itemsProperty);
 
-           transform.GetChildren().ForEach(t => t.gameObject.layer = 5);
+           transform.GetChildren().ForEach(t => t.gameObject.layer = GameLayers.UI);
         }
 
         protected override IEnumerable<object> GetDataSources()
