@@ -19,7 +19,7 @@ namespace Vellatix.Duels
 		public event Action<AnimationClip> OnAnimationStarted;
 		public event Action<AnimationClip> OnAnimationEnds;
 
-		private AnimationClip _defailtResponse;
+		private AnimationClip _defaultResponse;
 		protected DamageResult _currentActionResult;
 
 		protected override void Start()
@@ -30,7 +30,7 @@ namespace Vellatix.Duels
 			_animatorClipOverrides["Victory"] = GameDefaults.instance.GetRandomVictoryAnimation().LoadAnimation();
 			_animatorClipOverrides["Crit"] = GameDefaults.instance.GetRandomCritAnimation().LoadAnimation();
 			_animatorOverrideController.ApplyOverrides(_animatorClipOverrides);
-			_defailtResponse = _animatorOverrideController.animationClips.Where(c => c.name == "Response").FirstOrDefault();
+			_defaultResponse = _animatorOverrideController.animationClips.Where(c => c.name == "Response").FirstOrDefault();
 		}
 
 		public IEnumerator ProcessAction(Action onStart)
@@ -124,9 +124,9 @@ namespace Vellatix.Duels
 				_animatorClipOverrides["Response"] = responseInfo.LoadResponseAnimation(action.hitCount);
 				_animatorOverrideController.ApplyOverrides(_animatorClipOverrides);
 			}
-			else if(_defailtResponse != null)
+			else if(_defaultResponse != null)
 			{
-				_animatorClipOverrides["Response"] = _defailtResponse;
+				_animatorClipOverrides["Response"] = _defaultResponse;
 				_animatorOverrideController.ApplyOverrides(_animatorClipOverrides);
 			}
 		}

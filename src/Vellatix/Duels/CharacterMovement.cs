@@ -126,7 +126,7 @@ namespace Vellatix.Duels
 
 		private Vector3 _prevTargetPosition;
 
-		private Vector3 _starPosition;
+		private Vector3 _startPosition;
 
 		private float _startTime;
 
@@ -140,12 +140,12 @@ namespace Vellatix.Duels
 			float y = transform.position.y;
 			if (_prevTargetPosition != targetPosition)
 			{
-				_starPosition = transform.position;
+				_startPosition = transform.position;
 				_prevTargetPosition = targetPosition;
 				_startTime = Time.time;
 			}
-			float progress = (Time.time - _startTime + Time.deltaTime) * _moveSpeed / Vector3.Distance(_starPosition, new Vector3(_prevTargetPosition.x, y, _prevTargetPosition.z));
-			position = Vector3.Lerp(_starPosition, _prevTargetPosition, progress);
+			float progress = (Time.time - _startTime + Time.deltaTime) * _moveSpeed / Vector3.Distance(_startPosition, new Vector3(_prevTargetPosition.x, y, _prevTargetPosition.z));
+			position = Vector3.Lerp(_startPosition, _prevTargetPosition, progress);
 			position = new Vector3(position.x, y, position.z);
 			return position;
 		}

@@ -57,7 +57,7 @@ public class CharacterDataSource : DataSource
 
         Fight.FightCreated += OnFightCreated;
 
-        SubscribeCharacaterChanged(true);
+        SubscribeCharacterChanged(true);
     }
 
     void OnFightCreated()
@@ -73,7 +73,7 @@ public class CharacterDataSource : DataSource
 
         Fight.FightCreated -= OnFightCreated;
 
-        SubscribeCharacaterChanged(false);
+        SubscribeCharacterChanged(false);
     }
 
     protected void OnCharacterChanged(Character character)
@@ -84,7 +84,7 @@ public class CharacterDataSource : DataSource
 
     void Start()
     {
-        SubscribeCharacaterChanged(true);
+        SubscribeCharacterChanged(true);
         OnDataChanged();
     }
 
@@ -93,7 +93,7 @@ public class CharacterDataSource : DataSource
         OnDataChanged();
     }
 
-    private void SubscribeCharacaterChanged(bool subscribe)
+    private void SubscribeCharacterChanged(bool subscribe)
     {
         if (App.instance == null || 
             App.instance.profile == null || 

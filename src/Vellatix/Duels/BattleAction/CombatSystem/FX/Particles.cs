@@ -88,9 +88,9 @@ namespace Vellatix.Duels {
 			yield return 0;
 			yield return 0;
 			particles.ForEach(p => p.Stop());
-			var stillPlayin = true;
-			while (particles.Count() > 0 && stillPlayin) {
-				stillPlayin = particles.Any(p => p.isPlaying);
+			var stillPlaying = true;
+			while (particles.Count() > 0 && stillPlaying) {
+				stillPlaying = particles.Any(p => p.isPlaying);
 				yield return 0;
 			}
 			if (delete) {

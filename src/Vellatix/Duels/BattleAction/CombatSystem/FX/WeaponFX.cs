@@ -11,8 +11,8 @@ namespace Vellatix.Duels {
 		[SerializeField] GameObject _fxGO;
 
 		[Header("X Weapon Trail")]
-		[SerializeField] string     _weaponTrailStartPoinName;
-		[SerializeField] string     _weaponTrailEndPoinName;
+		[SerializeField] string     _weaponTrailStartPointName;
+		[SerializeField] string     _weaponTrailEndPointName;
 
 		public GameObject Setup(GameObject weapon) {
 			var go = ObjectUtils.Clone(_fxGO);
@@ -24,8 +24,8 @@ namespace Vellatix.Duels {
 			// XWeaponTrail setup:
 			var wTrail = go.GetComponent<XftWeapon.XWeaponTrail>();
 			if (wTrail != null) {
-				wTrail.PointStart = GetChildrenByName(weapon.transform, _weaponTrailStartPoinName).FirstOrDefault();
-				wTrail.PointEnd = GetChildrenByName(weapon.transform, _weaponTrailEndPoinName).FirstOrDefault();
+				wTrail.PointStart = GetChildrenByName(weapon.transform, _weaponTrailStartPointName).FirstOrDefault();
+				wTrail.PointEnd = GetChildrenByName(weapon.transform, _weaponTrailEndPointName).FirstOrDefault();
 			}
 
 			return go;
