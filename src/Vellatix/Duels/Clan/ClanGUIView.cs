@@ -180,7 +180,7 @@ namespace Vellatix.Duels {
       get { return Random.Range(0, 3); }
     }
 
-    public int avialableDungeons {
+    public int availableDungeons {
       get { return Random.Range(0, 3); }
     }
 

@@ -27,7 +27,7 @@ namespace Vellatix.Binding
 
     public int totalMinutes => (int)time.TotalMinutes;
 
-    public bool hasMinitues => totalMinutes > 0;
+    public bool hasMinutes => totalMinutes > 0;
 
     public int totalHours => (int)time.TotalHours;
 

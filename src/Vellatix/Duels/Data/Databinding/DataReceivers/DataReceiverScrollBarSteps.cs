@@ -19,7 +19,7 @@ namespace Vellatix.Duels
 
 		[SerializeField]
 		[PropertyDelegateSettings(typeof(IDataSource), typeof(int))]
-		private PropertyDelegate _maxStepsAvialableProperty;
+		private PropertyDelegate _maxStepsAvailableProperty;
 
 		[SerializeField]
 		[PropertyDelegateSettings(typeof(IDataSource), typeof(int))]
@@ -40,7 +40,7 @@ namespace Vellatix.Duels
 		//DB parameters could eventually change
 		//so we need to update our maxstep and avialablesteps
 		//later not at the time of scene load 
-		private int _maxAvialableSteps;
+		private int _maxAvailableSteps;
 		private int _maxSteps;
 
 		private bool _isDragging = false;
@@ -53,7 +53,7 @@ namespace Vellatix.Duels
 		protected override bool Init()
 		{
 			//Caching standing data, wich remains the same unless data is changed in banks
-			return (_maxStepsProperty.Initialize<int>() && _maxStepsAvialableProperty.Initialize<int>()
+			return (_maxStepsProperty.Initialize<int>() && _maxStepsAvailableProperty.Initialize<int>()
 				&& _currentStepProperty.Initialize<int>());
 		}
 
@@ -66,7 +66,7 @@ namespace Vellatix.Duels
 
 			int currentStep;
 			currentStep = PropertyDelegateUtils.Get<int>(_currentStepProperty);
-			_maxAvialableSteps = PropertyDelegateUtils.Get<int>(_maxStepsAvialableProperty);
+			_maxAvailableSteps = PropertyDelegateUtils.Get<int>(_maxStepsAvailableProperty);
 
 			CheckValue(currentStep*1.0f/_maxSteps, false, _fireChangeAfterUpdateReceiver);
 		}
@@ -74,7 +74,7 @@ namespace Vellatix.Duels
 		protected override IEnumerable<object> GetDataSources()
 		{
 			yield return _maxStepsProperty.GetTarget();
-			yield return _maxStepsAvialableProperty.GetTarget();
+			yield return _maxStepsAvailableProperty.GetTarget();
 			yield return _currentStepProperty.GetTarget();
 		}
 
@@ -104,7 +104,7 @@ namespace Vellatix.Duels
 		{
 			var guiScrollBar = GetComponent<GUIScrollBar>();
 
-			float newMaxValue = 1.0f * _maxAvialableSteps/ _maxSteps;
+			float newMaxValue = 1.0f * _maxAvailableSteps/ _maxSteps;
 
 
 			
