@@ -88,11 +88,11 @@ namespace Vellatix.Duels
 				CharacterPartRender characterPartRender = part.info.LoadRender();
 				if (characterPartRender != null && dictionary.ContainsKey(characterPartRender.rootBone))
 				{
-					Transform transform = characterPartRender.Setup(this, dictionary);
+					Transform partTransform = characterPartRender.Setup(this, dictionary);
 					if (_mirrored && part.info.type == GameDefaults.instance.weaponType)
 					{
-						transform.localScale = new Vector3(-1f * transform.localScale.x, transform.localScale.y, transform.localScale.z);
-						transform.localRotation = Quaternion.Euler(new Vector3(transform.localRotation.eulerAngles.x, transform.localRotation.eulerAngles.y, transform.localRotation.eulerAngles.z + 180f));
+						partTransform.localScale = new Vector3(-1f * partTransform.localScale.x, partTransform.localScale.y, partTransform.localScale.z);
+						partTransform.localRotation = Quaternion.Euler(new Vector3(partTransform.localRotation.eulerAngles.x, partTransform.localRotation.eulerAngles.y, partTransform.localRotation.eulerAngles.z + 180f));
 					}
 				}
 			}

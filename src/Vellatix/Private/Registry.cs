@@ -124,8 +124,8 @@ namespace Vellatix.Private
 		public static void Update(DBItem item)
 		{
 			Hash original = GetOriginal(item);
-			Hash backup = GetCurrent(item);
-			original.CopyFrom(backup);
+			Hash current = GetCurrent(item);
+			original.CopyFrom(current);
 		}
 
 		public static void Clear(DBStore store)

@@ -38,10 +38,10 @@ namespace Vellatix.Duels
 
         private void Refresh()
         {
-            Singleton<App>.instance.GetClan(SetRankingGroup);
+            Singleton<App>.instance.GetClan(SetClan);
         }
 
-        private void SetRankingGroup(Clan clan)
+        private void SetClan(Clan clan)
         {
             _isRefreshing = false;
             _clan = clan;

@@ -48,13 +48,13 @@ namespace Vellatix.Duels
 
             if (canvas != null)
             {
-                var canvasRectTransform = canvas.gameObject.GetComponent<RectTransform>().sizeDelta;
+                var canvasSize = canvas.gameObject.GetComponent<RectTransform>().sizeDelta;
 
-                var startY = (int) (canvasRectTransform.y / 2);
+                var startY = (int) (canvasSize.y / 2);
                 var endY = (int) (startY + (
                                        _verticalScreens <= 1
                                            ? 1
-                                           : _verticalScreens - 1) * canvasRectTransform.y
+                                           : _verticalScreens - 1) * canvasSize.y
                                    );
 
                 _startLocalPosition = new Vector3(0, startY, 0);
