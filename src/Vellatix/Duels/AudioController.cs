@@ -25,10 +25,10 @@ namespace Vellatix.Duels {
 
 		public void Add(AudioClip clip) {
 			if(!clip) return;
-			var pp = clip.name.Split('_');
-			if(pp.Length != 3) throw new UnityException("Clip name must have 3 parts");
-			var sourceName = pp[0];
-			var eventName = pp[1];
+			var parts = clip.name.Split('_');
+			if(parts.Length != 3) throw new UnityException("Clip name must have 3 parts");
+			var sourceName = parts[0];
+			var eventName = parts[1];
 
 			// Add Event
 			Dictionary<string, List<AudioClip>> list;

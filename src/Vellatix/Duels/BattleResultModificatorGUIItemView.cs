@@ -6,7 +6,7 @@ namespace Vellatix.Duels
 {
 public class BattleResultModificatorGUIItemView : GUIItemView
 {
-    private BattleResultModificator brm
+    private BattleResultModificator modificator
     {
         get
         {
@@ -18,7 +18,7 @@ public class BattleResultModificatorGUIItemView : GUIItemView
     {
         get
         {
-            return brm.info;
+            return modificator.info;
         }
     }
 
@@ -26,7 +26,7 @@ public class BattleResultModificatorGUIItemView : GUIItemView
     {
         get
         {
-            return brm.value;
+            return modificator.value;
         }
     }
 
@@ -34,7 +34,7 @@ public class BattleResultModificatorGUIItemView : GUIItemView
     {
         get
         {
-            return DBUtils.GetTitle(brm.info);
+            return DBUtils.GetTitle(modificator.info);
         }
     }
 
@@ -58,7 +58,7 @@ public class BattleResultModificatorGUIItemView : GUIItemView
     {
         get
         {
-            return partGUIView != null && partGUIView.IsBetter(brm);
+            return partGUIView != null && partGUIView.IsBetter(modificator);
         }
     }
 
@@ -75,7 +75,7 @@ public class BattleResultModificatorGUIItemView : GUIItemView
         get
         {
             return typeView != null ? 
-            typeView.GetChangedBattleResultModifierValue(brm.info) :
+            typeView.GetChangedBattleResultModifierValue(modificator.info) :
             value;
         }
     }

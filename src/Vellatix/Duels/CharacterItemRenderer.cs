@@ -153,10 +153,10 @@ namespace Vellatix.Duels
 			{
 				_cache.Remove(_cache.FirstOrDefault().Key);
 			}
-			string text = MakeId(item as CharacterPartInfo, width, height);
-			if (!string.IsNullOrEmpty(text))
+			string key = MakeId(item as CharacterPartInfo, width, height);
+			if (!string.IsNullOrEmpty(key))
 			{
-				_cache.AddOrSet(text, renderedTexture);
+				_cache.AddOrSet(key, renderedTexture);
 			}
 		}
 

@@ -6,7 +6,7 @@ namespace Vellatix.Json
 {
     public static class JsonBaseUtils
     {
-        public delegate bool TryGetDelegate<T>(IDictionary<string, object> jsonObject, string key, out T value, T defualtValue);
+        public delegate bool TryGetDelegate<T>(IDictionary<string, object> jsonObject, string key, out T value, T defaultValue);
 
         public static void CheckJsonObject(this IDictionary<string, object> jsonObject)
         {
