@@ -38,7 +38,7 @@ namespace Vellatix.Duels
         {
             if (!rendered || forceOverrendered)
             {
-                Rect rect = ((RectTransform)transform.transform).rect;
+                Rect rect = ((RectTransform)transform).rect;
                 Singleton<CharacterFullRenderer>.instance.RenderCharacter(PropertyDelegateUtils.Get<Character>(_itemsProperty),
                     GetComponent<UnityEngine.UI.RawImage>(), _qualityMultiplier, delegate
                 {

@@ -24,7 +24,7 @@ namespace Vellatix.Duels
         {
             if (!_rendered)
             {
-                Rect rect = ((RectTransform)transform.transform).rect;
+                Rect rect = ((RectTransform)transform).rect;
                 Singleton<CharacterRenderer>.instance.RenderCharacter(PropertyDelegateUtils.Get<CharacterInfo>(_itemsProperty),
                     GetComponent<RawImage>());
                 _rendered = true;

@@ -126,7 +126,7 @@ namespace Vellatix.Duels
 				cameraImage.ReadPixels(new Rect(0f, 0f, rt.width, rt.height), 0, 0);
 				cameraImage.wrapMode = TextureWrapMode.Clamp;
 				cameraImage.Apply(false);
-				if ((bool)request.image)
+				if (request.image)
 				{
 					if (_rendered.Remove(request.image.texture))
 					{
