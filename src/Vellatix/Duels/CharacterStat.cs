@@ -19,8 +19,7 @@ namespace Vellatix.Duels
 		{
 			get
 			{
-				int total = _baseValue + _partsValue;
-				return total;
+				return _baseValue + _partsValue;
 			}
 		}
 
