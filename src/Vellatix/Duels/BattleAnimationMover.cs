@@ -121,8 +121,6 @@ namespace Vellatix.Duels
 		{
 			if(_opponent != null && !_characterController.isPerformingAction && !isWalled && _characterController.health > 0)
 			{
-				var pos = _opponent.animator.deltaPosition;
-				pos.y = 0;
 				transform.position += new Vector3(_opponent.animator.deltaPosition.x, 0, 0);
 			}
 

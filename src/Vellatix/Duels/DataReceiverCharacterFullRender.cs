@@ -38,7 +38,6 @@ namespace Vellatix.Duels
         {
             if (!rendered || forceOverrendered)
             {
-                Rect rect = ((RectTransform)transform).rect;
                 Singleton<CharacterFullRenderer>.instance.RenderCharacter(PropertyDelegateUtils.Get<Character>(_itemsProperty),
                     GetComponent<UnityEngine.UI.RawImage>(), _qualityMultiplier, delegate
                 {

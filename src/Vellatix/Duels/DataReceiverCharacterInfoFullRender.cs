@@ -34,7 +34,6 @@ namespace Vellatix.Duels
         {
             if (!rendered)
             {
-                Rect rect = ((RectTransform)transform).rect;
                 Singleton<CharacterFullRenderer>.instance.RenderCharacter(PropertyDelegateUtils.Get<CharacterInfo>(_itemsProperty),
                     GetComponent<UnityEngine.UI.RawImage>(), _qualityMultiplier, delegate
                 {

@@ -24,7 +24,6 @@ namespace Vellatix.Duels
         {
             if (!_rendered)
             {
-                Rect rect = ((RectTransform)transform).rect;
                 Singleton<CharacterRenderer>.instance.RenderCharacter(PropertyDelegateUtils.Get<CharacterInfo>(_itemsProperty),
                     GetComponent<RawImage>());
                 _rendered = true;
