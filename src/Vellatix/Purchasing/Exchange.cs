@@ -1,5 +1,4 @@
 using Vellatix.Json;
-using UI;
 using UnityEngine;
 
 namespace Vellatix

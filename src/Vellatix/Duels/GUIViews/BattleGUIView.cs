@@ -1,6 +1,5 @@
 using System.Collections;
 using Vellatix.Binding;
-using Vellatix.UI.Extensions;
 using UnityEngine;
 using UnityEngine.UI;
 
