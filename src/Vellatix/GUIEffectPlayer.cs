@@ -118,13 +118,13 @@ namespace Vellatix
             var startEffectTime = effect.progress;
             if (forward == false)
                 startEffectTime = 1 - startEffectTime;
-            var effecTime = startEffectTime;
-            while (effecTime < 1)
+            var effectTime = startEffectTime;
+            while (effectTime < 1)
             {
                 var currentTime = GetTimer();
                 var deltaTime = currentTime - startTime;
-                effecTime = Mathf.Clamp01(deltaTime / length + startEffectTime);
-                effect.SetProgress(forward, effecTime);
+                effectTime = Mathf.Clamp01(deltaTime / length + startEffectTime);
+                effect.SetProgress(forward, effectTime);
                 yield return updateMode.SkipFrame();
             }
             effect.SetProgress(forward, 1);

@@ -235,7 +235,7 @@ namespace Vellatix.Duels
         #endregion
         
         #region Statuses
-        public void CheckAndProccedStatuses(BattleAction action)
+        public void CheckAndProcessStatuses(BattleAction action)
         {
             var removedStatuses = new List<BattleStatus>();
             var isMyStatuses = Singleton<BattleController>.instance.player1Controller == this;

@@ -98,8 +98,8 @@ namespace Vellatix.Duels {
                 player1Controller.PrepareForNextAction(_currentAction, _currentAction.isPlayer);
                 player2Controller.PrepareForNextAction(_currentAction, !_currentAction.isPlayer);
 
-                player1Controller.CheckAndProccedStatuses(_currentAction);
-                player2Controller.CheckAndProccedStatuses(_currentAction);
+                player1Controller.CheckAndProcessStatuses(_currentAction);
+                player2Controller.CheckAndProcessStatuses(_currentAction);
 
                 yield return StartCoroutine(CheckDistance());
 

@@ -7,7 +7,7 @@ namespace Vellatix.Duels
 {
   public class SyncController : Singleton<SyncController>
   {
-    public static event Action Syncronized;
+    public static event Action Synchronized;
     [SerializeField]
     private float _secondsToWait;
     [SerializeField]
@@ -37,7 +37,7 @@ namespace Vellatix.Duels
     public void UpdateValues(IDictionary<string, object> json)
     {
       ArrayUtils.ForEach(DB.GetItems<CurrencyInfo>(), i => i.UpdateValues(json));
-      CommonUtils.SafeInvoke(SyncController.Syncronized);
+      CommonUtils.SafeInvoke(SyncController.Synchronized);
     }
 
     private IEnumerator C_SyncKeys()

@@ -8,13 +8,13 @@ namespace Vellatix.Duels
         protected override void OnEnable()
         {
             base.OnEnable();
-			SyncController.Syncronized += SyncController_Syncronized;
+			SyncController.Synchronized += SyncController_Syncronized;
         }
 
         protected override void OnDisable()
         {
             base.OnDisable();
-			SyncController.Syncronized -= SyncController_Syncronized;
+			SyncController.Synchronized -= SyncController_Syncronized;
         }
 
         private void SyncController_Syncronized()

@@ -41,7 +41,7 @@ namespace Vellatix.Duels {
         BattleCharacterController _controller { get { return GetItem<BattleCharacterController>(); } }
         public Character character { get { return _controller.character; } }
         public string characterName { get { return character.name; } }
-        public float characterHelthPercent { get { return (float)_controller.health / (float)_controller.initialHealt; } }
+        public float characterHealthPercent { get { return (float)_controller.health / (float)_controller.initialHealt; } }
         public float characterHealth { get { return _controller.health; } }
         public float characterMaxHealth { get { return _controller.initialHealt; } }
 

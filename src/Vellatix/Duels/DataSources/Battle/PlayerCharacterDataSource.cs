@@ -48,7 +48,7 @@ namespace Vellatix.Duels
 
         public int maxSteps { get { return 12; } }
 
-        public int maxAvialableSteps { get { return 6; } }
+        public int maxAvailableSteps { get { return 6; } }
 
         public int currentStep { get { return 1; } }
 

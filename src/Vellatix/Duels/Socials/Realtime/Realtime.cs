@@ -52,7 +52,7 @@ namespace Vellatix.Duels
 
         }
 
-        Queue<EmitCommand> _deferredEmmits = new Queue<EmitCommand>();
+        Queue<EmitCommand> _deferredEmits = new Queue<EmitCommand>();
 
         void Start()
         {
@@ -83,7 +83,7 @@ namespace Vellatix.Duels
             else
             {
                 Debug.Log("SIO:Deffered:" + name);
-                _deferredEmmits.Enqueue(new EmitCommand { name = name, data = data });
+                _deferredEmits.Enqueue(new EmitCommand { name = name, data = data });
             }
         }
 
@@ -126,11 +126,11 @@ namespace Vellatix.Duels
         {
             Debug.Log("SIO:" + ev.ToString());
             isOpen = true;
-            if (_deferredEmmits.Count > 0)
+            if (_deferredEmits.Count > 0)
             {
-                while (_deferredEmmits.Count > 0)
+                while (_deferredEmits.Count > 0)
                 {
-                    Emit(_deferredEmmits.Dequeue());
+                    Emit(_deferredEmits.Dequeue());
                 }
             }
 
