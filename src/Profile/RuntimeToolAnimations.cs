@@ -25,8 +25,8 @@ public class RuntimeToolAnimations : RuntimeToolCharacterBased
 
         if (_animator == null)
         {
-            var char_v = GetCharacterView();
-            _animator = char_v.GetComponentInChildren<Animator>();
+            var characterView = GetCharacterView();
+            _animator = characterView.GetComponentInChildren<Animator>();
         }
 
         if (_controller == null)

@@ -12,8 +12,8 @@ public class RuntimeToolBattle : RuntimeTool
     {
         if (Button("End battle"))
         {
-            var anim = GameObject.FindObjectOfType<FightFrames>();
-            anim.EndLootFightPopup(new Fight.FightResult() { isPlayerWin = false });
+            var fightFrames = GameObject.FindObjectOfType<FightFrames>();
+            fightFrames.EndLootFightPopup(new Fight.FightResult() { isPlayerWin = false });
         }
     }
 }

@@ -15,8 +15,7 @@ namespace Vellatix
 
         public bool BuildSupported()
         {
-            var cpl = Application.platform;
-            return enabled && ((runtimePlatforms.Length == 0) || runtimePlatforms.Contains(cpl));
+            return enabled && ((runtimePlatforms.Length == 0) || runtimePlatforms.Contains(Application.platform));
         }
 
         public bool Supported()

@@ -41,8 +41,7 @@ namespace Vellatix
             ImplementationInfo[] impl;
             if (!_supported.TryGetValue(item, out impl))
             {
-                var im = GetImplementationsArray(item);
-                impl = im.Where(IAppPlatformableUtils.Supported).ToArray();
+                impl = GetImplementationsArray(item).Where(IAppPlatformableUtils.Supported).ToArray();
                 _supported.Add(item, impl);
             }
             return impl;

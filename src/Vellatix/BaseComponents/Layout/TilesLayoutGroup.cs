@@ -79,7 +79,7 @@ namespace Vellatix
                deltaY = (parentSize.y - contentArray[0].sizeDelta.y / 2 - contentArray[contentArray.Length - 1].sizeDelta.y / 2) / (contentArray.Length - 1);
             }
 
-            var _itemPositions = new List<Rect>();
+            var itemPositions = new List<Rect>();
 
             for (var i = 0; i < contentArray.Length; i++)
             {
@@ -100,13 +100,13 @@ namespace Vellatix
                 var newX = grainVector.x + (itemSize.x / 2 * side);
                 var newPositionVector = new Vector2(newX, newY);
 
-                newPositionVector = GetNewPosition(newPositionVector, itemSize, _itemPositions, side);
+                newPositionVector = GetNewPosition(newPositionVector, itemSize, itemPositions, side);
 
                 contentArray[i].ResetPRS(rectTransform);
                 contentArray[i].localScale = Vector2.one;
                 contentArray[i].anchoredPosition = newPositionVector;
 
-                _itemPositions.Add(new Rect(newPositionVector.x - itemSize.x / 2, newPositionVector.y - itemSize.y / 2, itemSize.x, itemSize.y));
+                itemPositions.Add(new Rect(newPositionVector.x - itemSize.x / 2, newPositionVector.y - itemSize.y / 2, itemSize.x, itemSize.y));
             }
         }
 

@@ -20,7 +20,7 @@ namespace Vellatix.Duels
         private bool _fromMe = true;
         private static int _cachedIndex = -1;
         private bool _creatingTabs = true;
-        private GUIFrameInfo _mainMenuTab;
+        private GUIFrameInfo _rankingTab;
 
         public MainMenuTab[] tabs
         {
@@ -134,12 +134,12 @@ namespace Vellatix.Duels
                 }
                 else if (frame.GetComponentInChildren<RankBaseGUIView>())
                 {
-                    this._mainMenuTab = frameInfo;
+                    this._rankingTab = frameInfo;
                     RankingController.OnRefresh -= RankingController_OnRefresh;
                     RankingController.OnRefresh += RankingController_OnRefresh;
                     SetTabCallback(frameInfo, () =>
                     {
-                        return this._selectedTabIndex != this._frameInfos.FirstIndexOf(this._mainMenuTab) &&
+                        return this._selectedTabIndex != this._frameInfos.FirstIndexOf(this._rankingTab) &&
                                     Singleton<ProfileLocalData>.instance.rankSeen != (Singleton<RankingController>.instance.rankBase.isActive ? Singleton<RankingController>.instance.rankBase.place : -1);
                     });
                 }
@@ -170,7 +170,7 @@ namespace Vellatix.Duels
 
         private void RankingController_OnRefresh()
         {
-            if (this._selectedTabIndex != this._frameInfos.FirstIndexOf(this._mainMenuTab))
+            if (this._selectedTabIndex != this._frameInfos.FirstIndexOf(this._rankingTab))
             {
                 OnDataChanged();
             }
@@ -205,7 +205,7 @@ namespace Vellatix.Duels
 
         public void OnSelectIndex(int newSelectedTabIndex)
         {
-            if (this._selectedTabIndex == this._frameInfos.FirstIndexOf(this._mainMenuTab) || newSelectedTabIndex == this._frameInfos.FirstIndexOf(this._mainMenuTab))
+            if (this._selectedTabIndex == this._frameInfos.FirstIndexOf(this._rankingTab) || newSelectedTabIndex == this._frameInfos.FirstIndexOf(this._rankingTab))
             {
                 Singleton<ProfileLocalData>.instance.rankSeen = Singleton<RankingController>.instance.rankBase.isActive ? Singleton<RankingController>.instance.rankBase.place : -1;
             }

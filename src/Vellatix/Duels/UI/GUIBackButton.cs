@@ -33,7 +33,7 @@ namespace Vellatix.Duels {
             var frame = GetComponentInParent<GUIFrame>();
             if (popup != null) {
                 var siblingIndex = popup.transform.GetSiblingIndex();
-                if (siblingIndex == GUIPopups.instance.transform.GetChildren().Select(с => с.GetSiblingIndex()).Max()) {
+                if (siblingIndex == GUIPopups.instance.transform.GetChildren().Select(child => child.GetSiblingIndex()).Max()) {
                     GUIPopups.instance.Hide(popup.GetComponent<DBResource>().item as GUIPopupInfo);
                     return;
                 }
