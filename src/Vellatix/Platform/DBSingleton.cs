@@ -4,7 +4,7 @@ namespace Vellatix {
 	public abstract class DBSingleton<T> : DBItem {
 		protected DBSingleton() { }
 
-		public static string instanceName { get { return typeof(T).Name.ToString(); } }
+		public static string instanceName { get { return typeof(T).Name; } }
 
 		public static T0 GetInstance<T0>() where T0 : DBSingleton<T0> {
 			return DB.GetItem<T0>(instanceName);

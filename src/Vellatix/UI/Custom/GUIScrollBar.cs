@@ -41,9 +41,7 @@ namespace Vellatix.UI
         
         public override void OnDrag(PointerEventData eventData)
         {
-            PointerEventData data = eventData;
-
-            if (data.delta.y > 0 || (_ySetted && data.position.y > _y))
+            if (eventData.delta.y > 0 || (_ySetted && eventData.position.y > _y))
             {
                 if (maxValue <= value)
                 {
@@ -57,7 +55,7 @@ namespace Vellatix.UI
                     {
                         _ySetted = true;
                     }
-                    _y = data.position.y;
+                    _y = eventData.position.y;
                     base.OnDrag(eventData);
                 }
             }
