@@ -8,16 +8,16 @@ namespace Vellatix.Duels
         protected override void OnEnable()
         {
             base.OnEnable();
-			SyncController.Synchronized += SyncController_Syncronized;
+			SyncController.Synchronized += SyncController_Synchronized;
         }
 
         protected override void OnDisable()
         {
             base.OnDisable();
-			SyncController.Synchronized -= SyncController_Syncronized;
+			SyncController.Synchronized -= SyncController_Synchronized;
         }
 
-        private void SyncController_Syncronized()
+        private void SyncController_Synchronized()
         {
 			OnDataChanged();
         }

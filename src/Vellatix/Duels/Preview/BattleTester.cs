@@ -3,7 +3,7 @@ using Vellatix.Duels;
 
 namespace Vellatix.Duels
 {
-public class Test_BattleTester : MonoBehaviour
+public class BattleTester : MonoBehaviour
 {
     [SerializeField]
     GUICustomCanvasInfo _versusCanvas;
