@@ -2,6 +2,7 @@ using Vellatix;
 using Vellatix.Duels;
 using UnityEngine;
 using System.Collections.Generic;
+using System.Linq;
 
 /// <summary>
 /// Cheat panel for playing battle animations on the character

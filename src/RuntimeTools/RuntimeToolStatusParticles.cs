@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using Vellatix;
 
 using GameObject = UnityEngine.GameObject;
@@ -29,7 +30,7 @@ public class RuntimeToolStatusParticles : RuntimeToolCharacterBased {
 			                    , s => {
 				
 				if (Button(s.name)) {
-					if (!LinqReplacement.Contains<StatusInfo>(_statuses.Keys, s)) {
+					if (!Enumerable.Contains<StatusInfo>(_statuses.Keys, s)) {
 						
 						ParticlesInfo pInfo = DBUtils.Load<ParticlesInfo>(s, "Particles");
 						List<Particles> particles = new List<Particles>();

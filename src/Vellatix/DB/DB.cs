@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Linq;
 using UnityEngine;
 
 using Json = Vellatix.Json.Hash;
@@ -78,7 +79,7 @@ namespace Vellatix
 			ArrayUtils.Sort(_items, (DBItem i) => i.name);
 		}
 
-		public static T GetItem<T>() where T : DBItem => LinqReplacement.First(GetItems<T>());
+		public static T GetItem<T>() where T : DBItem => Enumerable.First(GetItems<T>());
 		
 		public static DBItem GetItem(string name) => GetItem<DBItem>(name);
 		public static T GetItem<T>(string name) where T : DBItem => GetItem<T>(name, false);

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using Vellatix;
 using UnityEngine;
 using Object = UnityEngine.Object;

@@ -1,3 +1,4 @@
+using System.Linq;
 namespace Vellatix {
 	using System.Collections;
 	using System.Collections.Generic;

@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 namespace Vellatix.Duels
@@ -40,12 +41,12 @@ namespace Vellatix.Duels
 
 		public List<CharacterPart> leftParts
 		{
-			get { return LinqReplacement.ToList<CharacterPart>(LinqReplacement.Where<CharacterPart>(parts, (part, index) => index % 2 != 0)); }
+			get { return Enumerable.ToList<CharacterPart>(Enumerable.Where<CharacterPart>(parts, (part, index) => index % 2 != 0)); }
 		}
 		
 		public List<CharacterPart> rightParts
 		{
-			get { return LinqReplacement.ToList<CharacterPart>(LinqReplacement.Where<CharacterPart>(parts, (part, index) => index % 2 == 0)); }
+			get { return Enumerable.ToList<CharacterPart>(Enumerable.Where<CharacterPart>(parts, (part, index) => index % 2 == 0)); }
 		}
 
 		public List<CharacterStat> stats

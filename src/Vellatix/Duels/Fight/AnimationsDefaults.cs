@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using UnityEngine;
 
 
@@ -68,7 +69,7 @@ namespace Vellatix.Duels
 
         public AnimationFightActionInfo GetDefault(AnimationActionTypeInfo type)
         {
-            var result = LinqReplacement.Where(_defaultAnimations, a=> a.type == type).FirstOrDefault();
+            var result = Enumerable.Where(_defaultAnimations, a=> a.type == type).FirstOrDefault();
             return result == null ? null : result.animation;
         }
     }

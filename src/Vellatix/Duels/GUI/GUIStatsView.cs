@@ -1,5 +1,6 @@
 using Vellatix.Binding;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 namespace Vellatix.Duels

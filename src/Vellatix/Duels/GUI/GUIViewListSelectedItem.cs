@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using System.Linq;
 using Vellatix.Collections;
 using Vellatix.Json;
 

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System;
+using System.Linq;
 using Vellatix.Binding;
 
 namespace Vellatix.Duels
@@ -364,7 +365,7 @@ namespace Vellatix.Duels
 		}
 
 		public void ShowTutorialPopup (LocalTutorialFrameTextStepInfo step) {
-			var isShow = LinqReplacement.Contains<GUIPopupInfo>(LinqReplacement.Select<GUIPopup, GUIPopupInfo>(GUIPopups.instance.GetCurrentPopups(), p => p.info), _tutorialPopup);
+			var isShow = Enumerable.Contains<GUIPopupInfo>(Enumerable.Select<GUIPopup, GUIPopupInfo>(GUIPopups.instance.GetCurrentPopups(), p => p.info), _tutorialPopup);
 
 			if (isShow)
 				GUIPopups.instance.Hide(_tutorialPopup);

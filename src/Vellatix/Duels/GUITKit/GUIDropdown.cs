@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using Vellatix.Binding;
 using UnityEngine;
 using UnityEngine.UI;
@@ -41,7 +42,7 @@ namespace Vellatix.Duels
 
         protected override void PrepareData(ref bool changed)
         {
-            items = LinqReplacement.ToArray(PropertyDelegateUtils.Get<IEnumerable<DropdownItem>>(_sourceProperty));
+            items = Enumerable.ToArray(PropertyDelegateUtils.Get<IEnumerable<DropdownItem>>(_sourceProperty));
 
             if (!isCollapsed)
             {
@@ -64,7 +65,7 @@ namespace Vellatix.Duels
 
                 if (trans != null) { trans.sizeDelta = new Vector2(width, _minHeight); }
             });
-            Collapse(LinqReplacement.FirstOrDefault(LinqReplacement.Select(items, i => i.item)));
+            Collapse(Enumerable.FirstOrDefault(Enumerable.Select(items, i => i.item)));
         }
 
         public void OnSelect(object selected)

@@ -1,3 +1,4 @@
+using System.Linq;
 namespace Vellatix.Duels {
 	using System.Collections.Generic;
 	using System;

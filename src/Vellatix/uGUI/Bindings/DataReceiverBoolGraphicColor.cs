@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using System.Linq;
 using Vellatix.Binding;
 using UnityEngine.UI;
 

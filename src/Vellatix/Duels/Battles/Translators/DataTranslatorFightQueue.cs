@@ -1,3 +1,4 @@
+using System.Linq;
 namespace Vellatix.Duels
 {
   public class DataTranslatorFightQueue : Vellatix.Binding.DataTranslator

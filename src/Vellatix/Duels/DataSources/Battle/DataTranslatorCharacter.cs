@@ -1,6 +1,7 @@
 using Vellatix.Binding;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 namespace Vellatix.Duels

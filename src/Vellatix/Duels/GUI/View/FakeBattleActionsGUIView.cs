@@ -1,6 +1,7 @@
 using Vellatix.Binding;
 using Vellatix.Json;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace Vellatix.Duels
 {
