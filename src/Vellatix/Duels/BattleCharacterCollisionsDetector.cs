@@ -12,7 +12,7 @@ namespace Vellatix.Duels
 		private MessageDelegate[] _triggerExitMessages;
 		[SerializeField]
 		[MessageDelegateSettings(typeof(Collider))]
-		private MessageDelegate[] _triggerStayMessages;
+		private MessageDelegate[] _triggetStayMessages;
 
 		private void OnTriggerEnter(Collider other)
 		{
@@ -26,7 +26,7 @@ namespace Vellatix.Duels
 
 		private void OnTriggerStay(Collider other)
 		{
-			_triggerStayMessages.TryInvoke(other);
+			_triggetStayMessages.TryInvoke(other);
 		}
 	}
 }

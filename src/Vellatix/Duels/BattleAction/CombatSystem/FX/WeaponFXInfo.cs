@@ -12,8 +12,8 @@ namespace Vellatix.Duels {
 		[SerializeField] GameObject _fxGO;
 
 		[Header("X Weapon Trail")]
-		[SerializeField] string     _weaponTrailStartPointName;
-		[SerializeField] string     _weaponTrailEndPointName;
+		[SerializeField] string     _weaponTrailStartPoinName;
+		[SerializeField] string     _weaponTrailEndPoinName;
 
 		public GameObject Setup(GameObject weapon) {
 			var go = ObjectUtils.Clone(_fxGO);
@@ -25,8 +25,8 @@ namespace Vellatix.Duels {
 			// XWeaponTrail setup:
 			var wTrail = go.GetComponent<XftWeapon.XWeaponTrail>();
 			if (wTrail != null) {
-				wTrail.PointStart = GetChildrenByName(weapon.transform, _weaponTrailStartPointName).FirstOrDefault();
-				wTrail.PointEnd = GetChildrenByName(weapon.transform, _weaponTrailEndPointName).FirstOrDefault();
+				wTrail.PointStart = GetChildrenByName(weapon.transform, _weaponTrailStartPoinName).FirstOrDefault();
+				wTrail.PointEnd = GetChildrenByName(weapon.transform, _weaponTrailEndPoinName).FirstOrDefault();
 			}
 
 			return go;

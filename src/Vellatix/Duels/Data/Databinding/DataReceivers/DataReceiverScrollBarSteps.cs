@@ -19,7 +19,7 @@ namespace Vellatix.Duels
 
 		[SerializeField]
 		[PropertyDelegateSettings(typeof(IDataSource), typeof(int))]
-		private PropertyDelegate _maxStepsAvailableProperty;
+		private PropertyDelegate _maxStepsAvialableProperty;
 
 		[SerializeField]
 		[PropertyDelegateSettings(typeof(IDataSource), typeof(int))]
@@ -53,7 +53,7 @@ namespace Vellatix.Duels
 		protected override bool Init()
 		{
 			//Caching standing data, wich remains the same unless data is changed in banks
-			return (_maxStepsProperty.Initialize<int>() && _maxStepsAvailableProperty.Initialize<int>()
+			return (_maxStepsProperty.Initialize<int>() && _maxStepsAvialableProperty.Initialize<int>()
 				&& _currentStepProperty.Initialize<int>());
 		}
 
@@ -66,7 +66,7 @@ namespace Vellatix.Duels
 
 			int currentStep;
 			currentStep = PropertyDelegateUtils.Get<int>(_currentStepProperty);
-			_maxAvailableSteps = PropertyDelegateUtils.Get<int>(_maxStepsAvailableProperty);
+			_maxAvailableSteps = PropertyDelegateUtils.Get<int>(_maxStepsAvialableProperty);
 
 			CheckValue(currentStep*1.0f/_maxSteps, false, _fireChangeAfterUpdateReceiver);
 		}
@@ -74,7 +74,7 @@ namespace Vellatix.Duels
 		protected override IEnumerable<object> GetDataSources()
 		{
 			yield return _maxStepsProperty.GetTarget();
-			yield return _maxStepsAvailableProperty.GetTarget();
+			yield return _maxStepsAvialableProperty.GetTarget();
 			yield return _currentStepProperty.GetTarget();
 		}
 
