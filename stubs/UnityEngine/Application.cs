@@ -181,7 +181,7 @@ namespace UnityEngine
 		}
 	}
 
-	public sealed class SleepTimeout { public const int SystemSetting = -2; }
+	public sealed class SleepTimeout { public const int NeverSleep = -1; public const int SystemSetting = -2; }
 
 	public static class Screen
 	{

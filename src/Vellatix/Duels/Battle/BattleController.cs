@@ -40,7 +40,7 @@ namespace Vellatix.Duels {
 
             Singleton<GUIGame>.instance.ShowBattleScreen();  
 
-            Screen.sleepTimeout = -1;
+            Screen.sleepTimeout = SleepTimeout.NeverSleep;
 
 			if (OnInited != null)
 				OnInited();
