@@ -27,11 +27,11 @@ namespace Vellatix.Duels
 		public bool isAway { get; private set; }
 		private int _triggers;
 
-		private int _characterLayer;
+		private int _characterLayerMask;
 
 		private void Start()
 		{
-			_characterLayer = LayerMask.GetMask("Player1", "Player2");
+			_characterLayerMask = LayerMask.GetMask("Player1", "Player2");
 			if(_characterController == null)
 			{
 				_characterController = GetComponentInParent<BattleCharacterController>();
@@ -99,7 +99,7 @@ namespace Vellatix.Duels
 			{
 				isWalled = true;
 			}
-			if(GameObjectUtils.InLayer(other.gameObject, _characterLayer))
+			if(GameObjectUtils.InLayer(other.gameObject, _characterLayerMask))
 			{
 				_opponent = other.GetComponentInParent<BattleAnimationMover>();
 			}
@@ -111,7 +111,7 @@ namespace Vellatix.Duels
 			{
 				isWalled = false;
 			}
-			if(GameObjectUtils.InLayer(other.gameObject, _characterLayer))
+			if(GameObjectUtils.InLayer(other.gameObject, _characterLayerMask))
 			{
 				_opponent = null;
 			}
@@ -124,7 +124,7 @@ namespace Vellatix.Duels
 				transform.position += new Vector3(_opponent.animator.deltaPosition.x, 0, 0);
 			}
 
-			if(_opponent == null && GameObjectUtils.InLayer(other.gameObject, _characterLayer))
+			if(_opponent == null && GameObjectUtils.InLayer(other.gameObject, _characterLayerMask))
 			{
 				_opponent = other.GetComponentInParent<BattleAnimationMover>();
 			}

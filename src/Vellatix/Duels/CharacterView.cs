@@ -100,11 +100,11 @@ namespace Vellatix.Duels
 			GameLayers.SetLayer(gameObject, layer);
 			if (gameObject.activeInHierarchy)
 			{
-				StartCoroutine(C_FixBullshit());
+				StartCoroutine(C_RestartAnimator());
 			}
 		}
 
-		private IEnumerator C_FixBullshit()
+		private IEnumerator C_RestartAnimator()
 		{
 			Animator child = gameObject.GetComponentInChildren<Animator>();
 			if (child != null)

@@ -48,7 +48,7 @@ namespace Vellatix.Duels
             this.started = true;
         }
 
-        private void _playerController_ActionStartExecute(BattleAction action)
+        private void _characterController_ActionStartExecute(BattleAction action)
         {
             _currentActionIndex++;
             MoveNext(action);
@@ -75,7 +75,7 @@ namespace Vellatix.Duels
             if (_characterController != null)
             {
                 _subscribed = true;
-                _characterController.ActionStartExecute += _playerController_ActionStartExecute;
+                _characterController.ActionStartExecute += _characterController_ActionStartExecute;
             }
         }
         private void Unsubscribe()
@@ -87,7 +87,7 @@ namespace Vellatix.Duels
             _subscribed = false;
             if (_characterController != null)
             {
-                _characterController.ActionStartExecute -= _playerController_ActionStartExecute;
+                _characterController.ActionStartExecute -= _characterController_ActionStartExecute;
             }
         }
 
