@@ -99,17 +99,17 @@ namespace Vellatix.Duels
 
         public Transform[] Setup(DamageType damageType, Transform parent)
         {
-            var particlesInfo = DB.GetItems<DamageTypeInfo>().Where(info => info.damageType == damageType).FirstOrDefault();
-            return (Setup(particlesInfo, parent));
+            var damageTypeInfo = DB.GetItems<DamageTypeInfo>().Where(info => info.damageType == damageType).FirstOrDefault();
+            return (Setup(damageTypeInfo, parent));
         }
 
-        public Transform[] Setup(DamageTypeInfo particlesInfo, Transform parent)
+        public Transform[] Setup(DamageTypeInfo damageTypeInfo, Transform parent)
         {
-            if (particlesInfo == null)
+            if (damageTypeInfo == null)
             {
                 return (new Transform[0]);
             }
-            var fx = DBUtils.Load<WeaponFXv3DamageType>(particlesInfo, "WeaponEffect");
+            var fx = DBUtils.Load<WeaponFXv3DamageType>(damageTypeInfo, "WeaponEffect");
             return (Setup(fx, parent));
         }
 
