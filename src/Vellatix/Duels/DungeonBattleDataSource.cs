@@ -90,7 +90,7 @@ public class DungeonBattleDataSource : BattleDataSource
         }
     }
 
-    public bool isFirstBattleWinned
+    public bool isFirstBattleWon
     {
         get
         {
@@ -98,7 +98,7 @@ public class DungeonBattleDataSource : BattleDataSource
         }
     }
 
-    public bool isSecondBattleWinned
+    public bool isSecondBattleWon
     {
         get
         {
@@ -106,7 +106,7 @@ public class DungeonBattleDataSource : BattleDataSource
         }
     }
 
-    public bool isThirdBattleWinned
+    public bool isThirdBattleWon
     {
         get
         {
