@@ -9,7 +9,7 @@ using Vellatix.Duels;
 public class RuntimeToolStatusParticles : RuntimeToolCharacterBased {
 	Dictionary<StatusInfo, List<Particles>> _statuses;
 	StatusInfo[] _statusInfos;
-	CharacterView _controller;
+	CharacterView _characterView;
 	
 	public override void Show ()
 	{
@@ -22,9 +22,9 @@ public class RuntimeToolStatusParticles : RuntimeToolCharacterBased {
 		} // if 
 		
 		if (_statusInfos != null) {
-			if (_controller == null) {
+			if (_characterView == null) {
 				_statuses = new Dictionary<StatusInfo, List<Particles>>();
-				_controller = GetCharacterView();
+				_characterView = GetCharacterView();
 			}
 			ArrayUtils.ForEach (_statusInfos
 			                    , s => {
@@ -36,7 +36,7 @@ public class RuntimeToolStatusParticles : RuntimeToolCharacterBased {
 						List<Particles> particles = new List<Particles>();
 						
 						ArrayUtils.ForEach(pInfo.particlesPoints, p => {
-							particles.Add(p.Setup (_controller.transform, _controller.GetComponentInChildren<UnityEngine.Animator>().transform));
+							particles.Add(p.Setup (_characterView.transform, _characterView.GetComponentInChildren<UnityEngine.Animator>().transform));
 						});
 						
 						ArrayUtils.AddOrSet(_statuses, s, particles);
