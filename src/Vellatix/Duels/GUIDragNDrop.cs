@@ -85,7 +85,7 @@ public class GUIDragNDrop : MonoBehaviour, IGUIDragNDrop
         cg.blocksRaycasts = enable;
     }
 
-    public virtual void OnDragEnter(BaseEventData pickEventData)
+    public virtual void OnDragEnter(BaseEventData dragEventData)
     {
     }
 }

@@ -32,7 +32,7 @@ public class GUIDragNDropPickContainer : GUIDragNDrop
         _pickable.PickAction(pickEventData);
     }
 
-    public override void OnDragEnter(BaseEventData pickEventData)
+    public override void OnDragEnter(BaseEventData dragEventData)
     {
         if (GUIDragNDrop.dragObject == null)
         {
@@ -47,7 +47,7 @@ public class GUIDragNDropPickContainer : GUIDragNDrop
 
         if (_pickable != pickable)
         {
-            _pickable.OnDragEnter(pickEventData);
+            _pickable.OnDragEnter(dragEventData);
         }
     }
 
