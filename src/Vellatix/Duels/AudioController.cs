@@ -31,16 +31,16 @@ namespace Vellatix.Duels {
 			var eventName = parts[1];
 
 			// Add Event
-			Dictionary<string, List<AudioClip>> list;
-			if(!_events.TryGetValue(eventName, out list)) {
-				list = new Dictionary<string, List<AudioClip>>();
-				_events.Add(eventName, list);
+			Dictionary<string, List<AudioClip>> clipsBySource;
+			if(!_events.TryGetValue(eventName, out clipsBySource)) {
+				clipsBySource = new Dictionary<string, List<AudioClip>>();
+				_events.Add(eventName, clipsBySource);
 			}
 
 			List<AudioClip> clips;
-			if(!list.TryGetValue(sourceName, out clips)) {
+			if(!clipsBySource.TryGetValue(sourceName, out clips)) {
 				clips = new List<AudioClip>();
-				list.Add(sourceName, clips);
+				clipsBySource.Add(sourceName, clips);
 			}
 
 			clips.Add(clip);
@@ -51,9 +51,9 @@ namespace Vellatix.Duels {
 		}
 
 		public void Play(string eventName, float volume) {
-			Dictionary<string, List<AudioClip>> list;
-			if(_events.TryGetValue(eventName, out list)) {
-				foreach(var p in list) {
+			Dictionary<string, List<AudioClip>> clipsBySource;
+			if(_events.TryGetValue(eventName, out clipsBySource)) {
+				foreach(var p in clipsBySource) {
 					var clip = p.Value.RandomItem();
 					Play(p.Key, p.Value.RandomItem(), volume);
 				}
