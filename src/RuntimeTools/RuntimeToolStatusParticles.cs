@@ -48,8 +48,8 @@ public class RuntimeToolStatusParticles : RuntimeToolCharacterBased {
 			if (Button ("Remove all statuses")) {
 				
 				ArrayUtils.ForEach(_statuses.Keys, (info) => {
-					_statuses[info].ForEach (go => {
-						go.StopParticles();
+					_statuses[info].ForEach (p => {
+						p.StopParticles();
 					});
 				});
 				_statuses.Clear();
