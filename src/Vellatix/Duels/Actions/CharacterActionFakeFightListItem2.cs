@@ -22,9 +22,9 @@ namespace Vellatix.Duels {
         }
 
         public void Use() {
-            var ffc = BattleController.instance as FakeBattleController;
-            if(ffc != null) {
-                ffc.ExecuteAction(view.MakeActionFromAnimation(battleAnimation, true));
+            var fakeBattleController = BattleController.instance as FakeBattleController;
+            if(fakeBattleController != null) {
+                fakeBattleController.ExecuteAction(view.MakeActionFromAnimation(battleAnimation, true));
             }
         }
     }

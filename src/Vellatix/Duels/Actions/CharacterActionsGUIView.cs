@@ -112,27 +112,27 @@ namespace Vellatix.Duels {
             CheckActions();
             if(items[0] is BattleActionOrderItem) {
                 var battleActions = new List<BattleActionOrderItem>();
-                var characterActions = new List<CharacterPart>();
+                var characterParts = new List<CharacterPart>();
                 for(int i = 0; i < items.Length; i++) {
                     var action = items[i] as BattleActionOrderItem;
                     action.index = i;
                     battleActions.Add(action);
-                    characterActions.Add(_parts.Where(p => p.info.type == action.partType).FirstOrDefault());
+                    characterParts.Add(_parts.Where(p => p.info.type == action.partType).FirstOrDefault());
                 }
                 _sortedActions = battleActions.ToArray();
-                _parts = characterActions.ToArray();
+                _parts = characterParts.ToArray();
             }
             else if(items[0] is CharacterPart) {
-                var characterActions = new List<CharacterPart>();
+                var characterParts = new List<CharacterPart>();
                 var battleActions = new List<BattleActionOrderItem>();
                 for(int i = 0; i < items.Length; i++) {
                     var part = items[i] as CharacterPart;
-                    characterActions.Add(part);
+                    characterParts.Add(part);
                     var action = _sortedActions.Where(a => a.partType == part.info.type).FirstOrDefault();
                     action.index = i;
                     battleActions.Add(action);
                 }
-                _parts = characterActions.ToArray();
+                _parts = characterParts.ToArray();
                 _sortedActions = battleActions.ToArray();
             }
         }

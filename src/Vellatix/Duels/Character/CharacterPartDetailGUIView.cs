@@ -75,7 +75,7 @@ namespace Vellatix.Duels {
             }
         }
 
-        public BattleActionInfo actionsInfo {
+        public BattleActionInfo actionInfo {
             get {
                 return part.action.info;
             }

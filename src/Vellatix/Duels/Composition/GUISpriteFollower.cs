@@ -27,7 +27,7 @@ namespace Vellatix.Duels
             Reposition();
         }
 
-        public void OnDidSomething(object obj)
+        public void OnDragObject(object obj)
         {
             Reposition();
         }
