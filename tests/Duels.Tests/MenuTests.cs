@@ -183,7 +183,7 @@ namespace Duels.Tests
             RunUntil(() => GUIFrames.instance.IsShowed(Frame("TutorialMenuCratePart")) && Object.FindObjectsOfType<RewardGUIView>().Any(v => v.showed));
             var preview = Object.FindObjectOfType<RewardGUIView>();
             preview.transform.Find("Choose").GetComponent<Button>().onClick.Invoke();
-            Assert.Same(preview.part, App.instance.tutorial.choosedPart);
+            Assert.Same(preview.part, App.instance.tutorial.chosenPart);
 
             RunUntil(() => GUIFrames.instance.IsShowed(Frame("TutorialMenu")));
             var name = GUIFrames.instance.GetCurrentFrame().transform.Find("Step11/Name").GetComponent<InputField>();

@@ -125,7 +125,7 @@ public class App : Singleton<App> {
 
     public void CompleteTutorial(string name) {
         GUIGame.instance.ShowLoadingOverlay();
-        GameServer.instance.CompleteTutorial(name, tutorial.choosedPart.id,
+        GameServer.instance.CompleteTutorial(name, tutorial.chosenPart.id,
             response => {
                 GUIGame.instance.HideLoadingOverlay();
                 if(!ServerErrors.ShowError(response)) {

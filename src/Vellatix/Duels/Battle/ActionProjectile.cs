@@ -22,7 +22,7 @@ namespace Vellatix.Duels
         private Rigidbody _rigidbody;
         protected BattleAction action;
         protected Transform parent;
-        private bool _hitted;
+        private bool _hasHit;
 
         [SerializeField]
         private AudioClip[] _startClips;
@@ -87,7 +87,7 @@ namespace Vellatix.Duels
             {
                 return;
             }
-            if (!_hitted)
+            if (!_hasHit)
             {
                 transform.LookAt(target.transform);
             }
@@ -102,9 +102,9 @@ namespace Vellatix.Duels
         protected void OnTriggerEnter(Collider other)
         {
             var controller = other.GetComponentInParent<BattleCharacterController>();
-            if (controller != null && controller == target && !_hitted)
+            if (controller != null && controller == target && !_hasHit)
             {
-                _hitted = true;
+                _hasHit = true;
                 StopAllCoroutines();
                 Singleton<BattleController>.instance.OnHit();
                 SfxQueue.PlayClipAtPoint(_hitClips, Camera.main.transform.position);

@@ -23,7 +23,7 @@ public class DataSourceBattleController : DataSource
         BattleController.OnInited -= BattleController_OnInited;
     }	
     #endregion
-    #region propertes
+    #region properties
     public override bool sourceEnabled
     {
         get

@@ -10,7 +10,7 @@ namespace Vellatix.Duels
     public TutorialBattle battle2;
     public TutorialBattle battle3;
     public Crate crate;
-    public CharacterPart choosedPart;
+    public CharacterPart chosenPart;
 
     public Tutorial(IDictionary<string, object> data)
     {

@@ -141,7 +141,7 @@ namespace Vellatix.Duels
                 Singleton<App>.instance.profile.character.ReplacePart(part);
                 Singleton<App>.instance.profile.character.FireOnChanged();
 
-                Singleton<App>.instance.tutorial.choosedPart = part;
+                Singleton<App>.instance.tutorial.chosenPart = part;
 
                 GUIPopups.instance.HideAll();
                 Singleton<GUIGame>.instance.MainMenus();

@@ -50,9 +50,9 @@ namespace Vellatix.Duels {
 
 		IEnumerator C_Play() {
 			_started = false;
-			EnableGameobjects(false);
+			EnableGameObjects(false);
 			yield return new WaitForSeconds(delay);
-			EnableGameobjects(true);
+			EnableGameObjects(true);
 			float particlesDelayed = 0;
 			foreach (var p in particles) {
 				var main = p.main;
@@ -106,7 +106,7 @@ namespace Vellatix.Duels {
 
 		float GetFullDelaySeconds(ParticleSystem p) {
 			var delay = p.main.startDelay.constant;
-			var allParents = p.gameObject.GetComponentsInParent<ParticleSystem>().Where(parents => parents.gameObject != p.gameObject);
+			var allParents = p.gameObject.GetComponentsInParent<ParticleSystem>().Where(parent => parent.gameObject != p.gameObject);
 			allParents.ForEach(parent =>
 			{
 				delay += parent.main.startDelay.constant;
@@ -114,7 +114,7 @@ namespace Vellatix.Duels {
 			return delay;
 		}
 		
-		void EnableGameobjects(bool enable) {
+		void EnableGameObjects(bool enable) {
 			if (_gameObjectsToDisable == null) return;
 			_gameObjectsToDisable.ForEach(go => go.SetActive(enable));
 		}
