@@ -104,10 +104,8 @@ namespace Vellatix.Duels {
 
                 yield return StartCoroutine(CheckDistance());
 
-                BattleCharacterController responsePlayerController = null;
-
                 var attackController = _currentAction.isPlayer ? player1Controller : player2Controller;
-                 responsePlayerController = _currentAction.isPlayer ? player2Controller : player1Controller;
+                var responsePlayerController = _currentAction.isPlayer ? player2Controller : player1Controller;
 
                 if (currentAction.isLast && attackController.health <= 0)
                 {

@@ -147,8 +147,7 @@ namespace Vellatix.Duels
             }
             
 
-            Vector3 position = center + _playerTarget.right * _distance;
-            this.transform.position = position;
+            this.transform.position = center + _playerTarget.right * _distance;
             this.transform.LookAt(lookAtPoint);
         }
 
@@ -175,8 +174,7 @@ namespace Vellatix.Duels
                 ZoomIn(false);
             }
 
-            Vector3 position = center +  _playerTarget.right * _distance;
-            this.transform.position = position;
+            this.transform.position = center +  _playerTarget.right * _distance;
             this.transform.LookAt(center);
         }
 

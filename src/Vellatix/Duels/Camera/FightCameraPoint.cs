@@ -32,8 +32,7 @@ namespace Vellatix.Duels
         {
             _originOffset = Vector3.zero;
 
-            Vector3 offset = _target.position - transform.position;
-            _originOffset = offset;
+            _originOffset = _target.position - transform.position;
         }
 
         void Update()

@@ -111,8 +111,7 @@ namespace Vellatix.Duels
         private void PlaceVerticalPosition()
         {
             _center = _allTargets.Sum(a => a.position) / _allTargets.Length;
-            Vector3 position = _center + _playerTargets.First().right * _distance;
-            this.transform.position = position;
+            this.transform.position = _center + _playerTargets.First().right * _distance;
         }
 
         private void ZoomVerticalAspect()

@@ -120,8 +120,8 @@ namespace Vellatix.Duels {
         public List<object> allModifiers {
             get {
                 var list = new List<object>();
-                list.AddRange(part.resistances.Select(r => r));
-                list.AddRange(part.battleResultModifiers.Select(m => m));
+                list.AddRange(part.resistances);
+                list.AddRange(part.battleResultModifiers);
                 return list;
             }
         }
