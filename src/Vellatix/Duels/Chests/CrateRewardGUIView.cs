@@ -50,16 +50,16 @@ namespace Vellatix.Duels
         protected override void OnEnable()
         {
             base.OnEnable();
-            Singleton<CrateView>.instance.CrateChanged += Instance_CrateChanged;
+            Singleton<CrateView>.instance.CrateChanged += CrateView_CrateChanged;
         }
 
         protected override void OnDisable()
         {
             base.OnDisable();
-            Singleton<CrateView>.instance.CrateChanged -= Instance_CrateChanged;
+            Singleton<CrateView>.instance.CrateChanged -= CrateView_CrateChanged;
         }
 
-        private void Instance_CrateChanged()
+        private void CrateView_CrateChanged()
         {
             OnDataChanged();
         }

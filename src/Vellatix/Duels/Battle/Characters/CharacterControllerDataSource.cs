@@ -75,14 +75,14 @@ public class CharacterControllerDataSource : DataTranslator
     {
         base.OnEnable();
 
-        Fight.FightCreated += OnFightStarted;
+        Fight.FightCreated += OnFightCreated;
     }
 
     protected override void OnDisable()
     {
         base.OnDisable();
 
-        Fight.FightCreated -= OnFightStarted;
+        Fight.FightCreated -= OnFightCreated;
     }
 
     void Update()
@@ -91,7 +91,7 @@ public class CharacterControllerDataSource : DataTranslator
     }
     #endregion
     #region logic
-    void OnFightStarted()
+    void OnFightCreated()
     {
         UpdateCharacterController();
     }
