@@ -56,7 +56,7 @@ namespace Vellatix.Duels
 		[SerializeField] private GUICustomCanvasInfo _actionLevelUpCanvas;
 		[SerializeField] private GUICustomCanvasInfo _profileCanvas;
 
-		private bool _showConnectingOnStart = true;
+		private bool _showLoadingScreenOnStart = true;
 
 		public GUICustomCanvasInfo profileCanvas
 		{
@@ -103,7 +103,7 @@ namespace Vellatix.Duels
 
 		private void Start()
 		{
-			if (_showConnectingOnStart)
+			if (_showLoadingScreenOnStart)
 				GUIPopups.instance.Show(GameDefaults.instance.defaultLoadingScreen, ShowOptions.Immediate);
 
 		}
@@ -168,7 +168,7 @@ namespace Vellatix.Duels
 		}
 
 		public void HideDefaultLoadingScreen() {
-			_showConnectingOnStart = false;
+			_showLoadingScreenOnStart = false;
 			HidePopup(GameDefaults.instance.defaultLoadingScreen, ShowOptions.Immediate);
 		}
 
