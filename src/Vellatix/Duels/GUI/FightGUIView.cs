@@ -23,7 +23,7 @@ namespace Vellatix.Duels
             get { return fight.fightQueue; }
         }
 
-        public BattleAction[] action
+        public BattleAction[] actions
         {
             get { return queue.GetAllActions(); }
         }

@@ -8,8 +8,8 @@ namespace Vellatix.Duels
 
 		protected T2 GetGUIItem() {
 			
-			T1 popup = GetComponent<T1>();
-			return popup.info;
+			T1 form = GetComponent<T1>();
+			return form.info;
 		}
 	}
 }

@@ -2,7 +2,7 @@ namespace Vellatix.Duels
 {
     public class GUIDropdownButton : GUIItemView
     {
-        public GUIDropdown.DropdownItem ddItem
+        public GUIDropdown.DropdownItem dropdownItem
         {
             get
             {
@@ -10,7 +10,7 @@ namespace Vellatix.Duels
             }
         }
 
-        public string itemText { get { return ddItem.text; } }
+        public string itemText { get { return dropdownItem.text; } }
 
         public bool isCollapsed
         {

@@ -41,7 +41,7 @@ public class CharacterPartInventoryGUIView : GUIItemView
         }
     }
 
-    public bool canBeBreaded
+    public bool canBeBred
     {
         get
         {
@@ -54,14 +54,14 @@ public class CharacterPartInventoryGUIView : GUIItemView
         }
     }
 
-    public bool canInteracting
+    public bool canInteract
     {
         get
         {
             switch (mode)
             {
                 case InventoryGUIView.Mode.Breading:
-                    return canBeBreaded;
+                    return canBeBred;
                 case InventoryGUIView.Mode.Disassemble:
                     return true;
                 default:
@@ -70,7 +70,7 @@ public class CharacterPartInventoryGUIView : GUIItemView
         }
     }
 
-    public bool canBeDisassemble
+    public bool canBeDisassembled
     {
         get
         {

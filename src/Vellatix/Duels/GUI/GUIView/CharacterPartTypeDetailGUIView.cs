@@ -29,8 +29,8 @@ public class CharacterPartTypeDetailGUIView : GUIItemView
             ArrayUtils.Sort(dependentParts, p => p.statValue);
             dependentParts.Reverse();
             parts.AddRange(dependentParts.Select(p => (object)p));
-            var releaseSlots = 6 - parts.Count;
-            for (int i = 0; i < releaseSlots; i++)
+            var emptySlots = 6 - parts.Count;
+            for (int i = 0; i < emptySlots; i++)
             {
                 parts.Add(new object());
             }
