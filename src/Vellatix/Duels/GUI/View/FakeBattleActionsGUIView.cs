@@ -31,7 +31,7 @@ namespace Vellatix.Duels
                 {
                     var damageInfo = new Dictionary<string, object>
                     {
-                        { "result", 1 },
+                        { "result", (int) DamageResult.Success },
                         { "source", a.name },
                         { "type", a.damageType },
                         { "target", isPlayer
