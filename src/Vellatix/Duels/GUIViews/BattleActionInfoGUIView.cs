@@ -8,7 +8,7 @@ namespace Vellatix.Duels
 
     public string damageType => info.damageType.ToString();
 
-    public int value => Mathf.RoundToInt(999);
+    public int value => 999;
 
     public CharacterStatInfo affectedStatInfo => info.affectedStat;
 

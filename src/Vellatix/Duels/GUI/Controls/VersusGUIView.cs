@@ -183,7 +183,7 @@ namespace Vellatix.Duels
                 : base(statInfo, playerValue, opponentValue, maxValue) { }
 
             public ResistStatVersusWrapper(ResistanceAffixInfo statInfo, float playerValue, float opponentValue)
-                : this(statInfo, playerValue, opponentValue, (playerValue > opponentValue) ? (Mathf.CeilToInt(playerValue * 1f / 10f) * 10) : (Mathf.CeilToInt(opponentValue * 1f / 10f) * 10)) { }
+                : this(statInfo, playerValue, opponentValue, (playerValue > opponentValue) ? (Mathf.CeilToInt(playerValue / 10f) * 10) : (Mathf.CeilToInt(opponentValue / 10f) * 10)) { }
 
             public void UpdateMaxValue(float newMax)
             {
