@@ -6,19 +6,19 @@ namespace Vellatix.Duels
 {
 	public class ActionsDataSource : DataSource
 	{
-		private List<ProfileAction> parts
+		private List<ProfileAction> actions
 		{
 			get { return App.instance.profile.actions; }
 		}
 
 		public List<ProfileAction> inUseParts
 		{
-			get { return parts.Where(p => p.isInHand).ToList(); }
+			get { return actions.Where(p => p.isInHand).ToList(); }
 		}
 
 		public List<ProfileAction> physicalParts
 		{
-			get { return parts.Where(p => !p.isInHand && p.info.damageType == DamageType.Physical).ToList(); }
+			get { return actions.Where(p => !p.isInHand && p.info.damageType == DamageType.Physical).ToList(); }
 		}
 
 		public bool physicalPartsEmpty
@@ -28,7 +28,7 @@ namespace Vellatix.Duels
 
 		public List<ProfileAction> fireParts
 		{
-			get { return parts.Where(p => !p.isInHand && p.info.damageType == DamageType.Fire).ToList(); }
+			get { return actions.Where(p => !p.isInHand && p.info.damageType == DamageType.Fire).ToList(); }
 		}
 
 		public bool firePartsEmpty
@@ -38,7 +38,7 @@ namespace Vellatix.Duels
 
 		public List<ProfileAction> lightingParts
 		{
-			get { return parts.Where(p => !p.isInHand && p.info.damageType == DamageType.Lighting).ToList(); }
+			get { return actions.Where(p => !p.isInHand && p.info.damageType == DamageType.Lighting).ToList(); }
 		}
 
 		public bool lightingPartsEmpty
@@ -48,7 +48,7 @@ namespace Vellatix.Duels
 
 		public List<ProfileAction> poisonParts
 		{
-			get { return parts.Where(p => !p.isInHand && p.info.damageType == DamageType.Poison).ToList(); }
+			get { return actions.Where(p => !p.isInHand && p.info.damageType == DamageType.Poison).ToList(); }
 		}
 
 		public bool poisonPartsEmpty
@@ -58,7 +58,7 @@ namespace Vellatix.Duels
 
 		public List<ProfileAction> coldParts
 		{
-			get { return parts.Where(p => !p.isInHand && p.info.damageType == DamageType.Cold).ToList(); }
+			get { return actions.Where(p => !p.isInHand && p.info.damageType == DamageType.Cold).ToList(); }
 		}
 
 		public bool coldPartsEmpty
@@ -68,7 +68,7 @@ namespace Vellatix.Duels
 
 		public List<ProfileAction> holyParts
 		{
-			get { return parts.Where(p => !p.isInHand && p.info.damageType == DamageType.Holy).ToList(); }
+			get { return actions.Where(p => !p.isInHand && p.info.damageType == DamageType.Holy).ToList(); }
 		}
 
 		public bool holyPartsEmpty

@@ -12,19 +12,19 @@ namespace Vellatix.Duels
 			}
 		}
 		public ProfileAction replaceableAction { get; private set; }
-		private List<ProfileAction> parts {
+		private List<ProfileAction> actions {
 			get {
 				return App.instance.profile.actions;
 			}
 		}
 		public List<ProfileAction> inUseParts {
 			get {
-				return ArrayUtils.ToListSorted(parts.Where(p => p.isInHand), x => x.inHandIndex);
+				return ArrayUtils.ToListSorted(actions.Where(p => p.isInHand), x => x.inHandIndex);
 			}
 		}
 		public List<ProfileAction> physicalParts {
 			get {
-				return parts.Where(p => !p.isInHand && p.info.damageType == DamageType.Physical).ToList();
+				return actions.Where(p => !p.isInHand && p.info.damageType == DamageType.Physical).ToList();
 			}
 		}
 		public bool physicalPartsEmpty {
@@ -34,7 +34,7 @@ namespace Vellatix.Duels
 		}
 		public List<ProfileAction> fireParts {
 			get {
-				return parts.Where(p => !p.isInHand && p.info.damageType == DamageType.Fire).ToList();
+				return actions.Where(p => !p.isInHand && p.info.damageType == DamageType.Fire).ToList();
 			}
 		}
 		public bool firePartsEmpty {
@@ -44,7 +44,7 @@ namespace Vellatix.Duels
 		}
 		public List<ProfileAction> lightingParts {
 			get {
-				return parts.Where(p => !p.isInHand && p.info.damageType == DamageType.Lighting).ToList();
+				return actions.Where(p => !p.isInHand && p.info.damageType == DamageType.Lighting).ToList();
 			}
 		}
 		public bool lightingPartsEmpty {
@@ -54,7 +54,7 @@ namespace Vellatix.Duels
 		}
 		public List<ProfileAction> poisonParts {
 			get {
-				return parts.Where(p => !p.isInHand && p.info.damageType == DamageType.Poison).ToList();
+				return actions.Where(p => !p.isInHand && p.info.damageType == DamageType.Poison).ToList();
 			}
 		}
 		public bool poisonPartsEmpty {
@@ -64,7 +64,7 @@ namespace Vellatix.Duels
 		}
 		public List<ProfileAction> coldParts {
 			get {
-				return parts.Where(p => !p.isInHand && p.info.damageType == DamageType.Cold).ToList();
+				return actions.Where(p => !p.isInHand && p.info.damageType == DamageType.Cold).ToList();
 			}
 		}
 		public bool coldPartsEmpty {
@@ -74,7 +74,7 @@ namespace Vellatix.Duels
 		}
 		public List<ProfileAction> holyParts {
 			get {
-				return parts.Where(p => !p.isInHand && p.info.damageType == DamageType.Holy).ToList();
+				return actions.Where(p => !p.isInHand && p.info.damageType == DamageType.Holy).ToList();
 			}
 		}
 		public bool holyPartsEmpty {
