@@ -142,7 +142,7 @@ namespace Vellatix.Duels
 			CloseLastActiveContext();
 			lastSelectedActionView = view;
 		}
-		void Profile_OnActionChanged (ProfileAction arg1, ProfileAction arg2) {
+		void Profile_OnActionChanged (ProfileAction originAction, ProfileAction newAction) {
 			OnDataChanged();
 		}
 	}

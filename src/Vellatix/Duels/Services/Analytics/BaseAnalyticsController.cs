@@ -78,7 +78,7 @@ namespace Vellatix.Duels
 			});
 		}
         
-		private void Profile_OnKeyChanged(string arg1, object arg2)
+		private void Profile_OnKeyChanged(string key, object value)
 		{
 		}
 
