@@ -33,11 +33,11 @@ namespace Vellatix.Duels
                 _slots = new List<RectTransform>();
             }
 
-            var childrens = rectChildren.ToList();
+            var children = rectChildren.ToList();
 
-            for (var i = 0; i < childrens.Count; i++)
+            for (var i = 0; i < children.Count; i++)
             {
-                var element = childrens[i];
+                var element = children[i];
 
                 if (_slots.Contains(element))
                 {

@@ -83,12 +83,12 @@ namespace Vellatix.Duels
                 closerValues.Clear();
             }
 
-            var childrens = content.GetChildren().ToArray();
-            _step = 1.0f / childrens.Length;
+            var children = content.GetChildren().ToArray();
+            _step = 1.0f / children.Length;
 
-            for (var i = 0; i < childrens.Length; i++)
+            for (var i = 0; i < children.Length; i++)
             {
-                var currentValue = i == 0 ? 0.0f : i == childrens.Length - 1 ? 1.0f : 1.0f / (childrens.Length - 1) * i;
+                var currentValue = i == 0 ? 0.0f : i == children.Length - 1 ? 1.0f : 1.0f / (children.Length - 1) * i;
 
                 closerValues.Add(new CloserValues
                 {

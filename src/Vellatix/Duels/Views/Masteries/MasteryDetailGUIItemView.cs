@@ -22,7 +22,7 @@ namespace Vellatix.Duels
         private List<MasteryActionsList> GetMasteryActionsLists(bool all, bool left = false)
         {
             var list = new List<MasteryActionsList>();
-            bool _lastWasEvenList = false;
+            bool lastWasEvenList = false;
 
             for (int i = 0; i < maxPoints + 1; i++)
             {
@@ -31,14 +31,14 @@ namespace Vellatix.Duels
                 var even = total.Where((wrapper, index) => index % 2 == 0).ToList();
                 var odd = total.Where((wrapper, index) => index % 2 == 1).ToList();
 
-                if (even.Count > 0 && odd.Count == 0 && _lastWasEvenList == true)
+                if (even.Count > 0 && odd.Count == 0 && lastWasEvenList == true)
                 {
                     odd = even;
                     even = new List<MasteryBattleActionGUIWrapper>();
-                    _lastWasEvenList = false;
+                    lastWasEvenList = false;
                 }
-                else if (even.Count > 0 && odd.Count == 0 && !_lastWasEvenList)
-                    _lastWasEvenList = true;
+                else if (even.Count > 0 && odd.Count == 0 && !lastWasEvenList)
+                    lastWasEvenList = true;
 
                 list.Add(new MasteryActionsList() { mastery = mastery, wrappers = !all ? !left ? odd : even : total });
             }
