@@ -52,7 +52,7 @@ namespace Vellatix.Duels{
 		public Mode mode { get { return _mode; } }
 		public bool equip{ get{ return mode == Mode.CompareEquip;}}
 		public bool disassemble{ get{ return mode == Mode.Disassemble;}}
-		public bool breading { get { return mode == Mode.Breading; } }
+		public bool breeding { get { return mode == Mode.Breading; } }
 		public CharacterPart firstBreedingPart { get; private set; }
 
 		public int partsCount{get{ return inventory.parts.Length;}}
@@ -257,7 +257,7 @@ namespace Vellatix.Duels{
 			Inventory.Disassemble(part, onSuccess);
 		}
 
-		public void Breading(CharacterPart part) {
+		public void Breed(CharacterPart part) {
 			Debug.LogError("TODO: Make Breading: " + part.info.name, part.info);
 			if (firstBreedingPart == null || part.info != firstBreedingPart.info) {
 				firstBreedingPart = part;

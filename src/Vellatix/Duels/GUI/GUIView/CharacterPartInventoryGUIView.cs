@@ -195,7 +195,7 @@ public class CharacterPartInventoryGUIView : GUIItemView
     {
         if (inventoryGUI != null)
         {
-            inventoryGUI.Breading(part);
+            inventoryGUI.Breed(part);
         }
     }
 
