@@ -32,7 +32,6 @@ namespace Vellatix.Duels
             Reward reward = rewards.First();
             if (reward is KeyReward)
             {
-                KeyReward keyReward = reward as KeyReward;
                 NewBusinessEvent(product, 1, "Keys", "PurchaseKeys");
             }
         }
