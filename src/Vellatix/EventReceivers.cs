@@ -12,8 +12,8 @@ namespace Vellatix
         bool _invoking;
         bool _repeat;
 
-        int _deep;
-        public int maxDeep = 100;
+        int _depth;
+        public int maxDepth = 100;
 
         public void AddReceiver(T receiver)
         {
@@ -66,10 +66,10 @@ namespace Vellatix
 
             if (_repeat)
             {
-                _deep++;
-                if (_deep > maxDeep)
+                _depth++;
+                if (_depth > maxDepth)
                 {
-                    Debug.LogError("Invoking stack overflow: " + maxDeep);
+                    Debug.LogError("Invoking stack overflow: " + maxDepth);
                     _repeat = false;
                 }
             }
@@ -80,7 +80,7 @@ namespace Vellatix
             }
             else
             {
-                _deep = 0;
+                _depth = 0;
             }
         }
 

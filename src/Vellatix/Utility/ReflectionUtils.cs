@@ -215,9 +215,9 @@ namespace Vellatix
             return ( T )CloneField( source, 0 );
         }
 
-        private static object CloneField( object original, int deep )
+        private static object CloneField( object original, int depth )
         {
-            if ( deep > 1000 )
+            if ( depth > 1000 )
             {
                 throw new StackOverflowException();
             }
@@ -243,7 +243,7 @@ namespace Vellatix
                 var clone = ( IList )Array.CreateInstance( type.GetElementType(), source.Count );
                 for ( int i = 0; i < clone.Count; i++ )
                 {
-                    clone[ i ] = CloneField( source[ i ], deep + 1 );
+                    clone[ i ] = CloneField( source[ i ], depth + 1 );
                 }
 
                 return clone;
@@ -254,7 +254,7 @@ namespace Vellatix
                 var clone = ( IList )Activator.CreateInstance( type );
                 foreach ( var item in ( IList )original )
                 {
-                    clone.Add( CloneField( item, deep + 1 ) );
+                    clone.Add( CloneField( item, depth + 1 ) );
                 }
 
                 return clone;
@@ -263,7 +263,7 @@ namespace Vellatix
             var obj = Activator.CreateInstance( type );
             foreach ( var field in GetSerializableFields( type ) )
             {
-                field.SetValue( obj, CloneField( field.GetValue( original ), deep + 1 ) );
+                field.SetValue( obj, CloneField( field.GetValue( original ), depth + 1 ) );
             }
 
             return obj;
@@ -280,9 +280,9 @@ namespace Vellatix
             return FieldEquals( first, second, 0 );
         }
 
-        private static bool FieldEquals( object first, object second, int deep )
+        private static bool FieldEquals( object first, object second, int depth )
         {
-            if ( deep > 1000 )
+            if ( depth > 1000 )
             {
                 throw new StackOverflowException();
             }
@@ -309,14 +309,14 @@ namespace Vellatix
 
             if ( type.CanConvert( typeof ( IList ) ) )
             {
-                var source = first as IList;
-                var clone = second as IList;
-                if ( source.Count != clone.Count )
+                var firstList = first as IList;
+                var secondList = second as IList;
+                if ( firstList.Count != secondList.Count )
                     return false;
 
-                for ( var i = 0; i < source.Count; i++ )
+                for ( var i = 0; i < firstList.Count; i++ )
                 {
-                    if ( !FieldEquals( source[ i ], clone[ i ], deep + 1 ) )
+                    if ( !FieldEquals( firstList[ i ], secondList[ i ], depth + 1 ) )
                         return false;
                 }
 
@@ -325,7 +325,7 @@ namespace Vellatix
 
             foreach ( var field in GetSerializableFields( type ) )
             {
-                if ( !FieldEquals( field.GetValue( first ), field.GetValue( second ), deep + 1 ) )
+                if ( !FieldEquals( field.GetValue( first ), field.GetValue( second ), depth + 1 ) )
                     return false;
             }
 
