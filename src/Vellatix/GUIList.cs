@@ -73,20 +73,20 @@ namespace Vellatix
                 return;
             }
 
-            var oldSelectedItem     = _selectedListItem;
-            var oldSelectedElement  = _selectedItem;
+            var oldSelectedListItem = _selectedListItem;
+            var oldSelectedItem     = _selectedItem;
             _selectedListItem = listItem;
             _selectedItem     = listItem == null ? null : listItem.item;
 
-            if (oldSelectedItem != null)
-                oldSelectedItem.UpdateSelection();
+            if (oldSelectedListItem != null)
+                oldSelectedListItem.UpdateSelection();
 
             if (listItem != null)
                 listItem.UpdateSelection();
 
 	        OnSelectItemChanged();
 
-            if (oldSelectedElement == _selectedItem && !canReselect)
+            if (oldSelectedItem == _selectedItem && !canReselect)
                 return;
 
             this.Log("New item selected: " + _selectedItem);

@@ -44,8 +44,8 @@ namespace Vellatix
 			var filter = new Func<Type, MemberInfo[]>((t) => ArrayUtils.EmptyArray<MemberInfo>());
 			var method = GetFilterMethod(fieldInfo);
 			if (method != null) {
-				var _instance = !method.IsStatic ? target : null;
-				filter = method.CreateDelegate<Func<Type, MemberInfo[]>>(_instance, throwOnBindFailure: true);
+				var instance = !method.IsStatic ? target : null;
+				filter = method.CreateDelegate<Func<Type, MemberInfo[]>>(instance, throwOnBindFailure: true);
 			}
 
 			return filter;

@@ -538,9 +538,9 @@ namespace Vellatix
 		{
 			List<StackElementData> stackElements = new List<StackElementData>();
 			
-			var params_sorted = data.ToArraySorted(n => n.Key);
+			var sortedPairs = data.ToArraySorted(n => n.Key);
 			SceneInfo startSceneInfo = null;
-			foreach (var pair in params_sorted)
+			foreach (var pair in sortedPairs)
 			{
 				Hash dataElement = pair.Value as Hash;
 				

@@ -49,7 +49,7 @@ namespace Vellatix
             var width = rectTransform.rect.width / 2;
             var height = rectTransform.rect.height / 2;
 
-            var grainVector = childAlignment == TextAnchor.UpperLeft ? new Vector2(-width, height) :
+            var startPoint = childAlignment == TextAnchor.UpperLeft ? new Vector2(-width, height) :
                                    childAlignment == TextAnchor.UpperCenter ? new Vector2(0, height) :
                                    childAlignment == TextAnchor.UpperRight ? new Vector2(width, height) :
                                    childAlignment == TextAnchor.MiddleLeft ? new Vector2(-width, 0) :
@@ -69,8 +69,8 @@ namespace Vellatix
             }
             else
             {
-                var count = _elementVerticalSize * contentArray.Length;
-                parentSize = new Vector2(rectTransform.rect.width, count >= _minVerticalSize ? count : _minVerticalSize);
+                var contentHeight = _elementVerticalSize * contentArray.Length;
+                parentSize = new Vector2(rectTransform.rect.width, contentHeight >= _minVerticalSize ? contentHeight : _minVerticalSize);
                 rectTransform.sizeDelta = parentSize;
             }
             
@@ -96,8 +96,8 @@ namespace Vellatix
 
                 _tSize = itemSize;
 
-                var newY = grainVector.y + itemSize.y / 2 + (i * deltaY);
-                var newX = grainVector.x + (itemSize.x / 2 * side);
+                var newY = startPoint.y + itemSize.y / 2 + (i * deltaY);
+                var newX = startPoint.x + (itemSize.x / 2 * side);
                 var newPositionVector = new Vector2(newX, newY);
 
                 newPositionVector = GetNewPosition(newPositionVector, itemSize, itemPositions, side);

@@ -7,7 +7,7 @@ namespace Vellatix.UI
     [ExecuteInEditMode]
     public class GUIScrollBar : Scrollbar
     {
-        private bool _ySetted;
+        private bool _yIsSet;
 
         public float maxValue = 1;
 
@@ -41,7 +41,7 @@ namespace Vellatix.UI
         
         public override void OnDrag(PointerEventData eventData)
         {
-            if (eventData.delta.y > 0 || (_ySetted && eventData.position.y > _y))
+            if (eventData.delta.y > 0 || (_yIsSet && eventData.position.y > _y))
             {
                 if (maxValue <= value)
                 {
@@ -51,9 +51,9 @@ namespace Vellatix.UI
                 else if (!blockDrag)
                 {
                     interactable = true;
-                    if (!_ySetted)
+                    if (!_yIsSet)
                     {
-                        _ySetted = true;
+                        _yIsSet = true;
                     }
                     _y = eventData.position.y;
                     base.OnDrag(eventData);
