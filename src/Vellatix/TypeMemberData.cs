@@ -33,10 +33,9 @@ namespace Vellatix
 		public static MethodInfo GetFilterMethod(FieldInfo fieldInfo)
 		{
 			var type = fieldInfo.DeclaringType;
-			var methodInfo = type.GetMethods().FirstOrDefault(m => {
+			return type.GetMethods().FirstOrDefault(m => {
 				return Available(m, fieldInfo);
 			});
-			return methodInfo;
 		}
 
 		public static Func<Type, MemberInfo[]> GetFilter(object target, FieldInfo fieldInfo)

@@ -238,8 +238,6 @@ namespace Vellatix
 			bool isBack = data.isBack;
 			bool restore = data.restore;
 			
-			GUI gui = GUI.instance;
-			
 			_loadingProgress = 0;
 			
 			_sceneState = SceneState.PreLoading;

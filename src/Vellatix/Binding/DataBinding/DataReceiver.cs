@@ -43,8 +43,7 @@ namespace Vellatix.Binding
                 return;
             }
 
-            var arr = new HashSet<IDataSource>(GetDataSources().SelectOfType<IDataSource>());
-            _dataSources = arr.ToArray();
+            _dataSources = new HashSet<IDataSource>(GetDataSources().SelectOfType<IDataSource>()).ToArray();
 
             for (int i = 0; i < _dataSources.Length; i++)
             {

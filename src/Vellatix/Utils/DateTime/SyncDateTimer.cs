@@ -67,8 +67,7 @@ namespace Vellatix {
 		}
 
 		public static double DateTimeToSeconds(DateTime dateTime) {
-			long ticks = dateTime.Ticks;
-			return TicksToSeconds(ticks);
+			return TicksToSeconds(dateTime.Ticks);
 		}
 
 		public float GetElapsedSeconds(DateTime fromDateTime) {
