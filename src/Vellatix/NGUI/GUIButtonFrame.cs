@@ -33,7 +33,7 @@ namespace Vellatix.NGUI
                 Debug.Log(target + " already showed");
                 return;
             }
-            frames.Show(target, immediate ? ShowOptions.Immediate | ShowOptions.Force : 0,
+            frames.Show(target, immediate ? ShowOptions.Immediate | ShowOptions.Force : ShowOptions.None,
                 propeties.Select(p => p.Get<object>()).ToArray());
         }
     }
