@@ -9,9 +9,9 @@ namespace Vellatix {
 
 		private readonly int _round;
 
-		private int _rationalPart;
+		private int _integerPart;
 
-		private int _irrationalPart;
+		private int _fractionalPart;
 
 		public SafeFloat(int round) {
 			_key = (int)(Mathf.Abs(Random.value) * int.MaxValue);
@@ -21,16 +21,16 @@ namespace Vellatix {
 
 		public float value {
 			get {
-				int rational = _rationalPart ^ _key;
-				float irrational = _irrationalPart ^ _key;
-				return rational + irrational / _round;
+				int integer = _integerPart ^ _key;
+				float fractional = _fractionalPart ^ _key;
+				return integer + fractional / _round;
 			}
 			set {
-				int rational = Mathf.FloorToInt(value);
-				int irrational = (int)((value - rational)*_round);
+				int integer = Mathf.FloorToInt(value);
+				int fractional = (int)((value - integer)*_round);
 
-				_irrationalPart = irrational ^ _key;
-				_rationalPart = rational ^ _key;
+				_fractionalPart = fractional ^ _key;
+				_integerPart = integer ^ _key;
 			}
 		}
 	}
