@@ -94,16 +94,16 @@ namespace Vellatix
 
             DontDestroyOnLoad(gameObject);
 
-            foreach (var ac in _overlays.SelectNotNull())
+            foreach (var clip in _overlays.SelectNotNull())
             {
                 var source = gameObject.AddComponent<AudioSource>();
-                source.clip = ac;
+                source.clip = clip;
                 source.playOnAwake = false;
                 source.volume = 0f;
                 source.loop = true;
             
-                _sources.Add(ac.name, source);
-                _volumes.Add(ac.name, 0f);
+                _sources.Add(clip.name, source);
+                _volumes.Add(clip.name, 0f);
             }
 
             _basementSource = gameObject.AddComponent< AudioSource>();

@@ -37,9 +37,9 @@ namespace Vellatix {
 						players[i].OnSfxEnabledChanged();
 					}
 						
-					var tmp = changed;
-					if (tmp != null) {
-						tmp();
+					var handler = changed;
+					if (handler != null) {
+						handler();
 					}
 				}
 			}

@@ -18,9 +18,9 @@ namespace Vellatix.Binding
 
         protected virtual void OnSourceEnableChanged()
         {
-            var en = sourceEnabled;
-            if (_isEnabled.HasValue && _isEnabled.Value == en) {return;}
-            _isEnabled = en;
+            var isEnabled = sourceEnabled;
+            if (_isEnabled.HasValue && _isEnabled.Value == isEnabled) {return;}
+            _isEnabled = isEnabled;
             OnDataChanged();
         }
 
