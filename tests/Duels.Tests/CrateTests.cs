@@ -120,7 +120,7 @@ namespace Duels.Tests
         [Fact]
         public void ANewActionFromTheActionCrateIsListedOnTheActionsPage()
         {
-            RunUntil(() => Object.FindObjectOfType<MainMenuGUIView>() != null && Object.FindObjectOfType<MainMenuGUIView>().loaded);
+            RunUntil(() => Object.FindObjectOfType<MainMenuGUIView>() != null && Object.FindObjectOfType<MainMenuGUIView>().loaded && RankingController.instance.rankBase != null);
             Object.FindObjectOfType<MainMenuGUIView>().GetComponentsInChildren<MainMenuTabGUIView>().First(t => t.tab.frame.name == "Actions").GetComponent<Button>().onClick.Invoke();
             Tap(CrateTests.Store(), "ActionCrate");
             RunUntil(() => Object.FindObjectsOfType<ActionCrateGUIItemView>().Any(v => v.showed));
