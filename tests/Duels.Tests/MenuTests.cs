@@ -85,6 +85,7 @@ namespace Duels.Tests
         [Fact]
         public void TheRuntimeToolsPartsReplacementPutsTheReplacementPartsOnTheCharacter()
         {
+            RunUntil(() => GUIFrames.instance.IsShowed(DB.GetItem<GUIFrameInfo>("MainMenu", true)) && GUIFrames.instance.GetCurrentFrame().GetComponent<MainMenuGUIView>().loaded);
             RunUntil(() => GUILayout.drawn.Any(b => b.Key != null && b.Value == "RuntimeToolCharacter"));
             foreach (var label in new[] { "RuntimeToolCharacter", "Load from parts replacements" })
             {
